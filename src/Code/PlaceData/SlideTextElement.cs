@@ -1,0 +1,692 @@
+using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public class SlideTextElement : SlideElement
+{
+    [HeaderAttribute("Text Specific Settings")]
+	public TMP_InputField textInputContainer;
+	public RectMask2D textMask;
+
+    internal TMP_Text innerText;
+    
+	private bool isInEditMode;
+	private bool isDragging;
+	private int lastCaratPosition;
+	private string lastKnownText;
+	private string curTextSelection;
+
+	private bool shouldBNextChange;
+	private bool shouldINextChange;
+
+    internal bool bulletMode;
+    internal int startSelectionIndex = -1;
+	internal int endSelectionIndex = -1;
+	public static bool isEditingAnyText;
+	
+	private void Awake()
+	{
+		this.elementType = SlideElement.ElementType.TEXT;
+        this.innerText = textInputContainer.textComponent;
+		textInputContainer.onValueChanged.AddListener(UpdateText);
+		textInputContainer.onTextSelection.AddListener(OnTextSelected);
+    }
+
+	private void UpdateText(string currentText)
+	{
+		if (currentText.Equals(""))
+		{
+			return;
+		}
+		if ((Input.GetKey(KeyCode.RightControl) || Input.GetKey(KeyCode.LeftControl)) && Input.GetKeyDown(KeyCode.I) && System.Text.RegularExpressions.Regex.Matches(this.textInputContainer.text, "\t").Count > Regex.Matches(this.lastKnownText, "\t").Count)
+		{
+			int num = this.textInputContainer.text.Length - this.lastKnownText.Length;
+			this.textInputContainer.text = this.lastKnownText;
+			this.textInputContainer.stringPosition -= num;
+		}
+		if (this.shouldBNextChange)
+		{
+			this.shouldBNextChange = false;
+			string text = this.textInputContainer.text.Insert(this.textInputContainer.stringPosition - 1, "<b>");
+			text = text.Insert(this.textInputContainer.stringPosition + 3, "</b>");
+			this.textInputContainer.SetTextWithoutNotify(text);
+			this.textInputContainer.stringPosition += 3;
+		}
+		if (this.shouldINextChange)
+		{
+			this.shouldINextChange = false;
+			string text2 = this.textInputContainer.text.Insert(this.textInputContainer.stringPosition - 1, "<i>");
+			text2 = text2.Insert(this.textInputContainer.stringPosition + 3, "</i>");
+			this.textInputContainer.SetTextWithoutNotify(text2);
+			this.textInputContainer.stringPosition += 3;
+		}
+		this.ConsolidateTags();
+		if (this.bulletMode)
+		{
+			string text3 = this.textInputContainer.text;
+			int num2 = 0;
+			if (text3.Length == 1)
+			{
+				text3 = text3.Insert(0, "• ");
+				num2 += 2;
+			}
+			MatchCollection matchCollection = System.Text.RegularExpressions.Regex.Matches(text3, "\n");
+			int num3 = 0;
+			foreach (object obj in matchCollection)
+			{
+				Match match = (Match)obj;
+				int num4 = match.Index + num3;
+				if (num4 != -1 && !(text3.Length > num4 + 1 && text3.Substring(num4, 2).Equals("\n•")))
+				{
+					text3 = text3.Remove(num4, 1);
+					text3 = text3.Insert(num4, "\n• ");
+					num3 += 3;
+					num2 += 3;
+				}
+			}
+			if (text3.Length > 0 && text3.IndexOf("• ") != 0)
+			{
+				text3 = text3.Insert(0, "• ");
+				num2 += 2;
+			}
+			this.textInputContainer.SetTextWithoutNotify(text3);
+			this.textInputContainer.stringPosition += num2;
+		}
+		RectTransform component = this.innerText.GetComponent<RectTransform>();
+		component.offsetMin = new Vector2(component.offsetMin.x, 0f);
+		component.offsetMax = new Vector2(component.offsetMax.x, 0f);
+		FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>().currentModuleIndex].ModuleSlides[FileManager.fm.GetComponent<SlideController>().SelectedID].CourseSlideEventNode[nodeIndex].courseSlideElement[elementID].courseSlideElementText.textString = currentText;
+		this.innerText.text = FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>().currentModuleIndex].ModuleSlides[FileManager.fm.GetComponent<SlideController>().SelectedID].CourseSlideEventNode[nodeIndex].courseSlideElement[elementID].courseSlideElementText.textString;
+		SlideElementItem slideElementItem = SlideElementLayerUpdateManager.sharedInstance.GetLayerElementForSlideElement(this);
+		if (slideElementItem != null)
+		{
+			slideElementItem.UpdateElementItem(currentText);
+		}
+	}
+
+	private void Update()
+	{
+		if (!isInEditMode)
+		{
+			this.HandleCursorMovement();
+		}
+		
+		RectTransform component = this.innerText.GetComponent<RectTransform>();
+		component.offsetMin = new Vector2(component.offsetMin.x, 0f);
+		component.offsetMax = new Vector2(component.offsetMax.x, 0f);
+
+
+		if (this.isSelected && this.isInEditMode)
+		{
+			if (Input.GetKeyUp(KeyCode.Escape))
+			{
+				this.DisableSelection();
+				return;
+			}
+			bool flag = Input.GetKey(KeyCode.RightControl) || Input.GetKey(KeyCode.LeftControl);
+			if (flag && Input.GetKeyDown(KeyCode.B))
+			{
+				this.ToggleTagSelection("<b>");
+			}
+			else if (flag && Input.GetKeyDown(KeyCode.I))
+			{
+				this.ToggleTagSelection("<i>");
+			}
+			else
+			{
+				this.lastKnownText = this.textInputContainer.text;
+			}
+			if (this.textInputContainer.stringPosition != this.lastCaratPosition)
+			{
+				if (this.shouldBNextChange)
+				{
+					this.shouldBNextChange = false;
+				}
+				if (this.shouldINextChange)
+				{
+					this.shouldINextChange = false;
+				}
+				this.lastCaratPosition = this.textInputContainer.stringPosition;
+				this.OnTextSelected("", this.textInputContainer.stringPosition, this.textInputContainer.stringPosition);
+			}
+		}
+	}
+
+	private void OnTextSelected(string selectedString, int indexS, int indexE)
+    {
+		this.startSelectionIndex = Mathf.Min(indexS, indexE);
+		this.endSelectionIndex = Mathf.Max(indexE, indexS);
+		if (indexE - indexS >= 0)
+		{
+			this.curTextSelection = textInputContainer.text.Substring(indexS, indexE - indexS);
+		}
+		else
+		{
+			this.curTextSelection = "";
+		}
+		SlideElementInspector slideElementInspector = UnityEngine.Object.FindObjectOfType<SlideElementInspector>();
+		int startIndex = this.startSelectionIndex;
+		int endIndex = this.endSelectionIndex;
+		int @int = startIndex;
+		int int2 = endIndex;
+		bool textItalicButton = this.SelectionHasTag("<i>", ref startIndex, ref endIndex, this.textInputContainer.text);
+		startIndex = @int;
+		endIndex = int2;
+		slideElementInspector.SetTextItalicButton(textItalicButton);
+		bool textBoldButton = this.SelectionHasTag("<b>", ref startIndex, ref endIndex, this.textInputContainer.text);
+		slideElementInspector.SetTextBoldButton(textBoldButton);
+	}
+
+	public void ToggleTagSelection(string tag)
+	{
+		string text = tag.Replace("<", "</");
+		string text2 = this.textInputContainer.text;
+		int num = (this.startSelectionIndex == -1) ? 0 : this.startSelectionIndex;
+		int num2 = (this.endSelectionIndex == -1) ? (text2.Length - 1) : this.endSelectionIndex;
+		if (this.SelectionHasTag(tag, ref num, ref num2, text2))
+		{
+			num2 = text2.Substring(0, Mathf.Min(text2.Length, num2 + 4)).LastIndexOf(text) + 4;
+			string oldValue = text2.Substring(num, num2 - num);
+			string text3 = oldValue;
+			int num3 = 0;
+			int num4 = Regex.Matches(text3, tag).Count;
+			num3 += num4 * 3;
+			int num5 = Regex.Matches(text3, text).Count;
+			num3 += num5 * 4;
+			oldValue = oldValue.Replace(tag, "");
+			oldValue = oldValue.Replace(text, "");
+			this.textInputContainer.text = text2.Substring(0, num) + oldValue + text2.Substring(num + oldValue.Length + num3);
+			int num6 = num2 - 7;
+			if (this.startSelectionIndex == this.endSelectionIndex)
+			{
+				num6 = this.startSelectionIndex - 3;
+			}
+			this.textInputContainer.stringPosition = num6;
+			return;
+        }
+		else if (num == num2 && curTextSelection != null && curTextSelection.Length == 0)
+		{
+			if (tag.Equals("<b>"))
+			{
+				this.shouldBNextChange = !this.shouldBNextChange;
+				UnityEngine.Object.FindObjectOfType<SlideElementInspector>().SetTextBoldButton(this.shouldBNextChange);
+                return;
+			}
+			if (tag.Equals("<i>"))
+			{
+				this.shouldINextChange = !this.shouldINextChange;
+				UnityEngine.Object.FindObjectOfType<SlideElementInspector>().SetTextItalicButton(this.shouldINextChange);
+			}
+			return;
+		}
+		num = ((this.startSelectionIndex == -1) ? 0 : this.startSelectionIndex);
+		num2 = ((this.endSelectionIndex == -1) ? (text2.Length - 1) : this.endSelectionIndex);
+		text2 = text2.Insert(num, tag);
+		text2 = text2.Insert(num2 + 3, text);
+		this.textInputContainer.text = text2;
+		this.textInputContainer.stringPosition = num2 + 3;
+	}
+	public bool SelectionHasTag(string tag, ref int startIndex, ref int endIndex, string source)
+    {
+		if (source.Length == 0)
+		{
+			return false;
+		}
+		int num = startIndex;
+		int num2 = endIndex;
+		string text = source.Substring(startIndex, endIndex - startIndex);
+		if (text.Contains(tag) && text.Contains(tag.Replace("<", "</")))
+		{
+			return true;
+		}
+		bool flag = false;
+		bool flag2 = false;
+		int i = Mathf.Min(startIndex, source.Length - 1);
+		if (startIndex != endIndex)
+		{
+			i += 3;
+		}
+		while (!flag)
+		{
+			if (i > 0 && i < source.Length - 1)
+			{
+				if (source[i] == '>' && source[i - 1] == tag[1] && source[i - 2] == '/' && i > 3 && source[i - 3] == '<')
+				{
+					flag = true;
+				}
+				else if (source[i] == '>' && source[i - 1] == tag[1] && source[i - 2] == '<')
+				{
+					flag = true;
+					flag2 = true;
+					startIndex = i - 2;
+				}
+			}
+			if (i < 3)
+			{
+				flag = true;
+			}
+			i--;
+		}
+		if (flag2)
+		{
+			bool flag3 = false;
+			flag = false;
+			for (i = endIndex; !flag; i++)
+			{
+				if (source.Length <= i + 3)
+				{
+					flag = true;
+				}
+				else if (source[i] == '<' && source[i + 1] == '/' && source[i + 2] == tag[1] && source[i + 3] == '>')
+				{
+					flag = true;
+					flag3 = true;
+					endIndex = i + 3;
+				}
+			}
+			if (!flag3)
+			{
+				endIndex = source.Length - 1;
+			}
+		}
+		if (!flag2)
+		{
+			startIndex = num;
+			endIndex = num2;
+			return false;
+		}
+		return true;
+	}
+	
+	public void ToggleBulletLines()
+    {
+		Debug.Log("<color=orange>Switching Bullet Mode</color>");
+		this.bulletMode = !this.bulletMode;
+		String text = this.textInputContainer.text;
+		
+		if (this.bulletMode)
+        {
+			text = text.Replace("\n", "\n• ");
+			if(text.Length > 0 && text[0] != '\n' )
+            {
+				text = text.Insert(0, "• ");
+            }
+        }
+		else
+        {
+			text = text.Replace("\n• ", "\n");
+			text = text.Replace("\n•", "\n");
+			text = text.Replace("• ", "");
+			text = text.Replace("•", "");
+        }
+		UnityEngine.Object.FindObjectOfType<SlideElementInspector>().SetBulletModeButton(this.bulletMode);
+		textInputContainer.text = text;
+		this.textInputContainer.stringPosition = this.textInputContainer.text.Length - 1;
+	}
+
+	public void ConsolidateTags()
+	{
+		string str = this.textInputContainer.text;
+		List<TagData> list = this.GetTags(str);
+		for (int i = 0; i < list.Count; i++)
+		{
+			TagData tagData = list[i];
+			bool flag = true;
+			if (!tagData.isCloseTag)
+			{
+				for (int j = i - 1; j >= 0; j--)
+				{
+					TagData tagData2 = list[j];
+					if (!tagData2.isCloseTag && tagData2.innerString.Equals(tagData.innerString))
+					{
+						flag = false;
+						break;
+					}
+					if (tagData2.isCloseTag && tagData2.innerString.Equals(tagData.innerString))
+					{
+						break;
+					}
+				}
+				if (!flag)
+				{
+					flag = true;
+					tagData.flagForRemove = true;
+				}
+			}
+            else
+            {
+                for (int j = i + 1; j < list.Count; j++)
+                {
+                    TagData tagData2 = list[j];
+                    if (tagData2.isCloseTag && tagData2.innerString.Equals(tagData.innerString))
+                    {
+                        flag = false;
+                        break;
+                    }
+                    if (!tagData2.isCloseTag && tagData2.innerString.Equals(tagData.innerString))
+                    {
+                        break;
+                    }
+                }
+                if (!flag)
+                {
+                    flag = true;
+                    tagData.flagForRemove = true;
+                }
+            }
+		}
+		int num = 0;
+		foreach (TagData tagData3 in list)
+		{
+			if (tagData3.flagForRemove)
+			{
+				int num2 = tagData3.isCloseTag ? (3 + tagData3.innerString.Length) : (2 + tagData3.innerString.Length);
+				str = str.Substring(0, tagData3.index - num) + str.Substring(tagData3.index + num2 - num);
+				num += num2;
+			}
+		}
+		list = this.GetTags(str);
+		num = 0;
+		for (int i = 0; i < list.Count; i++)
+		{
+			TagData tagData = list[i];
+			bool flag3 = true;
+			if (tagData.isCloseTag)
+			{
+				if (tagData.index >= 3 && str[tagData.index - 1] == '>' && str[tagData.index - 2] == tagData.innerString[0] && str[tagData.index - 3] == '<')
+				{
+					flag3 = false;
+				}
+			}
+			else if (str.Length > tagData.index + 4 && str[tagData.index + 1] == '<' && str[tagData.index - 2] == '/' && str[tagData.index - 3] == tagData.innerString[0] && str[tagData.index - 4] == '>')
+			{
+				flag3 = false;
+			}
+			if (!flag3)
+			{
+				int num3 = tagData.isCloseTag ? (3 + tagData.innerString.Length) : (2 + tagData.innerString.Length);
+				str = str.Substring(0, tagData.index - num) + str.Substring(tagData.index + num3 - num);
+				num += num3;
+			}
+		}
+		list = this.GetTags(str);
+		num = 0;
+        for (int i = 0; i < list.Count; i++)
+        {
+            TagData tagData = list[i];
+            bool partnerTagIsPlaced = false;
+			if (!tagData.isCloseTag)
+            {
+                for(int j = i + 1; j < list.Count; j++)
+                {
+                    TagData tagData2 = list[j];
+                    if(tagData2.isCloseTag)
+                    {
+                        if(tagData2.innerString.Equals(tagData.innerString))
+                        {
+                            partnerTagIsPlaced = true;
+                            break;
+                        }
+                    }
+                }
+            }
+			else
+            {
+                for (int j = i - 1; j >= 0; j--)
+                {
+                    TagData tagData2 = list[j];
+                    if (!tagData2.isCloseTag)
+                    {
+                        if (tagData2.innerString.Equals(tagData.innerString))
+                        {
+                            partnerTagIsPlaced = true;
+                            break;
+                        }
+                    }
+                }
+            }
+			if (!partnerTagIsPlaced)
+            {
+				int num3 = tagData.isCloseTag ? (3 + tagData.innerString.Length) : (2 + tagData.innerString.Length);
+				str = str.Substring(0, tagData.index - num) + str.Substring(tagData.index + num3 - num);
+				num += num3;
+			}
+		}
+		this.textInputContainer.text = str;
+	}
+	private List<TagData> GetTags(string source)
+	{
+		List<TagData> list = new List<TagData>();
+		int i = 0;
+		int index = 0;
+		string text = "";
+		bool flag = false;
+		while (i < source.Length)
+		{
+			if (!flag)
+			{
+				if (source[i] == '<')
+				{
+					index = i;
+					flag = true;
+				}
+			}
+			else if (source[i] == '>')
+			{
+				flag = false;
+				list.Add(new TagData(text, index));
+				index = -1;
+				text = "";
+			}
+			else
+			{
+				text += source[i].ToString();
+			}
+			i++;
+		}
+		return list;
+	}
+	private void EnableEditMode()
+	{
+		if (!this.isInEditMode)
+		{
+			this.isInEditMode = true;
+			this.textInputContainer.enabled = true;
+            SlideTextElement.isEditingAnyText = true;
+            textInputContainer.onFocusSelectAll = true;
+			this.textInputContainer.Select();
+			this.textInputContainer.ActivateInputField();
+		}
+	}
+	private void DisableEditMode()
+	{
+		if (this.isInEditMode)
+		{
+			this.isInEditMode = false;
+			this.textInputContainer.caretPosition = int.MaxValue;
+			this.textInputContainer.MoveToEndOfLine(false, false);
+			this.textInputContainer.DeactivateInputField(false);
+			this.textInputContainer.enabled = false;
+            SlideTextElement.isEditingAnyText = false;
+			FileManager.fm.Activity();
+		}
+	}
+	protected override void OnDisable()
+    {
+		if (this.textInputContainer != null)
+        {
+            this.textInputContainer.text = null;
+        }
+	}
+
+    public override void OnPointerUp(PointerEventData data)
+	{
+		if (!this.isDragging && !this.isInEditMode && data.clickCount == 2)
+		{
+			this.EnableEditMode();
+		}
+	}
+
+	public override void OnDrag(PointerEventData data)
+	{
+		this.isDragging = true;
+        if (this.isInEditMode)
+        {
+			return;
+        }
+        base.OnDrag(data);
+	}
+
+	public override void OnEndDrag(PointerEventData data)
+	{
+		this.isDragging = false;
+        if (this.isInEditMode)
+        {
+			return;
+        }
+        base.OnEndDrag(data);
+	}
+
+	protected override void SelectObject(bool activated)
+	{
+		base.SelectObject(activated);
+		UnityEngine.Object.FindObjectOfType<SlideElementInspector>().SetBulletModeButton(this.bulletMode);
+	}
+
+	public override void DisableSelection()
+	{
+		if (this.isSelected)
+		{
+			base.DisableSelection();
+			this.isDragging = false;
+			if (this.isInEditMode)
+			{
+				this.DisableEditMode();
+			}
+		}
+	}
+	public override void SetElementData()
+	{
+		base.SetElementData();
+		this.SetTextElementFont(FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.fontIndex);
+		this.SetTextElementFontWeight(FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.fontWeight);
+		this.innerText.fontSize = (float)FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.fontSize;
+		this.bulletMode = FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.isBulletMode;
+		Color color;
+		color.a = FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.colorA;
+		color.r = FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.colorR;
+		color.g = FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.colorG;
+		color.b = FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.colorB;
+		this.innerText.color = color;
+		this.innerText.lineSpacing = FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.lineSpacing;
+		this.SetTextElementAlignment(FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.alignmentX, FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.alignmentY);
+		this.SetTextElementOverflow(FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.textOverflow);
+		this.innerText.enableAutoSizing = FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.bestFit;
+		this.innerText.fontSizeMin = (float)FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.bestFitMin;
+		this.innerText.fontSizeMax = (float)FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.bestFitMax;
+		this.textInputContainer.SetTextWithoutNotify(FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.textString);
+		if (!FileManager.fm.isEditorMode)
+		{
+			base.GetComponent<Image>().raycastTarget = false;
+		}
+	}
+	private void SetTextColor(Color c)
+	{
+		this.innerText.color = c;
+	}
+	private void SetTextElementFont(int fontIndex)
+	{
+		this.innerText.font = FontData.data.validFonts[fontIndex];
+		this.textInputContainer.fontAsset = FontData.data.validFonts[fontIndex];
+	}
+	private void SetTextElementFontWeight(int fontWeightIndex)
+	{
+		if (fontWeightIndex < 0)
+		{
+			this.innerText.fontWeight = FontWeight.Regular;
+			return;
+		}
+		this.innerText.fontWeight = FontData.GetWeightForIndex(fontWeightIndex, this.innerText.font);
+	}
+	private void SetTextElementAlignment(int x, int y)
+	{
+		if (x == 0 && y == 0)
+		{
+			this.innerText.alignment = (TextAlignmentOptions.TopLeft);
+			return;
+		}
+		if (x == 0 && y == 1)
+		{
+			this.innerText.alignment = (TextAlignmentOptions.MidlineLeft);
+			return;
+		}
+		if (x == 0 && y == 2)
+		{
+			this.innerText.alignment = (TextAlignmentOptions.BottomLeft);
+			return;
+		}
+		if (x == 1 && y == 0)
+		{
+			this.innerText.alignment = (TextAlignmentOptions.Top);
+			return;
+		}
+		if (x == 1 && y == 1)
+		{
+			this.innerText.alignment = (TextAlignmentOptions.Midline);
+			return;
+		}
+		if (x == 1 && y == 2)
+		{
+			this.innerText.alignment = (TextAlignmentOptions.Bottom);
+			return;
+		}
+		if (x == 2 && y == 0)
+		{
+			this.innerText.alignment = (TextAlignmentOptions.TopRight);
+			return;
+		}
+		if (x == 2 && y == 1)
+		{
+			this.innerText.alignment = (TextAlignmentOptions.MidlineRight);
+			return;
+		}
+		if (x == 2 && y == 2)
+		{
+			this.innerText.alignment = (TextAlignmentOptions.BottomRight);
+		}
+	}
+	private void SetTextElementOverflow(int val)
+	{
+		switch (val)
+		{
+		case 0:
+			this.innerText.enableWordWrapping = true;
+			this.textMask.enabled = false;
+			return;
+		case 1:
+			this.textMask.enabled = true;
+			this.innerText.enableWordWrapping = true;
+			return;
+		default:
+			return;
+		}
+	}
+	private class TagData
+	{
+		public TagData(string s, int i)
+		{
+			this.isCloseTag = s.Contains("/");
+			this.innerString = s.Replace("/", "").Replace("<", "").Replace(">", "");
+			this.index = i;
+		}
+		public string innerString;
+		public int index;
+		public bool isCloseTag;
+		public bool flagForRemove;
+	}
+}
