@@ -1,0 +1,56 @@
+// Stand-in for the Unity player: loads a scene that the start builds in code (filling the serialized references a
+// scene file would hold), runs the frame loop in real time and reads console commands between frames.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public static class Player
+    {
+        internal static bool quitRequested;
+
+        /// <summary>Starts a new, empty scene: objects made until Load get no messages yet.</summary>
+        public static void BeginScene()
+        {
+            Runtime.Reset();
+            quitRequested = false;
+            Runtime.loading = 1;
+        }
+        /// <summary>Marks a hierarchy as a prefab: an asset outside the scene, never awoken, found by no Find.</summary>
+        public static GameObject Prefab(GameObject root) { root.isPrefab = true; return root; }
+        /// <summary>Fills null serialized references of the scene and the prefabs, then Awake/OnEnable the active scene.</summary>
+        public static void Load()
+        {
+            foreach (GameObject g in Runtime.all.Where(x => x.transform.parent == null).ToList()) Cloner.Fill(g);
+            Runtime.loading = 0;
+            Runtime.AwakeScene();
+        }
+        public static string Version { get { return Application.appVersion; } set { Application.appVersion = value; } }
+        public static bool QuitRequested { get { return quitRequested; } }
+        public static IReadOnlyList<string> Errors { get { return Runtime.errors; } }
+        public static IReadOnlyList<string> Log { get { return Debug.lines; } }
+        public static IReadOnlyList<string> OpenedUrls { get { return Application.openedUrls; } }
+
+        /// <summary>Runs one frame.</summary>
+        public static void Frame() { Runtime.Frame(); }
+        /// <summary>Runs frames at about 30 a second for the given real time.</summary>
+        public static void Run(double seconds)
+        {
+            double end = Runtime.Now + seconds;
+            do { Runtime.Frame(); Pace(); } while (Runtime.Now < end && !quitRequested);
+        }
+        static void Pace()
+        {
+            double wait = Runtime.lastFrameTime + 1.0 / 30 - Runtime.Now;
+            if (wait > 0) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(wait));
+        }
+        /// <summary>Ends the player as Unity does on quit: OnApplicationQuit to every behaviour.</summary>
+        public static void Quit()
+        {
+            Runtime.Broadcast("OnApplicationQuit");
+            quitRequested = true;
+        }
+    }
+}
