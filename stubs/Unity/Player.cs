@@ -10,6 +10,26 @@ namespace UnityEngine
     public static class Player
     {
         internal static bool quitRequested;
+        internal static readonly Queue<string> pending = new Queue<string>();
+        internal static TextReader input = TextReader.Null;
+
+        /// <summary>Queues console lines, read before the input stream (tests answer dialogs this way).</summary>
+        public static void Enqueue(params string[] lines) { foreach (string l in lines) pending.Enqueue(l); }
+        internal static string ReadLine() { return pending.Count > 0 ? pending.Dequeue() : input.ReadLine(); }
+
+        /// <summary>A host dialog (file browser...) blocks the frame as a native one does: it prints its prompt and
+        /// reads console lines until one starts with one of the verbs; returns that line, or null at end of input.</summary>
+        internal static string AwaitAnswer(string prompt, params string[] verbs)
+        {
+            Console.Out.WriteLine(prompt + "  (" + string.Join(" / ", verbs) + ")");
+            for (string line; (line = ReadLine()) != null;)
+            {
+                string verb = line.Trim().Split(' ')[0];
+                if (verbs.Contains(verb)) return line.Trim();
+                if (line.Trim().Length > 0) Console.Out.WriteLine("a dialog is open: answer with " + string.Join(" / ", verbs));
+            }
+            return null;
+        }
 
         /// <summary>Starts a new, empty scene: objects made until Load get no messages yet.</summary>
         public static void BeginScene()
