@@ -31,7 +31,7 @@ public class SlideTextElement : SlideElement
 	
 	private void Awake()
 	{
-		this.elementType = SlideElement.ElementType.TEXT;
+		this.elementType = ElementType.TEXT;
         this.innerText = textInputContainer.textComponent;
 		textInputContainer.onValueChanged.AddListener(UpdateText);
 		textInputContainer.onTextSelection.AddListener(OnTextSelected);

@@ -360,7 +360,7 @@ public class PlaybackToolbarController : MonoBehaviour
         int cModuleID = PlayBack_Engine.p.currentModule + 1;
         int cSlideID = PlayBack_Engine.p.currentSlide + 1;
 
-        string RALNERELWelvozo_ID = database.dataStore.employeeProfile.RALNERELWelvozo_ID;
+        string RALNERELWelvozo_ID = database.dataStore.employeeProfile.OCGCTWelvozo_ID;
         string CourseName = FileManager.fm.dataSet.courseGeneralData.CourseName.Trim();
         string FeedbackTextbox = FeedbackInput.text.Trim();
 

@@ -95,7 +95,7 @@ public class Database : MonoBehaviour {
         callWS(function, null);
     }
 
-    public void callWS(string function, object[] parameters)
+    public void callWS(string function, params object[] parameters)
     {
         DataStack d = new DataStack();
         d.function = function;

@@ -7,7 +7,6 @@ using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.IO;
-using System.Windows.Forms.VisualStyles;
 
 public class IBT_Engine : MonoBehaviour
 {

@@ -30,6 +30,10 @@ public class ViewController : MonoBehaviour {
 
     public static ViewController vc;
 
+    public enum UIPanels { TestView = 12, TestQuestionView = 13 }
+    public enum panel_list { course_module = 5, module_slide = 7 }
+    public static class ViewToClose { public enum eViewToClose { COURSE_TOOLS_SETTINGS = 4, COURSE_TOOLS_RESOURCES = 14 } }
+
     #region _vars
     //Panel Check for tracking panel is active or previous panel data;
     public GameObject previousPanel, currentPanel;
@@ -132,6 +136,11 @@ public class ViewController : MonoBehaviour {
         {
             getUIPanel(uiPanel).SetActive(false);
         }
+    }
+
+    public void CloseDialogView(ViewToClose.eViewToClose view)
+    {
+        CloseDialogView((int)view);
     }
 
     public void CloseView(int uiPanel)

@@ -119,7 +119,7 @@ public class SlideElement : MonoBehaviour, IPointerClickHandler, IPointerDownHan
 
     protected virtual bool CanInteract()
     {
-        SlideData currentCourseSlideData = FileManager.fm.dataSet.courseModule[GetCurrentModule()].ModuleSlides[GetCurrentSlide()];
+        CourseModuleSlide currentCourseSlideData = FileManager.fm.dataSet.courseModule[GetCurrentModule()].ModuleSlides[GetCurrentSlide()];
         if (currentCourseSlideData.CourseSlideEventNode[nodeIndex].courseSlideElement[elementID].isLocked)
         {
             return false;
