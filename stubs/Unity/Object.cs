@@ -287,6 +287,12 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Runtime.StartCoroutine(this, routine); }
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            System.Reflection.MethodInfo m = Runtime.FindMethod(GetType(), methodName, value.GetType());
+            if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
+            return Runtime.StartCoroutine(this, (IEnumerator)Runtime.Call(this, m, new[] { value }));
+        }
         public void StopCoroutine(IEnumerator routine) { Runtime.StopCoroutine(this, routine); }
         public void StopCoroutine(Coroutine routine) { Runtime.StopCoroutine(routine); }
         public void StopAllCoroutines() { Runtime.StopAllCoroutines(this); }

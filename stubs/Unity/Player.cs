@@ -7,15 +7,13 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public static class Player
+    public static partial class Player
     {
         internal static bool quitRequested;
         internal static readonly Queue<string> pending = new Queue<string>();
-        internal static TextReader input = TextReader.Null;
 
         /// <summary>Queues console lines, read before the input stream (tests answer dialogs this way).</summary>
         public static void Enqueue(params string[] lines) { foreach (string l in lines) pending.Enqueue(l); }
-        internal static string ReadLine() { return pending.Count > 0 ? pending.Dequeue() : input.ReadLine(); }
 
         /// <summary>A host dialog (file browser...) blocks the frame as a native one does: it prints its prompt and
         /// reads console lines until one starts with one of the verbs; returns that line, or null at end of input.</summary>
@@ -35,8 +33,25 @@ namespace UnityEngine
         public static void BeginScene()
         {
             Runtime.Reset();
+            ReloadDomain();
             quitRequested = false;
             Runtime.loading = 1;
+        }
+        /// <summary>As entering play mode reloads the scripts: the project's static events and object references
+        /// (singletons, subscribers of a previous scene) start empty.</summary>
+        static void ReloadDomain()
+        {
+            string engine = typeof(Object).Assembly.GetName().Name;
+            foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                if (a == typeof(Object).Assembly || !a.GetReferencedAssemblies().Any(r => r.Name == engine)) continue;
+                Type[] types;
+                try { types = a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+                foreach (Type t in types.Where(t => !t.ContainsGenericParameters))
+                    foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+                        if (!f.IsLiteral && !f.IsInitOnly && (typeof(Delegate).IsAssignableFrom(f.FieldType) || typeof(Object).IsAssignableFrom(f.FieldType)))
+                            f.SetValue(null, null);
+            }
         }
         /// <summary>Marks a hierarchy as a prefab: an asset outside the scene, never awoken, found by no Find.</summary>
         public static GameObject Prefab(GameObject root) { root.isPrefab = true; return root; }

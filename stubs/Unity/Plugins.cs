@@ -254,19 +254,16 @@ namespace SFB
         public static string[] OpenFilePanel(string title, string directory, string extension, bool multiselect)
         {
             string what = (multiselect ? "open one or more files" : "open a file") + (string.IsNullOrEmpty(extension) ? "" : " (*." + extension + ")");
-            return Ask(title, what, directory, multiselect, File.Exists, "no such file: ");
+            return Ask(title, what, directory, multiselect, p => File.Exists(p) || Directory.Exists(p), "no such file: ");
         }
 
         public static string[] OpenFolderPanel(string title, string directory, bool multiselect)
         {
-            return Ask(title, multiselect ? "choose one or more folders" : "choose a folder", directory, multiselect, Directory.Exists, "no such folder: ");
-        }
-
-        public static string SaveFilePanel(string title, string directory, string defaultName, string extension)
-        {
-            string what = "save as a file" + (string.IsNullOrEmpty(defaultName) ? "" : ", suggested name " + defaultName) + (string.IsNullOrEmpty(extension) ? "" : " (*." + extension + ")");
-            string[] picked = Ask(title, what, directory, false, p => p.Length > 0, "give a file name");
-            return picked.Length == 0 ? "" : picked[0];
+            // a folder that does not exist yet is made, as the dialog's "New Folder" does, when its parent exists
+            string[] picked = Ask(title, multiselect ? "choose one or more folders" : "choose a folder (a new one is made)", directory, multiselect,
+                p => Directory.Exists(p) || Directory.Exists(Path.GetDirectoryName(Path.GetFullPath(p))), "no such folder: ");
+            foreach (string p in picked) Directory.CreateDirectory(p);
+            return picked;
         }
 
         static string[] Ask(string title, string what, string directory, bool multiselect, Func<string, bool> valid, string complaint)
