@@ -228,8 +228,40 @@ namespace UnityEngine.UI
         }
         /// <summary>The caption shows options[value]; `show` reads it from the options, so nothing to redraw.</summary>
         public void RefreshShownValue() { }
-        /// <summary>Closes the open list; no list is ever drawn here.</summary>
-        public void Hide() { }
+
+        /// <summary>The inactive template of the list (with an item Toggle whose first Text is its label), as in the Inspector.</summary>
+        public RectTransform template;
+        [NonSerialized] GameObject list;
+
+        /// <summary>Opens the list as a click does: a copy of the template with one item (a Toggle) per option;
+        /// choosing an item sets the value and closes the list.</summary>
+        internal void Show()
+        {
+            if (!IsInteractable() || IsNull(template) || list != null) return;
+            list = Instantiate(template.gameObject, transform);
+            list.name = "Dropdown List";
+            list.SetActive(true);
+            Toggle item = list.GetComponentsInChildren<Toggle>(true).FirstOrDefault();
+            if (item == null) return;
+            for (int i = 0; i < options.Count; i++)
+            {
+                Toggle t = Instantiate(item.gameObject, item.transform.parent).GetComponent<Toggle>();
+                t.name = "Item " + i + ": " + options[i].text;
+                t.gameObject.SetActive(true);
+                Text label = t.GetComponentsInChildren<Text>(true).FirstOrDefault();
+                if (label != null) label.text = options[i].text;
+                t.isOn = i == m_Value;
+                int index = i;
+                t.onValueChanged.AddListener(on => { value = index; Hide(); });
+            }
+            item.gameObject.SetActive(false);
+        }
+        /// <summary>Closes the open list.</summary>
+        public void Hide()
+        {
+            if (list != null) Destroy(list);
+            list = null;
+        }
 
         internal override string Describe()
         {
