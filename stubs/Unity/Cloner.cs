@@ -134,6 +134,8 @@ namespace UnityEngine
         }
 
         // ---------- scene filling ----------
+        /// <summary>Fields ("Type.field") that the scene leaves empty (None in the Inspector).</summary>
+        internal static readonly HashSet<string> leaveEmpty = new HashSet<string>();
         /// <summary>Gives every null serialized reference of the project's components under root what the scene would hold.</summary>
         internal static void Fill(GameObject root)
         {
@@ -152,6 +154,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(Fields))
                 {
                     if (!IsSerialized(f) || !typeof(Object).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract) continue;
+                    if (leaveEmpty.Contains(t.Name + "." + f.Name)) continue;
                     if (!Object.IsNull((Object)f.GetValue(c))) continue;
                     Object v = Make(f.FieldType, f.Name, c.gameObject);
                     if (v != null) f.SetValue(c, v);

@@ -34,6 +34,7 @@ namespace UnityEngine
         {
             Runtime.Reset();
             ReloadDomain();
+            Cloner.leaveEmpty.Clear();
             quitRequested = false;
             Runtime.loading = 1;
         }
@@ -53,6 +54,8 @@ namespace UnityEngine
                             f.SetValue(null, null);
             }
         }
+        /// <summary>A serialized reference the scene leaves empty (None in the Inspector): Load does not fill it.</summary>
+        public static void LeaveEmpty(Type type, string field) { Cloner.leaveEmpty.Add(type.Name + "." + field); }
         /// <summary>Marks a hierarchy as a prefab: an asset outside the scene, never awoken, found by no Find.</summary>
         public static GameObject Prefab(GameObject root) { root.isPrefab = true; return root; }
         /// <summary>Fills null serialized references of the scene and the prefabs, then Awake/OnEnable the active scene.</summary>
