@@ -253,8 +253,8 @@ public class FileManager : MonoBehaviour {
             activeFile = false;
             fileChanged = false;
             ResetUndoRedo();
-            if (OnRefresh != null) { OnRefresh(); }
             if (editorBuild) { ViewController.vc.resetViews(); }
+            if (OnRefresh != null) { OnRefresh(); }
             UpdateToolbar();
         });
     }
@@ -264,12 +264,12 @@ public class FileManager : MonoBehaviour {
         activeFile = true;
         fileChanged = false;
         ResetUndoRedo();
-        if (OnRefresh != null) { OnRefresh(); }
         if (editorBuild)
         {
             ViewController.vc.CloseAllViews();
             ViewController.vc.SetView(1);
         }
+        if (OnRefresh != null) { OnRefresh(); }
         UpdateToolbar();
     }
 
