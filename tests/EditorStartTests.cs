@@ -1,0 +1,42 @@
+// The authoring tool's start (example editor): menus, their items and the items' state.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class EditorStartTests
+{
+    static void BuildEditor()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "xcape-tests", Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(dir, "data"));
+        Environment.SetEnvironmentVariable("UNITY_TEMPORARY_CACHE_PATH", Path.Combine(dir, "cache"));
+        Scenes.Build("editor");
+        for (int i = 0; i < 3; i++) Player.Frame();
+    }
+
+    /// <summary>The open File menu's items, as NavigationController finds them (tag _File).</summary>
+    static Toggle[] OpenFileMenu()
+    {
+        Player.Execute("click MenuBar/File");
+        return GameObject.FindGameObjectsWithTag("_File").Select(g => g.GetComponent<Toggle>()).ToArray();
+    }
+
+    [Fact]
+    public void E14_MenusListItemsAndEnableByState()
+    {
+        BuildEditor();
+        Toggle[] items = OpenFileMenu();
+        Assert.Equal(new[] { "New Course", "Open Course", "Save Course", "Save Course As", "Close Course", "Exit" },
+            items.Select(t => t.transform.GetChild(2).GetComponent<Text>().text));
+        Assert.Equal(new[] { true, true, false, false, false, true }, items.Select(t => t.interactable));
+
+        Player.Execute("call NavigationController._File 0");
+        items = OpenFileMenu();
+        Assert.True(FileManager.fm.activeFile);
+        Assert.All(items, t => Assert.True(t.interactable));
+        Assert.Empty(Player.Errors);
+    }
+}
