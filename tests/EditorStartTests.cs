@@ -1,6 +1,4 @@
 // The authoring tool's start (example editor): menus, their items and the items' state.
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,15 +6,6 @@ using Xunit;
 
 public class EditorStartTests
 {
-    static void BuildEditor()
-    {
-        string dir = Path.Combine(Path.GetTempPath(), "xcape-tests", Guid.NewGuid().ToString("N"));
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(dir, "data"));
-        Environment.SetEnvironmentVariable("UNITY_TEMPORARY_CACHE_PATH", Path.Combine(dir, "cache"));
-        Scenes.Build("editor");
-        for (int i = 0; i < 3; i++) Player.Frame();
-    }
-
     /// <summary>The open File menu's items, as NavigationController finds them (tag _File).</summary>
     static Toggle[] OpenFileMenu()
     {
@@ -27,7 +16,7 @@ public class EditorStartTests
     [Fact]
     public void E14_MenusListItemsAndEnableByState()
     {
-        BuildEditor();
+        TestScene.Build("editor");
         Toggle[] items = OpenFileMenu();
         Assert.Equal(new[] { "New Course", "Open Course", "Save Course", "Save Course As", "Close Course", "Exit" },
             items.Select(t => t.transform.GetChild(2).GetComponent<Text>().text));
