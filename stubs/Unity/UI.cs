@@ -130,14 +130,24 @@ namespace UnityEngine.UI
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         public SubmitEvent onEndEdit = new SubmitEvent();
+        [SerializeField] Text m_TextComponent;
         string m_Text = "";
         [NonSerialized] bool typing;
 
         public string text
         {
             get { return m_Text; }
-            set { value = value ?? ""; if (m_Text == value) return; m_Text = value; onValueChanged.Invoke(value); }
+            set
+            {
+                value = value ?? "";
+                if (m_Text == value) return;
+                m_Text = value;
+                if (!IsNull(m_TextComponent)) m_TextComponent.text = value;
+                onValueChanged.Invoke(value);
+            }
         }
+        /// <summary>The Text that shows the field's text (the field's "Text" child in a scene).</summary>
+        public Text textComponent { get { return m_TextComponent; } set { m_TextComponent = value; } }
         /// <summary>True while the user types in it, or while it is the selected object.</summary>
         public bool isFocused { get { return typing || (EventSystem.Selected == gameObject && isActiveAndEnabled); } }
 
