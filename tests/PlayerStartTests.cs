@@ -6,26 +6,10 @@ using Xunit;
 
 public class PlayerStartTests
 {
-    static void BuildPlayer()
-    {
-        string dir = Path.Combine(Path.GetTempPath(), "xcape-tests", Guid.NewGuid().ToString("N"));
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(dir, "data"));
-        Environment.SetEnvironmentVariable("UNITY_TEMPORARY_CACHE_PATH", Path.Combine(dir, "cache"));
-        Scenes.Build("player");
-        for (int i = 0; i < 3; i++) Player.Frame();
-    }
-
-    /// <summary>Runs frames until the condition holds (at most 10 s of play).</summary>
-    static bool RunUntil(Func<bool> done)
-    {
-        for (int i = 0; i < 50 && !done(); i++) Player.Run(0.2);
-        return done();
-    }
-
     [Fact]
     public void P1_StartShowsLoginView()
     {
-        BuildPlayer();
+        TestScene.Build("player");
         IBT_Engine ibt = IBT_Engine.ibte;
         Assert.True(ibt.views[0].viewObj.activeInHierarchy);
         Assert.False(ibt.masterView.activeInHierarchy);
@@ -38,25 +22,24 @@ public class PlayerStartTests
     [Fact]
     public void P2_LoginShowsDashboard()
     {
-        WebService.RunningWebService service = WebService.WebServiceHost.Start(seed: null, port: 0);
+        WebService.RunningWebService service = TestScene.StartService();
         try
         {
-            Environment.SetEnvironmentVariable("UNITY_HOSTS", "webtraining.example=" + service.BaseUrl + ",courses.example=" + service.BaseUrl);
-            BuildPlayer();
+            TestScene.Build("player");
             Player.Execute("type IBT_Engine.IF_username alice.martin@welvozo.org");
             Player.Execute("type IBT_Engine.IF_password Safety2024!");
             Player.Execute("call IBT_Engine.DebugLogin");
-            Assert.True(RunUntil(() => IBT_Engine.ibte.views[1].viewObj.activeInHierarchy && IBT_Engine.ibte.userWelcomeText.text.Contains("Alice Martin")
+            Assert.True(TestScene.RunUntil(() => IBT_Engine.ibte.views[1].viewObj.activeInHierarchy && IBT_Engine.ibte.userWelcomeText.text.Contains("Alice Martin")
                 && IBT_Engine.ibte.profileImage.texture.width > 1));                 // the picture, once downloaded
             Assert.Equal("WZ100234", IBT_Engine.ibte.dash_welvozoID.text);
             Assert.True(IBT_Engine.ibte.welvozoQRID.texture.width > 1);
             Assert.Empty(Player.Errors);
 
-            BuildPlayer();
+            TestScene.Build("player");
             Player.Execute("type IBT_Engine.IF_username alice.martin@welvozo.org");
             Player.Execute("type IBT_Engine.IF_password wrong");
             Player.Execute("call IBT_Engine.DebugLogin");
-            Assert.True(RunUntil(() => IBT_Engine.ibte.errorLogin.activeInHierarchy));
+            Assert.True(TestScene.RunUntil(() => IBT_Engine.ibte.errorLogin.activeInHierarchy));
             Assert.Equal("Unable to log in", IBT_Engine.ibte.errorLoginTitle.text);
             Assert.False(IBT_Engine.ibte.masterView.activeInHierarchy);
             Assert.Empty(Player.Errors);
