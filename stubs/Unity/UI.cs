@@ -14,7 +14,9 @@ namespace UnityEngine.UI
         /// <summary>A text as `show` prints it: quoted, on one line, cut when long.</summary>
         internal static string Quote(string s)
         {
-            s = (s ?? "").Replace("\r", "").Replace("\n", "\\n");
+            // rich text shows as its text, as the screen renders it
+            s = System.Text.RegularExpressions.Regex.Replace(s ?? "", "</?(color|b|i|u|s|size|mark|sup|sub)(=[^>]*)?>", "");
+            s = s.Replace("\r", "").Replace("\n", "\\n");
             if (s.Length > 80) s = s.Substring(0, 77) + "...";
             return "\"" + s + "\"";
         }
