@@ -171,7 +171,8 @@ public class SlideController : MonoBehaviour
         }
     }
 
-    public void ReorderSlide(){
+    public void ReorderSlide(ReorderableList.ReorderableListEventStruct drop){
+        SelectedID = drop.FromIndex; SelectedMovedNewID = drop.ToIndex;
         ToggleReorder(false);
         Invoke("ReorderSlideLate",0.15f);
     }

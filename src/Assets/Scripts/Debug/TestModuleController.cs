@@ -109,8 +109,9 @@ public class TestModuleController : MonoBehaviour
         }
     }
 
-    public void ReorderModule()
+    public void ReorderModule(ReorderableList.ReorderableListEventStruct drop)
     {
+        SelectedID = drop.FromIndex; SelectedMovedNewID = drop.ToIndex;
         ToggleReorder(false);
         Invoke("ReorderModuleLate", .15f);
     }

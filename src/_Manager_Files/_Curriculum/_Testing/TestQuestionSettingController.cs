@@ -395,6 +395,7 @@ public class TestQuestionSettingController : MonoBehaviour
 
     public void AddTrueFalseAnswers()
     {
+        if (GetAnswerCount() > 6) { return; }
         FileManager.fm.dataSet.courseTestModule[GetModuleID()].CourseTestItem[GetQuestionID()].CourseTestItemAnswer.Add(new CourseTestItemAnswer());
 
         int x = FileManager.fm.dataSet.courseTestModule[GetModuleID()].CourseTestItem[GetQuestionID()].CourseTestItemAnswer.Count - 1;
@@ -412,6 +413,7 @@ public class TestQuestionSettingController : MonoBehaviour
 
     public void AddFITBAnswer()
     {
+        if (isMaxAnswers()) { return; }
         FileManager.fm.dataSet.courseTestModule[GetModuleID()].CourseTestItem[GetQuestionID()].CourseTestItemAnswer.Add(new CourseTestItemAnswer());
 
         int x = FileManager.fm.dataSet.courseTestModule[GetModuleID()].CourseTestItem[GetQuestionID()].CourseTestItemAnswer.Count - 1;
@@ -445,6 +447,7 @@ public class TestQuestionSettingController : MonoBehaviour
         FileManager.fm.dataSet.courseTestModule[FileManager.fm.GetComponent<TestQuestionController>().currentModuleIndex].CourseTestItem[tqli.SlideID].IncorrectResponse = inp_IncorrectResponse.text;
 
         tqli.SlideName = inp_QuestionItemName.text;
+        tqli.AnswerCount = GetAnswerCount().ToString();
 
         if (!canSendUpdate)
         {

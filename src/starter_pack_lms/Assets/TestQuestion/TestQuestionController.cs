@@ -123,8 +123,8 @@ public class TestQuestionController : MonoBehaviour
     {
         if (canUse)
         {
-            m_tList.transform.parent.transform.parent.GetComponent<UnityEngine.UI.Extensions.ReorderableList>().IsDraggable = false;
-            m_tList.transform.parent.transform.parent.GetComponent<UnityEngine.UI.Extensions.ReorderableList>().IsDropable = false;
+            m_tList.transform.parent.transform.parent.GetComponent<UnityEngine.UI.Extensions.ReorderableList>().IsDraggable = true;
+            m_tList.transform.parent.transform.parent.GetComponent<UnityEngine.UI.Extensions.ReorderableList>().IsDropable = true;
         }
         else
         {
@@ -133,8 +133,9 @@ public class TestQuestionController : MonoBehaviour
         }
     }
 
-    public void ReorderSlide()
+    public void ReorderSlide(UnityEngine.UI.Extensions.ReorderableList.ReorderableListEventStruct drop)
     {
+        SelectedID = drop.FromIndex; SelectedMovedNewID = drop.ToIndex;
         ToggleReorder(false);
         Invoke("ReorderSlideLate", 0.15f);
     }

@@ -83,8 +83,8 @@ public class TestQuestionListItem : MonoBehaviour, IPointerEnterHandler, IPointe
     }
 
     public void GoBtn() {
-        selectedSlide = true;
         ModifySlide();
+        selectedSlide = true;
     }
 
     public void DeleteSlide() {

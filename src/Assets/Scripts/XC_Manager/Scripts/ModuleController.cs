@@ -145,8 +145,9 @@ public class ModuleController : MonoBehaviour
     }
 
     //Move Array Index Value
-    public void ReorderModule()
+    public void ReorderModule(ReorderableList.ReorderableListEventStruct drop)
     {
+        SelectedID = drop.FromIndex; SelectedMovedNewID = drop.ToIndex;
         ToggleReorder(false);
 
         //wait some time

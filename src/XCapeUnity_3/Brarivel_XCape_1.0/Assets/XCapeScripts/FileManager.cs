@@ -110,6 +110,7 @@ public class FileManager : MonoBehaviour {
     {
         dataSet = new DataSet();
         dataSet.fileData.FileOriginallyCreated = DateTime.Now.ToString();
+        dataSet.fileData.FileVersion = Application.version;
         dataSet.fileData.MachineInformation = SystemInfo.deviceName;
         projectSettings = new ProjectSettings();
         currentFileName = "Untitled";

@@ -61,6 +61,7 @@ public class ModuleSettingController : MonoBehaviour
 
         if (moduleMobileFileImg.text == "")
         {
+            tModuleMobileImgPath = "";
             selectMobileImgButton.SetActive(true);
             clearMobileImgButton.SetActive(false);
         }
