@@ -28,4 +28,19 @@ public class EditorStartTests
         Assert.All(items, t => Assert.True(t.interactable));
         Assert.Empty(Player.Errors);
     }
+
+    [Fact]
+    public void E14_HelpShowsAboutAndSupportEditTogglesSnapping()
+    {
+        TestScene.Build("editor");
+        EditorFileTests.Menu("_Help 0");
+        Assert.True(ViewController.vc.getUIPanel(2).activeSelf);
+        EditorFileTests.Menu("_Help 1");
+        Assert.Equal("http://www.docs-portal.example/XC/Documentation", Player.OpenedUrls.Last());
+        EditorFileTests.Menu("_Edit 7");
+        Assert.True(ElementAlignmentTools.sharedInstance.snappingEnabled);
+        Assert.Equal("✓ Toggle Snapping", NavigationController.nc.d_edit.options[7].text);
+        EditorFileTests.Menu("_Edit 7");
+        Assert.False(ElementAlignmentTools.sharedInstance.snappingEnabled);
+    }
 }
