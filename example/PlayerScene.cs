@@ -29,6 +29,8 @@ public static partial class Scenes
             fm.isLabMachine = lab;
             fm.labserial = Environment.GetEnvironmentVariable("LAB_SERIAL") ?? "SN-A01";
             fm.buildForAppleAppStore = appstore;
+            fm.ResolutionWarningView = Hidden("ResolutionWarning", manager, typeof(Text));   // Resizer's warning over a window of an unsupported shape
+            fm.ResolutionWarningView.GetComponent<Text>().text = "Unsupported window shape";
             SlideController slides = manager.GetComponent<SlideController>();       // the editor's slide folder (panel 7), closed
             GameObject slideFolder = Hidden("SlideFolder", manager);
             slides.slide_Setting_Controller = Hidden("SlideSettings", slideFolder);

@@ -331,8 +331,13 @@ namespace UnityEngine
             if (entry == null) return null;
             GameObject asset;
             if (!loaded.TryGetValue(entry, out asset) || asset == null)
-                loaded[entry] = asset = Player.Prefab(new GameObject(Path.GetFileNameWithoutExtension(entry)));
+                loaded[entry] = asset = Player.Prefab(new GameObject(Path.GetFileNameWithoutExtension(entry), typeof(BundleAsset)));
             return asset;
+        }
+        /// <summary>Marks a stand-in bundle's asset, so that `show` lists it (it has no content of its own).</summary>
+        sealed class BundleAsset : Component
+        {
+            internal override string Describe() { return "bundle asset"; }
         }
 
         /// <summary>Frees the bundle; with true, also destroys the assets loaded from it.</summary>

@@ -150,6 +150,12 @@ namespace UnityEngine
         Vector3 localPos;
         public Vector3 localScale = Vector3.one;
         public Quaternion localRotation = Quaternion.identity;
+        /// <summary>`show` prints a scale other than 1 (a shrunk or mirrored object).</summary>
+        internal override string Describe()
+        {
+            if (Math.Abs(localScale.x - 1) < 1e-4f && Math.Abs(localScale.y - 1) < 1e-4f) return null;
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "scale {0:0.###} {1:0.###}", localScale.x, localScale.y);
+        }
 
         public Transform parent { get { return parentT; } set { SetParent(value); } }
         public Transform root { get { return parentT == null ? this : parentT.root; } }

@@ -36,6 +36,7 @@ namespace UnityEngine
             ReloadDomain();
             Cloner.leaveEmpty.Clear();
             quitRequested = false;
+            Screen.SetResolution(1920, 1080, false);     // the window at its start size
             Runtime.loading = 1;
         }
         /// <summary>As entering play mode reloads the scripts: the project's static events and object references

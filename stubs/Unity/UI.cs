@@ -14,11 +14,14 @@ namespace UnityEngine.UI
         /// <summary>A text as `show` prints it: quoted, on one line, cut when long.</summary>
         internal static string Quote(string s)
         {
-            // rich text shows as its text, as the screen renders it
-            s = System.Text.RegularExpressions.Regex.Replace(s ?? "", "</?(color|b|i|u|s|size|mark|sup|sub)(=[^>]*)?>", "");
-            s = s.Replace("\r", "").Replace("\n", "\\n");
+            s = Plain(s).Replace("\n", "\\n");
             if (s.Length > 80) s = s.Substring(0, 77) + "...";
             return "\"" + s + "\"";
+        }
+        /// <summary>Rich text as its text, as the screen renders it.</summary>
+        internal static string Plain(string s)
+        {
+            return System.Text.RegularExpressions.Regex.Replace(s ?? "", "</?(color|b|i|u|s|size|mark|sup|sub)(=[^>]*)?>", "").Replace("\r", "");
         }
         internal static string Number(float f) { return f.ToString("0.###", System.Globalization.CultureInfo.InvariantCulture); }
     }

@@ -7,7 +7,7 @@ public class PlaybackToolbarInit : MonoBehaviour
     void Awake()
     {
         if (FileManager.fm.mobileBuild)
-            PlayBack_Engine.p.isMobile = isMobile;
+            PlayBack_Engine.p.isMobile = isMobile = true;
 
         if (isMobile)
         {

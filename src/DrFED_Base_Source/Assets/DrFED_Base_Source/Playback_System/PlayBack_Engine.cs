@@ -1572,7 +1572,7 @@ public class PlayBack_Engine : MonoBehaviour
 
         }
 
-        a_src.clip = DeepCopy(ac);
+        a_src.clip = Instantiate(ac);
         Destroy(ac); //to fully safe memory
 
         a_src.Play();

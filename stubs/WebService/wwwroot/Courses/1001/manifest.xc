@@ -1144,7 +1144,7 @@
           <TestItemName>Hazard</TestItemName>
           <CustomTestItemBundleLocation />
           <CustomTestItemBundleAssetName />
-          <TestQuestionAudioClip />
+          <TestQuestionAudioClip>/audio/narration.wav</TestQuestionAudioClip>
           <TestQuestionAudioLoop>false</TestQuestionAudioLoop>
           <DifficultyLevel>0</DifficultyLevel>
           <Question>What is a hazard?</Question>
