@@ -93,6 +93,8 @@ public static partial class Scenes
             Put(pb, pb.LoadingScreen, "loadingBackground");
             pb.LoadingScreen.SetActive(false);
             pb.remoteTestDisabledNotification.SetActive(false);
+            pb.remoteTestDisabledNotification.AddComponent<Text>().text = "Final Test has been disabled. Must complete at a WELVOZO location.";
+            Btn("Close", pb.remoteTestDisabledNotification, pb.remoteTestDisabledNotification, "SetActive", false);
             Tests(manager.GetComponent<TestDisplayController>(), Obj("Tests", panel));
 
             // ViewController: panel 6 the dialog window, 7 the editor's slide folder (closed), 9 the player

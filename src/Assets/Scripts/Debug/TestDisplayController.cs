@@ -149,6 +149,7 @@ public class TestDisplayController : MonoBehaviour
         {
             generatedCourseTestItems.RemoveRange(questionCount, (generatedCourseTestItems.Count - questionCount));
         }
+        questionCount = generatedCourseTestItems.Count;//a bank smaller than the count asks what it holds
 
 
         if (isPreTest)
