@@ -184,10 +184,7 @@ public class EditorCourseTests
     {
         NewTestQuestions(1);
         Do("call TestQuestionListItem.GoBtn");
-        for (int i = 0; i < 7; i++) TestScene.Do("click QuestionSettings/AddAnswer");
-        Do("click QuestionSettings/AddTrueFalse");
-        Assert.Equal(7, Question.CourseTestItemAnswer.Count);
-        Do("click QuestionSettings/AddAnswer", "click QuestionSettings/AddFillIn", "click QuestionSettings/AddAnswer");
+        for (int i = 0; i < 9; i++) TestScene.Do("click QuestionSettings/AddAnswer");
         Assert.Equal(8, Question.CourseTestItemAnswer.Count);
         Assert.False(Player.Resolve("QuestionSettings/AddAnswer").GetComponent<Button>().interactable);
     }

@@ -395,7 +395,6 @@ public class TestQuestionSettingController : MonoBehaviour
 
     public void AddTrueFalseAnswers()
     {
-        if (GetAnswerCount() > 6) { return; }
         FileManager.fm.dataSet.courseTestModule[GetModuleID()].CourseTestItem[GetQuestionID()].CourseTestItemAnswer.Add(new CourseTestItemAnswer());
 
         int x = FileManager.fm.dataSet.courseTestModule[GetModuleID()].CourseTestItem[GetQuestionID()].CourseTestItemAnswer.Count - 1;
@@ -413,7 +412,6 @@ public class TestQuestionSettingController : MonoBehaviour
 
     public void AddFITBAnswer()
     {
-        if (isMaxAnswers()) { return; }
         FileManager.fm.dataSet.courseTestModule[GetModuleID()].CourseTestItem[GetQuestionID()].CourseTestItemAnswer.Add(new CourseTestItemAnswer());
 
         int x = FileManager.fm.dataSet.courseTestModule[GetModuleID()].CourseTestItem[GetQuestionID()].CourseTestItemAnswer.Count - 1;
