@@ -93,7 +93,9 @@ public static partial class Scenes
         te.a_src = manager.GetComponent<AudioSource>();
 
         GameObject utilities = Obj("Utilities", (Transform)null, typeof(ElementUtilities), typeof(ElementAlignmentTools), typeof(FontData), typeof(AudioController));
-        utilities.GetComponent<FontData>().validFonts = new[] { new TMP_FontAsset { name = "LiberationSans SDF" } };
+        var sans = new TMP_FontAsset { name = "LiberationSans SDF" };
+        sans.fontWeightTable[7].regularTypeface = new TMP_FontAsset { name = "LiberationSans Bold SDF" };
+        utilities.GetComponent<FontData>().validFonts = new[] { sans, new TMP_FontAsset { name = "LiberationSerif SDF" } };
         Wire(utilities.GetComponent<AudioController>(), "channels", new[] { Ui<AudioSource>(utilities, "Channel 0"), Ui<AudioSource>(utilities, "Channel 1"), Ui<AudioSource>(utilities, "Channel 2") });
 
         // ---------- prefabs ----------
@@ -104,12 +106,17 @@ public static partial class Scenes
         GameObject scaleHandles = Prefab("ScaleHandles", typeof(SlideElementScaleHandles));
         GameObject videoAsset = Prefab("VideoAsset", typeof(VideoPlayer));
         Obj("RenderView", videoAsset, typeof(RawImage));
-        // The slide canvas: child 0 the video layer, child 1 the elements
+        // The slide canvas (1920x1080): child 0 the video layer, child 1 the elements, stretched over it
         SlideCanvasController Canvas(GameObject parent)
         {
             SlideCanvasController c = Ui<SlideCanvasController>(parent, "SlideCanvas");
+            ((RectTransform)c.transform).sizeDelta = new Vector2(1920, 1080);
             Obj("Video_", c.gameObject);
-            Wire(c, "element_container_editor", Obj("Elements", c.gameObject).transform);
+            RectTransform container = (RectTransform)Obj("Elements", c.gameObject).transform;
+            container.anchorMin = Vector2.zero;
+            container.anchorMax = Vector2.one;
+            container.sizeDelta = Vector2.zero;
+            Wire(c, "element_container_editor", container);
             Wire(c, "ui_element_text", textElement);
             Wire(c, "ui_element_image", imageElement);
             c.scaleHandlesPrefab = scaleHandles;
@@ -315,7 +322,7 @@ public static partial class Scenes
         for (int i = 0; i < 4; i++) Btn(bundleView, "Platform " + platforms[i], te, "SelectBundlePlatform", i);
         Btn(bundleView, "SelectBundle", te, "SelectAssetBundleButton");
         Btn(bundleView, "ClearBundle", te, "ClearAssetBundleButton", null, te, "clearBundleButton");
-        Btn(bundleView, "Confirm", te, "ConfirmBundleAssetItemButton", null, te, "bundleConfirmButton");
+        Btn(bundleView, "Confirm", te, "ConfirmBundleAssetItemButton", null, te, "bundleConfirmButton").gameObject.AddComponent<CanvasGroup>();
         Btn(bundleView, "Close", te, "ToggleBundleItemSelector", false);
         te.assetBundleItemHolder = Obj("Assets", bundleView).transform;
         te.assetBundleSelectorItem = Row("BundleAssetSelectorItem", typeof(BundleAssetSelectorItem), "Select");
@@ -405,6 +412,7 @@ public static partial class Scenes
         weight.gameObject.AddComponent<TextFontWeightDropdown>();
         weight.options.Add(new Dropdown.OptionData("Weight"));
         On(weight.onValueChanged, sei, "SetFontWeight");
+        Field(text, "TextValue", sei, "SetNewTextValue");
         Btn(text, "Bold", sei, "SetFontBold", true, sei, "b_boldTextBut");
         Btn(text, "Italic", sei, "SetFontItalic", true, sei, "b_italcizeTextBut");
         Btn(text, "Bullets", sei, "SetFontBulletMode", true, sei, "b_bulletPointToggle");
@@ -417,11 +425,12 @@ public static partial class Scenes
         overflow.options.AddRange(new[] { new Dropdown.OptionData("Overflow"), new Dropdown.OptionData("Masked") });
         On(overflow.onValueChanged, sei, "UpdateTextOverflow");
         On(Ui<Toggle>(text, "BestFit", sei, "tog_font_best_fit").onValueChanged, sei, "UpdateFontBestFit");
-        Field(text, "BestFitMin", sei, "UpdateBestFitMinSize", sei, "font_best_fit_min");
-        Field(text, "BestFitMax", sei, "UpdateBestFitMaxSize", sei, "font_best_fit_max");
+        GameObject bestFitSizes = Ui<CanvasGroup>(text, "BestFitSizes", sei, "bestfit_container").gameObject;
+        Field(bestFitSizes, "BestFitMin", sei, "UpdateBestFitMinSize", sei, "font_best_fit_min", true);
+        Field(bestFitSizes, "BestFitMax", sei, "UpdateBestFitMaxSize", sei, "font_best_fit_max", true);
         GameObject rect = Obj("Rect", content);
         foreach (string f in new[] { "PosX", "PosY", "Width", "Height", "MinX", "MinY", "MaxX", "MaxY", "PivotX", "PivotY", "ScaleX", "ScaleY" })
-            Field(rect, f, sei, "Update" + f, sei, char.ToLower(f[0]) + f.Substring(1));
+            Field(rect, f, sei, "Update" + f, sei, char.ToLower(f[0]) + f.Substring(1), true);
         On(Ui<Toggle>(rect, "AspectLock", sei, "aspectToggle").onValueChanged, sei, "UpdateAspectToggle");
         Btn(rect, "MirrorX", sei, "ToggleMirrorElementX");
         Btn(rect, "MirrorY", sei, "ToggleMirrorElementY");
@@ -436,6 +445,7 @@ public static partial class Scenes
         Wire(sei, "image_color", Btn(image, "ImageColor", sei, "ColorPicker", false).gameObject.AddComponent<Image>());
         Btn(image, "LoadImage", te, "LoadImage_BTN", null, sei, "imageLoadBtn");
         Btn(image, "ClearImage", sei, "ClearInspectorImage", null, sei, "imageDeleteBtn");
+        foreach (string f in new[] { "imageLocationFileStatus", "imageSrcWidth", "imageSrcHeight" }) Ui<Text>(image, f, sei);
         Wire(sei, "imageSrcSize", Btn(image, "SourceSize", sei, "SetImageSourceSize").gameObject.AddComponent<CanvasGroup>());
         Wire(sei, "imageSrcFS", Btn(image, "FullScreen", sei, "SetImageFullScreen").gameObject.AddComponent<CanvasGroup>());
         GameObject interaction = Obj("Interaction", content);

@@ -259,11 +259,11 @@ namespace UnityEngine
         public void GetWorldCorners(Vector3[] fourCornersArray)
         {
             Rect r = rect;
-            Vector3 p = position;
-            fourCornersArray[0] = new Vector3(p.x + r.xMin, p.y + r.yMin, p.z);
-            fourCornersArray[1] = new Vector3(p.x + r.xMin, p.y + r.yMax, p.z);
-            fourCornersArray[2] = new Vector3(p.x + r.xMax, p.y + r.yMax, p.z);
-            fourCornersArray[3] = new Vector3(p.x + r.xMax, p.y + r.yMin, p.z);
+            Vector3 p = position, s = lossyScale;
+            fourCornersArray[0] = new Vector3(p.x + r.xMin * s.x, p.y + r.yMin * s.y, p.z);
+            fourCornersArray[1] = new Vector3(p.x + r.xMin * s.x, p.y + r.yMax * s.y, p.z);
+            fourCornersArray[2] = new Vector3(p.x + r.xMax * s.x, p.y + r.yMax * s.y, p.z);
+            fourCornersArray[3] = new Vector3(p.x + r.xMax * s.x, p.y + r.yMin * s.y, p.z);
         }
         public void SetSizeWithCurrentAnchors(int axis, float size)
         {

@@ -1,5 +1,5 @@
 // Stand-in for TextMesh Pro (namespace TMPro); the real one is not on these machines. Nothing is laid out or
-// drawn: texts keep their settings, the input field keeps its text and caret and fires its events as TMP does.
+// drawn: texts keep their settings, the input field keeps its text, caret and selection and fires its events as TMP does.
 using System;
 using UnityEngine;
 using UnityEngine.Events;
@@ -59,7 +59,7 @@ namespace TMPro
         [SerializeField] TMP_Text m_TextComponent;
         [SerializeField] TMP_FontAsset m_FontAsset;
         string m_Text = "";
-        int m_Caret;
+        int m_Anchor, m_Focus;                    // the selection: anchor and focus (the caret) string indexes
         [NonSerialized] bool focused;
 
         public string text
@@ -73,7 +73,8 @@ namespace TMPro
             value = value ?? "";
             if (m_Text == value) return;
             m_Text = value;
-            m_Caret = Math.Min(m_Caret, m_Text.Length);
+            m_Anchor = Math.Min(m_Anchor, m_Text.Length);
+            m_Focus = Math.Min(m_Focus, m_Text.Length);
             if (!IsNull(m_TextComponent)) m_TextComponent.text = value;
             if (notify) onValueChanged.Invoke(value);
         }
@@ -103,21 +104,38 @@ namespace TMPro
             set { m_FontAsset = value; if (!IsNull(m_TextComponent)) m_TextComponent.font = value; }
         }
 
-        /// <summary>Caret index in the text, kept within 0..text.Length.</summary>
-        public int stringPosition { get { return m_Caret; } set { m_Caret = Math.Max(0, Math.Min(value, m_Text.Length)); } }
-        public int caretPosition { get { return m_Caret; } set { m_Caret = Math.Max(0, Math.Min(value, m_Text.Length)); } }
-        public void MoveToEndOfLine(bool shift, bool ctrl) { m_Caret = m_Text.Length; }
+        /// <summary>As TMP: the get is the focus (the end that moves while selecting), the set places both ends
+        /// (no selection), kept within 0..text.Length.</summary>
+        public int stringPosition { get { return m_Focus; } set { m_Anchor = m_Focus = Math.Max(0, Math.Min(value, m_Text.Length)); } }
+        public int caretPosition { get { return m_Focus; } set { m_Anchor = m_Focus = Math.Max(0, Math.Min(value, m_Text.Length)); } }
+        public void MoveToEndOfLine(bool shift, bool ctrl) { m_Focus = m_Text.Length; if (!shift) m_Anchor = m_Focus; }
 
-        public void ActivateInputField() { focused = true; }
-        public void DeactivateInputField(bool clearSelection = false) { focused = false; }
-        public override void Select() { base.Select(); focused = true; }
+        /// <summary>Focus; with onFocusSelectAll the whole text is selected (anchor at the end, focus at 0).</summary>
+        public void ActivateInputField()
+        {
+            if (!focused && onFocusSelectAll) { m_Anchor = m_Text.Length; m_Focus = 0; }
+            focused = true;
+        }
+        public void DeactivateInputField(bool clearSelection = false) { focused = false; if (clearSelection) m_Anchor = m_Focus; }
+        public override void Select() { base.Select(); ActivateInputField(); }
 
-        /// <summary>A user typing the text: onValueChanged (if it changed), the caret at its end.</summary>
+        // While focused: Ctrl+A selects the whole text; a selection is sent (onTextSelection: text, anchor, focus)
+        // each frame after the scripts' updates, as TMP does when it draws the selection highlight.
+        void LateUpdate()
+        {
+            if (!focused || !isActiveAndEnabled) return;
+            if ((Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl)) && Input.GetKeyDown(KeyCode.A)) { m_Anchor = m_Text.Length; m_Focus = 0; }
+            if (m_Anchor != m_Focus) onTextSelection.Invoke(m_Text, m_Anchor, m_Focus);
+        }
+
+        /// <summary>A user typing the text over the selection: the caret after the typed text, then onValueChanged
+        /// (if it changed).</summary>
         internal void UserType(string value)
         {
             if (!IsInteractable()) return;
+            value = value ?? "";
+            m_Anchor = m_Focus = value.Length;
             text = value;
-            m_Caret = m_Text.Length;
         }
         internal override string Describe() { return State("input " + UIShow.Quote(m_Text) + (focused ? " (editing)" : "")); }
     }

@@ -100,7 +100,7 @@ public class SlideTextElement : SlideElement
 		RectTransform component = this.innerText.GetComponent<RectTransform>();
 		component.offsetMin = new Vector2(component.offsetMin.x, 0f);
 		component.offsetMax = new Vector2(component.offsetMax.x, 0f);
-		FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>().currentModuleIndex].ModuleSlides[FileManager.fm.GetComponent<SlideController>().SelectedID].CourseSlideEventNode[nodeIndex].courseSlideElement[elementID].courseSlideElementText.textString = currentText;
+		FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>().currentModuleIndex].ModuleSlides[FileManager.fm.GetComponent<SlideController>().SelectedID].CourseSlideEventNode[nodeIndex].courseSlideElement[elementID].courseSlideElementText.textString = this.textInputContainer.text;
 		this.innerText.text = FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>().currentModuleIndex].ModuleSlides[FileManager.fm.GetComponent<SlideController>().SelectedID].CourseSlideEventNode[nodeIndex].courseSlideElement[elementID].courseSlideElementText.textString;
 		SlideElementItem slideElementItem = SlideElementLayerUpdateManager.sharedInstance.GetLayerElementForSlideElement(this);
 		if (slideElementItem != null)

@@ -485,7 +485,7 @@ public class SlideElementInspector : MonoBehaviour
             colorPickingText = false;
             colorPickingImage = true;
             colorPickerController.CurrentColor = image_color.color;
-            c1 = text_color.color;
+            c1 = image_color.color;
 
         }
     }
@@ -497,7 +497,7 @@ public class SlideElementInspector : MonoBehaviour
         colorPickingImage = false;
 
         
-        c2 = text_color.color;
+        c2 = colorPickerController.CurrentColor;
 
         if(c1 != c2)
         {

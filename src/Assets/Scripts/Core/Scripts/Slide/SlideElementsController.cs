@@ -179,7 +179,7 @@ public class SlideElementsController : MonoBehaviour
         if (showInInspector)
         {
             ViewController.vc.SetDialogView(10);
-            FileManager.fm.GetComponent<SlideElementInspector>().UpdateTempElement(SelectedID, m, m.GetComponent<SlideElementItem>().elementType);
+            FileManager.fm.GetComponent<SlideElementInspector>().UpdateTempElement(SelectedID, scc.GetElementObject(SelectedID), m.GetComponent<SlideElementItem>().elementType);
             FileManager.fm.GetComponent<SlideElementInspector>().InitInspector();
         }
 
@@ -223,6 +223,7 @@ public class SlideElementsController : MonoBehaviour
 
     public void ReorderElement()
     {
+        foreach (Transform tChild in m_tList) { if (tChild.GetComponent<SlideElementItem>().ElementID == SelectedID) SelectedMovedNewID = tChild.GetSiblingIndex(); }
         ToggleReorder(false);
         Invoke("ReorderElementLate", 0.15f);
     }
