@@ -93,7 +93,7 @@ public class EditorElementTests
         TestScene.Do("pointer down Elements/ImageElement(Clone)", "pointer up Elements/ImageElement(Clone)", "pointer down " + ImageEl);
         Assert.False(OnCanvas<SlideImageElement>(ImageEl).isSelected);                    // a locked element is not picked on the canvas
 
-        TestScene.Do("pointer up " + ImageEl, "click SlideElementItem(Clone)#2", "pointer drag SlideElementItem(Clone)#2 0 100");  // one row up
+        TestScene.Do("pointer up " + ImageEl, "pointer drag SlideElementItem(Clone)#2 0 100");   // one row up
         Assert.True(TestScene.RunUntil(() => Elements()[1]._ElementName == "Warning sign", 1));
         Assert.Equal(new[] { "Text 0", "Warning sign", "Image 1" }, Elements().Select(e => e._ElementName));
         Player.Frame();

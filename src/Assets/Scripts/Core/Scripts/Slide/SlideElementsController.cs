@@ -221,9 +221,9 @@ public class SlideElementsController : MonoBehaviour
         }
     }
 
-    public void ReorderElement()
+    public void ReorderElement(UnityEngine.UI.Extensions.ReorderableList.ReorderableListEventStruct drop)
     {
-        foreach (Transform tChild in m_tList) { if (tChild.GetComponent<SlideElementItem>().ElementID == SelectedID) SelectedMovedNewID = tChild.GetSiblingIndex(); }
+        SelectedID = drop.FromIndex; SelectedMovedNewID = drop.ToIndex;
         ToggleReorder(false);
         Invoke("ReorderElementLate", 0.15f);
     }
