@@ -78,6 +78,13 @@ public class EditorElementTests
     [Fact]
     public void E10_ElementListAddsSelectsRenamesLocksAndReorders()
     {
+        TestScene.Build("editor");                                                            // a new course: no slide, nothing to add to
+        TestScene.Do("call NavigationController._File 0");
+        Player.Run(0.35);
+        TestScene.Do("call NavigationController._Window 4");
+        Assert.False(Player.Resolve("SlideElements/AddText").GetComponent<Button>().interactable);
+        Assert.Empty(Player.Errors);
+
         EditorCourse.Open();
         EditorCourse.Slide(0, 0);
         Player.Run(0.35);
@@ -120,6 +127,9 @@ public class EditorElementTests
         Assert.Equal(("LiberationSerif SDF", "Typed here", 48f, TextAlignmentOptions.Bottom), (shown.font.name, shown.text, shown.fontSize, shown.alignment));
         Assert.True(OnCanvas<SlideTextElement>(TextEl).textMask.enabled && shown.enableAutoSizing && shown.fontSizeMin == 12);
         Assert.Equal(Color.red, shown.color);
+        TestScene.Do("pointer down Elements/TextElement(Clone)", "pointer up Elements/TextElement(Clone)");
+        Assert.Equal(0, Player.Resolve(Text + "Overflow").GetComponent<Dropdown>().value);          // the slide's first text: not masked
+        TestScene.Do("pointer down " + TextEl, "pointer up " + TextEl);
         TestScene.Do("type " + Rect + "PosX 40", "type " + Rect + "ScaleY 2");
         Assert.Equal((40f, 2f), (element.courseSlideRectData.PosX, element.courseSlideRectData.ScaleY));
         Assert.Equal((40f, 2f), (OnCanvas<RectTransform>(TextEl).anchoredPosition.x, OnCanvas<RectTransform>(TextEl).localScale.y));

@@ -156,6 +156,20 @@ public class EditorTimelineTests
     }
 
     [Fact]
+    public void Timeline_SlideOfAModuleWithoutTestQuestionsOpens()
+    {
+        EditorCourse.Open();
+        Player.Run(0.35);
+        TestScene.Do("call NavigationController._Window 0", "click CourseModules/AddModule", "click ModuleListItem(Clone)#3/GoSlidesBtn", "click ModuleSlides/AddSlide");
+        Player.Run(0.1);
+        TestScene.Do("click SlideListItem(Clone)#0");
+        Assert.Equal(3, TimelineEditor.tle.editingModuleID);                 // the course has test questions for modules 1-3 only
+        Assert.Equal("0", Player.Resolve("TestSettings/QuestionCount").GetComponent<InputField>().text);
+        Assert.Equal("[ 0 ]  Total Questions", EditorCourse.Text("TimelineEditor.standardQuestionCountText"));
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
     public void Timeline_VideoLengthAndBundleLinkPerPlatform()
     {
         string dir = EditorCourse.Open();

@@ -57,10 +57,10 @@ public class SlideElementsController : MonoBehaviour
     {
         ClearData();
         DeselectElementEdit();
-        UpdateElementID();
     
         if (GetComponent<SlideController>().hasSelectedSlide())
         {
+            UpdateElementID();
             PopulateElements();
             HasSlideSelected(true);
         }

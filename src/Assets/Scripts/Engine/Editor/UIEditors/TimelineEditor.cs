@@ -1582,7 +1582,7 @@ public class TimelineEditor : MonoBehaviour {
             int questionCount = 0;
             int mandatoryCount = 0;
 
-            if (FileManager.fm.dataSet.courseTestModule.Count > 0) {
+            if (FileManager.fm.dataSet.courseTestModule.Count > editingModuleID) {
                 Debug.Log("We have question in the counter?");
                 for (int i = 0; i < FileManager.fm.dataSet.courseTestModule[editingModuleID].CourseTestItem.Count; i++) {
                     if (FileManager.fm.dataSet.courseTestModule[editingModuleID].CourseTestItem.Count <= 0) {
@@ -1618,7 +1618,7 @@ public class TimelineEditor : MonoBehaviour {
                             }
                         }
                     }
-                } else {
+                } else if (FileManager.fm.dataSet.courseTestModule.Count > editingModuleID) {
                     for (int i = 0; i < FileManager.fm.dataSet.courseTestModule[editingModuleID].CourseTestItem.Count; i++) {
                         questionCount++;
                         if (FileManager.fm.dataSet.courseTestModule[editingModuleID].CourseTestItem[i].isMandatory) {
