@@ -229,7 +229,7 @@ public class SlideElementInspector : MonoBehaviour
         UpdateFontAlignmentX(FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>().currentModuleIndex].ModuleSlides[FileManager.fm.GetComponent<SlideController>().SelectedID].CourseSlideEventNode[ActiveNodeID()].courseSlideElement[currentElementID].courseSlideElementText.alignmentX);
         UpdateFontAlignmentY(FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>().currentModuleIndex].ModuleSlides[FileManager.fm.GetComponent<SlideController>().SelectedID].CourseSlideEventNode[ActiveNodeID()].courseSlideElement[currentElementID].courseSlideElementText.alignmentY);
 
-        UpdateTextOverflow(FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>().currentModuleIndex].ModuleSlides[FileManager.fm.GetComponent<SlideController>().SelectedID].CourseSlideEventNode[ActiveNodeID()].courseSlideElement[currentElementID].courseSlideElementText.textOverflow);
+        SetTextOverflow(FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>().currentModuleIndex].ModuleSlides[FileManager.fm.GetComponent<SlideController>().SelectedID].CourseSlideEventNode[ActiveNodeID()].courseSlideElement[currentElementID].courseSlideElementText.textOverflow);
 
         SetFontBestFit(FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>().currentModuleIndex].ModuleSlides[FileManager.fm.GetComponent<SlideController>().SelectedID].CourseSlideEventNode[ActiveNodeID()].courseSlideElement[currentElementID].courseSlideElementText.bestFit);
         font_best_fit_min.text = FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>().currentModuleIndex].ModuleSlides[FileManager.fm.GetComponent<SlideController>().SelectedID].CourseSlideEventNode[ActiveNodeID()].courseSlideElement[currentElementID].courseSlideElementText.bestFitMin.ToString();
@@ -485,7 +485,7 @@ public class SlideElementInspector : MonoBehaviour
             colorPickingText = false;
             colorPickingImage = true;
             colorPickerController.CurrentColor = image_color.color;
-            c1 = text_color.color;
+            c1 = image_color.color;
 
         }
     }
@@ -497,7 +497,7 @@ public class SlideElementInspector : MonoBehaviour
         colorPickingImage = false;
 
         
-        c2 = text_color.color;
+        c2 = colorPickerController.CurrentColor;
 
         if(c1 != c2)
         {

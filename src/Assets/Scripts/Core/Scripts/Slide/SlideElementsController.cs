@@ -57,10 +57,10 @@ public class SlideElementsController : MonoBehaviour
     {
         ClearData();
         DeselectElementEdit();
-        UpdateElementID();
     
         if (GetComponent<SlideController>().hasSelectedSlide())
         {
+            UpdateElementID();
             PopulateElements();
             HasSlideSelected(true);
         }
@@ -179,7 +179,7 @@ public class SlideElementsController : MonoBehaviour
         if (showInInspector)
         {
             ViewController.vc.SetDialogView(10);
-            FileManager.fm.GetComponent<SlideElementInspector>().UpdateTempElement(SelectedID, m, m.GetComponent<SlideElementItem>().elementType);
+            FileManager.fm.GetComponent<SlideElementInspector>().UpdateTempElement(SelectedID, scc.GetElementObject(SelectedID), m.GetComponent<SlideElementItem>().elementType);
             FileManager.fm.GetComponent<SlideElementInspector>().InitInspector();
         }
 
@@ -221,8 +221,9 @@ public class SlideElementsController : MonoBehaviour
         }
     }
 
-    public void ReorderElement()
+    public void ReorderElement(UnityEngine.UI.Extensions.ReorderableList.ReorderableListEventStruct drop)
     {
+        SelectedID = drop.FromIndex; SelectedMovedNewID = drop.ToIndex;
         ToggleReorder(false);
         Invoke("ReorderElementLate", 0.15f);
     }
