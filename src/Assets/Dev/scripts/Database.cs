@@ -1157,7 +1157,7 @@ public class Database : MonoBehaviour {
         string addr = WebServiceAddress + "UploadCourse";
 
         WWWForm form = new WWWForm();
-        form.AddField("filename", filePath.Split(new char[] { '\\' }).Last());
+        form.AddField("filename", filePath.Split(new char[] { '\\', '/' }).Last());
         form.AddField("data", Convert.ToBase64String(File.ReadAllBytes(filePath)));
         form.AddField("manifest", Convert.ToBase64String(File.ReadAllBytes(manifest)));
         Debug.Log("POSTING URL : " + addr);

@@ -82,7 +82,7 @@ public class FileManager : MonoBehaviour {
         MyIBTManager = FindObjectOfType<IBT_Engine>();
         if (myIBTCachePath == "")
         {
-            myIBTCachePath = Application.temporaryCachePath;
+            myIBTCachePath = Application.temporaryCachePath + "/";
         }
         ResetUndoRedo();
     }
