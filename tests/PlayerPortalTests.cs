@@ -191,6 +191,19 @@ public class PlayerPortalTests
     }
 
     [Fact]
+    public void P6_CourseMissingOnCourseHostLeavesUserOnDashboard()
+    {
+        using (new Session().LogIn("alice.martin@welvozo.org", "Safety2024!"))
+        {
+            Session.Rows<IBT_EnrolledCourseItem>(Ibt.enrolledCourseContainer, 2)[1].BTN_LaunchCourse();   // 1002: not on the course host
+            Assert.True(TestScene.RunUntil(() => Player.Log.Any(e => e.Contains("Course 1002 could not be downloaded"))));
+            Assert.Equal(2, Session.Rows<IBT_EnrolledCourseItem>(Ibt.enrolledCourseContainer, 2).Count);
+            Assert.True(Ibt.views[1].viewObj.activeInHierarchy);
+            Assert.False(PlayBack_Engine.p.ModuleMenuObj.activeInHierarchy);
+        }
+    }
+
+    [Fact]
     public void P7_RecordsShowDatesValidityModuleScoresAndTheDocument()
     {
         using (var s = new Session().LogIn("alice.martin@welvozo.org", "Safety2024!"))

@@ -551,6 +551,7 @@ public class FileManager : MonoBehaviour {
             if (uwr.result != UnityWebRequest.Result.Success)
             {
                 Debug.LogError("[FileManager] Course " + courseName + " could not be downloaded: " + uwr.error);
+                MyIBTManager.SetNav(0);
                 yield break;
             }
             File.WriteAllBytes(manifest, uwr.downloadHandler.data);
