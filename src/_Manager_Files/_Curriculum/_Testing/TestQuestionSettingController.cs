@@ -445,6 +445,7 @@ public class TestQuestionSettingController : MonoBehaviour
         FileManager.fm.dataSet.courseTestModule[FileManager.fm.GetComponent<TestQuestionController>().currentModuleIndex].CourseTestItem[tqli.SlideID].IncorrectResponse = inp_IncorrectResponse.text;
 
         tqli.SlideName = inp_QuestionItemName.text;
+        tqli.AnswerCount = GetAnswerCount().ToString();
 
         if (!canSendUpdate)
         {
