@@ -36,8 +36,7 @@ public class PlayerLabTests
             Assert.True(TestScene.RunUntil(() => Admin(lab.Admin_NORCATID).text == "N/A" && lab.Admin_BTNLogin.activeSelf));
             Player.Execute("type VirtualLab_Master.Admin_Login_WelvozoID WZ100577");
             Player.Execute("click VirtualLab_Master.Admin_BTNLogin");
-            Assert.True(TestScene.RunUntil(() => machines[0].pendingLoginKey == 2002));
-            Assert.False(File.Exists(QueueFile));
+            Assert.True(TestScene.RunUntil(() => machines[0].pendingLoginKey == 2002 && !File.Exists(QueueFile)));
             Player.Execute("call VirtualLab_LabItem#1.BTN_SelectLab");
             Assert.Equal("Viewing Lab: Room 204", lab.browsingLabText.text);
             Assert.Equal(2, Session.Rows<VirtualLab_PC>(lab.virtualPCContainer, 2).Count);
@@ -106,6 +105,7 @@ public class PlayerLabTests
         {
             xcUpdateUI ui = UnityEngine.Object.FindObjectOfType<xcUpdate>().xcUpdateUIManager;
             Assert.True(TestScene.RunUntil(() => ui.gameObject.activeInHierarchy && ui.UpdateContainer.gameObject.activeSelf));
+            Player.Frame();                                                                    // drawn (its Start has run) before it can be clicked
             Player.Execute("click Updater/UpdateUI/UpdateContainer/Update");
             Assert.True(TestScene.RunUntil(() => !ui.gameObject.activeInHierarchy));              // the Windows installer cannot start here: the code's failure path
             Assert.Equal("Windows 32", ui.windowsVersionText.text);

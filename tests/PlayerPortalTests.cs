@@ -323,13 +323,15 @@ public class PlayerPortalTests
     {
         using (new Session().LogIn("alice.martin@welvozo.org", "Safety2024!"))
         {
+            int before = Player.OpenedUrls.Count;
             foreach (string link in new[] { "BTN_Contact", "BTN_WelvozoURL", "BTN_Privacy_Policy", "BTN_Terms", "BTN_MyIBTURL", "BTN_SupportURL" })
                 Player.Execute("click masterView/" + link);
+            List<string> urls = Player.OpenedUrls.Skip(before).ToList();
             Assert.Equal(new[] { "https://training-centre.example/contact-us.html", "https://www.training-centre.example",
                 "https://training-centre.example/downloads/PrivacyPolicy.pdf", "https://www.training-centre.example/downloads/TermsConditions.pdf",
-                "https://portal.training-centre.example/" }, Player.OpenedUrls.Take(5));
-            Assert.StartsWith("mailto:support@training-centre.example?subject=Training%20Support&body=", Player.OpenedUrls[5]);
-            Assert.Contains("WZ100234", Player.OpenedUrls[5]);
+                "https://portal.training-centre.example/" }, urls.Take(5));
+            Assert.StartsWith("mailto:support@training-centre.example?subject=Training%20Support&body=", urls[5]);
+            Assert.Contains("WZ100234", urls[5]);
             Player.Execute("call IBT_Engine.NotificationModal \"Course saved\" \"Your progress was saved.\"");
             Assert.True(IBT_Modal._instance.modalView.activeInHierarchy);
             Assert.Equal("Course saved|Your progress was saved.", IBT_Modal._instance.titleText.text + "|" + IBT_Modal._instance.descText.text);
