@@ -82,7 +82,7 @@ public class FileManager : MonoBehaviour {
         MyIBTManager = FindObjectOfType<IBT_Engine>();
         if (myIBTCachePath == "")
         {
-            myIBTCachePath = Application.temporaryCachePath;
+            myIBTCachePath = Application.temporaryCachePath + "/";
         }
         ResetUndoRedo();
     }
@@ -552,6 +552,7 @@ public class FileManager : MonoBehaviour {
             if (uwr.result != UnityWebRequest.Result.Success)
             {
                 Debug.LogError("[FileManager] Course " + courseName + " could not be downloaded: " + uwr.error);
+                MyIBTManager.SetNav(0);
                 yield break;
             }
             File.WriteAllBytes(manifest, uwr.downloadHandler.data);
