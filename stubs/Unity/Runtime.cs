@@ -327,8 +327,7 @@ namespace UnityEngine
             if (lastFrameTime == 0) Time.deltaTime = 1f / 30f;
             lastFrameTime = now;
             Input.BeginFrame();
-            foreach (Behaviour b in behaviours.ToList())
-                if (!started.Contains(b) && !b.destroyed && b.isActiveAndEnabled && awoken.Contains(b)) { started.Add(b); Send(b, "Start"); }
+            StartPending();
             foreach (Behaviour b in behaviours.ToList())
                 if (started.Contains(b) && !b.destroyed && b.isActiveAndEnabled) Send(b, "Update");
             RunInvokes();
@@ -343,6 +342,12 @@ namespace UnityEngine
             foreach (var kv in timedDestroy.Where(k => k.Key <= Now).ToList()) { timedDestroy.Remove(kv); pendingDestroy.Add(kv.Value); }
             foreach (Object o in pendingDestroy.ToList()) DestroyNow(o);
             pendingDestroy.Clear();
+        }
+        /// <summary>Start, before anything else of the frame reaches them, for the behaviours enabled since the last frame.</summary>
+        internal static void StartPending()
+        {
+            foreach (Behaviour b in behaviours.ToList())
+                if (!started.Contains(b) && !b.destroyed && b.isActiveAndEnabled && awoken.Contains(b)) { started.Add(b); Send(b, "Start"); }
         }
         internal static void Broadcast(string message, params object[] args)
         {
