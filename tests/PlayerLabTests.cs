@@ -57,6 +57,16 @@ public class PlayerLabTests
     }
 
     [Fact]
+    public void P20_LabMachineSignsInTheLearnerTheAdminSignedInThere()
+    {
+        using (var s = new Session("player", "--lab"))
+        {
+            s.Post("LabAdminLogin", "u", "larry.admin@welvozo.org", "p", "LabAdmin#1", "hostname", "LABA-PC01", "welvozoID", "WZ100234");
+            Assert.True(TestScene.RunUntil(() => Session.Ibt.masterView.activeInHierarchy && Session.Ibt.userWelcomeText.text.Contains("Alice Martin")));
+        }
+    }
+
+    [Fact]
     public void P21_SaveMadeWhileServerIsDownReachesItOnceBack()
     {
         using (var s = new Session())

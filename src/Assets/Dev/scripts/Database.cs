@@ -977,6 +977,7 @@ public class Database : MonoBehaviour {
 				bytes = image.EncodeToJPG();
 			}
 			File.WriteAllBytes(fPath + fName, bytes);
+			if (onWWWImageReady != null) { onWWWImageReady(cID, image); }
 		}
 
 		imgCounter--;
@@ -997,6 +998,9 @@ public class Database : MonoBehaviour {
 		{
 			IBT_EnrolledCourseItem EnrolledCourseItem = obj as IBT_EnrolledCourseItem;
 			this.onWWWImageReady += EnrolledCourseItem.OnImageUpdate;
+		}else if (obj is IBT_CourseItem)
+		{
+			this.onWWWImageReady += ((IBT_CourseItem)obj).OnImageUpdate;
 		}else if (obj is IBT_Engine)
 		{
 			this.onWWWImageDownloadCompleted += ((IBT_Engine)obj).onImagesDownloaded;

@@ -459,6 +459,8 @@ public class IBT_Engine : MonoBehaviour
         sc.SetPath(Application.persistentDataPath + "/settings.xc");
         sc.LoadAll();
 
+        if (FileManager.fm.isLabMachine) InvokeRepeating("CheckForRemoteLogin", 1f, 10f);
+
         if (FileManager.fm.useTestUser)
         {
             IF_username.text = FileManager.fm.useTestUserLogin;
@@ -1105,6 +1107,7 @@ public class IBT_Engine : MonoBehaviour
 
         FileManager.fm.UpdateTrainingLabMachine("Available", "0", "0");
         CancelInvoke("CheckForRemoteCommand");
+        if (FileManager.fm.isLabMachine) InvokeRepeating("CheckForRemoteLogin", 1f, 10f);
 
         ClearProfileImages();
     }
@@ -1503,6 +1506,11 @@ public class IBT_Engine : MonoBehaviour
     public void CheckForRemoteCommand()
     {
         database.callWS("CheckForRemoteCommand", new object[] { });
+    }
+
+    void CheckForRemoteLogin()
+    {
+        database.callWS("getRemoteLogin", new object[] { FileManager.fm.labserial });
     }
 
     public void BTN_Refresh()
