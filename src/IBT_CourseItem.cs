@@ -146,7 +146,7 @@ public class IBT_CourseItem : MonoBehaviour
     }
 
     // Convert from minutes to min/h:min/days:hours:min
-    public string ConvertCourseTime(string courseDuration_)
+    public static string ConvertCourseTime(string courseDuration_)
     {
         decimal tempvl;
         tempvl = 0;
@@ -255,7 +255,7 @@ public class IBT_CourseItem : MonoBehaviour
     }
 
     // Convert from months to days/mon/year
-    public string ConvertCourseValidity(string courseValidity_)
+    public static string ConvertCourseValidity(string courseValidity_)
     {
         decimal tempvl;
         tempvl = 0;

@@ -79,10 +79,10 @@ public class IBT_EnrolledCourseItem : MonoBehaviour
         courseName.text = coursename;
         courseImg.texture = courseimg;
 
-        courseValidityText.text = ConvertCourseValidity(coursevalidity);
+        courseValidityText.text = IBT_CourseItem.ConvertCourseValidity(coursevalidity);
         courseValidity.SetActive(courseValidityText.text != "");
 
-        courseDurationText.text = ConvertCourseTime(courseduration);
+        courseDurationText.text = IBT_CourseItem.ConvertCourseTime(courseduration);
         courseDuration.SetActive(courseDurationText.text != "");
 
         int modules, completed;
@@ -134,34 +134,5 @@ public class IBT_EnrolledCourseItem : MonoBehaviour
     public void BTN_LaunchCourse()
     {
         IBT_Engine.ibte.LaunchCourse(this.id, this.loginid, this.pid);
-    }
-
-    // Convert from minutes to min/h:min/days:hours (a day of 8 hours), as IBT_CourseItem does
-    string ConvertCourseTime(string courseDuration_)
-    {
-        decimal minutes;
-        decimal.TryParse(courseDuration_, out minutes);
-
-        int days = (int)(minutes / 480);
-        int hours = (int)((minutes - days * 480) / 60);
-        int mins = (int)Math.Ceiling(minutes - days * 480 - hours * 60);
-
-        string ret_val = "";
-        if (days > 0) { ret_val += days + (days == 1 ? " day " : " days "); }
-        if (hours > 0) { ret_val += hours + (mins > 0 ? " h " : (hours == 1 ? " hour " : " hours ")); }
-        if (mins > 0) { ret_val += mins + " min"; }
-        return ret_val.Trim();
-    }
-
-    // Convert from months to years, as IBT_CourseItem does
-    string ConvertCourseValidity(string courseValidity_)
-    {
-        decimal years;
-        decimal.TryParse(courseValidity_, out years);
-        years = years / 12;
-
-        if (years == 50) { return " Does not expire"; }
-        if (years == 0) { return ""; }
-        return " Valid for " + years + (years > 1 ? " years" : " year");
     }
 }
