@@ -22,6 +22,7 @@ namespace UnityEngine
             if (srcRoot == null)
             {
                 Object copy = (Object)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
+                copy.Renew();
                 return copy;
             }
             var map = new Dictionary<Object, Object>();

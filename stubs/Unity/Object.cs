@@ -13,11 +13,10 @@ namespace UnityEngine
     {
         [NonSerialized] internal bool destroyed;
         [NonSerialized] string objName;
-        [NonSerialized] readonly int instanceId = ++nextId;
+        [NonSerialized] int instanceId = ++nextId;
         static int nextId;
 
         public virtual string name { get { return objName; } set { objName = value; } }
-        public int GetInstanceID() { return instanceId; }
 
         internal static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
         public static bool operator ==(Object x, Object y)
@@ -30,6 +29,8 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return !IsNull(o); }
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
         public override int GetHashCode() { return instanceId; }
+        /// <summary>A copy made by Instantiate is a new object.</summary>
+        internal void Renew() { instanceId = ++nextId; }
         public override string ToString() { return (name ?? "") + " (" + GetType().FullName + ")"; }
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
@@ -80,12 +81,10 @@ namespace UnityEngine
             active = value;
             if (was != activeInHierarchy) Runtime.ActivationChanged(this, !was);
         }
-        public bool CompareTag(string t) { return tag == t; }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
-        public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
+        internal T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
@@ -98,7 +97,7 @@ namespace UnityEngine
             list.AddRange(g.GetComponents<T>());
             foreach (Transform c in g.transform) Collect(c.gameObject, list, includeInactive);
         }
-        public T GetComponentInParent<T>()
+        internal T GetComponentInParent<T>()
         {
             for (Transform t = tr; t != null; t = t.parent) { T c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
             return default(T);
@@ -120,7 +119,6 @@ namespace UnityEngine
             return Runtime.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
         public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
         public static GameObject[] FindGameObjectsWithTag(string tag) { return Runtime.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
     }
 
@@ -134,11 +132,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return go == null ? default(T) : go.GetComponent<T>(); }
         public Component GetComponent(Type type) { return go?.GetComponent(type); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-        public bool CompareTag(string t) { return go.tag == t; }
         /// <summary>What `show` prints for this component (its text, value, state), or null.</summary>
         internal virtual string Describe() { return null; }
     }
@@ -149,7 +143,6 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
         Vector3 localPos;
         public Vector3 localScale = Vector3.one;
-        public Quaternion localRotation = Quaternion.identity;
         /// <summary>`show` prints a scale other than 1 (a shrunk or mirrored object).</summary>
         internal override string Describe()
         {
@@ -158,7 +151,7 @@ namespace UnityEngine
         }
 
         public Transform parent { get { return parentT; } set { SetParent(value); } }
-        public Transform root { get { return parentT == null ? this : parentT.root; } }
+        internal Transform root { get { return parentT == null ? this : parentT.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
@@ -174,7 +167,6 @@ namespace UnityEngine
             if (worldPositionStays) position = world;
             if (was != go.activeInHierarchy) Runtime.ActivationChanged(go, !was);
         }
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
         public Transform Find(string n)
         {
             Transform t = this;
@@ -186,7 +178,7 @@ namespace UnityEngine
             return t;
         }
         public int GetSiblingIndex() { return parentT == null ? Runtime.SceneRoots().IndexOf(go) : parentT.children.IndexOf(this); }
-        public void SetSiblingIndex(int index)
+        internal void SetSiblingIndex(int index)
         {
             if (parentT == null) return;
             parentT.children.Remove(this);
@@ -194,7 +186,6 @@ namespace UnityEngine
         }
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void DetachChildren() { foreach (Transform c in children.ToList()) c.SetParent(null); }
 
         public virtual Vector3 localPosition { get { return localPos; } set { localPos = value; } }
         public Vector3 position
@@ -202,8 +193,7 @@ namespace UnityEngine
             get { return parentT == null ? localPosition : parentT.position + localPosition; }
             set { localPosition = parentT == null ? value : value - parentT.position; }
         }
-        public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
-        public Vector3 lossyScale
+        internal Vector3 lossyScale
         {
             get { Vector3 s = parentT == null ? Vector3.one : parentT.lossyScale; return new Vector3(s.x * localScale.x, s.y * localScale.y, s.z * localScale.z); }
         }
@@ -271,12 +261,6 @@ namespace UnityEngine
             fourCornersArray[2] = new Vector3(p.x + r.xMax * s.x, p.y + r.yMax * s.y, p.z);
             fourCornersArray[3] = new Vector3(p.x + r.xMax * s.x, p.y + r.yMin * s.y, p.z);
         }
-        public void SetSizeWithCurrentAnchors(int axis, float size)
-        {
-            Vector2 s = ParentSize;
-            if (axis == 0) sizeDelta = new Vector2(size - (anchorMax.x - anchorMin.x) * s.x, sizeDelta.y);
-            else sizeDelta = new Vector2(sizeDelta.x, size - (anchorMax.y - anchorMin.y) * s.y);
-        }
     }
 
     public class Behaviour : Component
@@ -287,7 +271,7 @@ namespace UnityEngine
             get { return isEnabled; }
             set { if (isEnabled == value) return; isEnabled = value; Runtime.EnabledChanged(this); }
         }
-        public bool isActiveAndEnabled { get { return isEnabled && go != null && go.activeInHierarchy; } }
+        internal bool isActiveAndEnabled { get { return isEnabled && go != null && go.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour

@@ -129,7 +129,7 @@ namespace UnityEngine.UI.Extensions
         [NonSerialized] float dragged;
         [NonSerialized] bool dragging;
 
-        ReorderableList List { get { return transform.parent == null ? null : transform.parent.GetComponentInParent<ReorderableList>(); } }
+        ReorderableList List { get { return transform.parent == null ? null : transform.parent.gameObject.GetComponentInParent<ReorderableList>(); } }
 
         /// <summary>Drags the row by dy pixels (up is positive, as on screen).</summary>
         internal void Drag(float dy)
@@ -218,7 +218,7 @@ public class QRCodeEncodeController : MonoBehaviour
 {
     public delegate void QREncodeFinished(Texture2D tex);
     public event QREncodeFinished onQREncodeFinished;
-    public int pixelsPerModule = 10;
+    const int pixelsPerModule = 10;
 
     [NonSerialized] string encoded;
 

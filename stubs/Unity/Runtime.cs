@@ -35,8 +35,8 @@ namespace UnityEngine
     {
         internal Func<bool> doneCheck = () => true;
         internal Func<float> progressCheck;
-        public bool isDone { get { return doneCheck(); } }
-        public float progress { get { return isDone ? 1f : progressCheck == null ? 0f : progressCheck(); } }
+        internal bool isDone { get { return doneCheck(); } }
+        internal float progress { get { return isDone ? 1f : progressCheck == null ? 0f : progressCheck(); } }
     }
 
     internal static class Runtime
