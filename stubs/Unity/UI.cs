@@ -53,7 +53,7 @@ namespace UnityEngine.UI
     public class RawImage : MaskableGraphic
     {
         public Texture texture;
-        internal override string Describe() { return IsNull(texture) ? null : "texture " + (texture.name ?? ""); }
+        internal override string Describe() { return IsNull(texture) ? null : ("texture " + texture.name + " " + texture.width + "x" + texture.height).Replace("  ", " "); }
     }
 
     // ---------- selectables ----------

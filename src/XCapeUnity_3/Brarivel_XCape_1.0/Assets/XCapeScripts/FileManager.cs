@@ -525,8 +525,8 @@ public class FileManager : MonoBehaviour {
             {
                 if (ec.courseNameID == courseName)
                 {
-                    CourseValidity = ec.coursevalidity;
-                    CourseDuration = ec.courseduration;
+                    CourseValidity = IBT_CourseItem.ConvertCourseValidity(ec.coursevalidity).Trim();
+                    CourseDuration = IBT_CourseItem.ConvertCourseTime(ec.courseduration);
                 }
             }
         }
