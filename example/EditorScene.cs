@@ -299,6 +299,8 @@ public static partial class Scenes
         Wire(te, "event_Holder", Obj("Events", p3).transform);
         Wire(te, "event_Node_Obj", Prefab("EventNode", typeof(Slider), typeof(TimelineEventNode)));
         te.videoComponentAsset = videoAsset;
+        Wire(te, "backgroundColor", new Color(0.15f, 0.15f, 0.15f));        // a light wave on a dark ground
+        Wire(te, "waveformColor", new Color(0.4f, 0.8f, 1f));
         GameObject tests = Obj("TestSettings", p3);
         On(Ui<Toggle>(tests, "TestQuestion", te, "testQuestionToggle").onValueChanged, te, "ToggleTestQuestionBtn");
         On(Ui<Toggle>(tests, "FinalTest", te, "testFinalTestToggle").onValueChanged, te, "ToggleFinalTestBtn");
@@ -417,8 +419,10 @@ public static partial class Scenes
         Btn(text, "Italic", sei, "SetFontItalic", true, sei, "b_italcizeTextBut");
         Btn(text, "Bullets", sei, "SetFontBulletMode", true, sei, "b_bulletPointToggle");
         Wire(sei, "text_color", Btn(text, "TextColor", sei, "ColorPicker", true).gameObject.AddComponent<Image>());
-        Field(text, "FontSize", sei, "SetFontSizeValue", sei, "fontsize_input");
-        Field(text, "LineSpacing", sei, "SetFontLineSpacingValue", sei, "fontspacing_input");
+        // a number field's label: dragging it sideways changes the value
+        InputField Number(InputField f) { Obj("Label", f.gameObject, typeof(Text), typeof(DraggableInputLabel)).GetComponent<Text>().text = f.name; return f; }
+        Number(Field(text, "FontSize", sei, "SetFontSizeValue", sei, "fontsize_input", true));
+        Number(Field(text, "LineSpacing", sei, "SetFontLineSpacingValue", sei, "fontspacing_input", true));
         string[] alignX = { "b_font_align_left", "b_font_align_center", "b_font_align_right" }, alignY = { "b_font_align_top", "b_font_align_mid", "b_font_align_bottom" };
         for (int i = 0; i < 3; i++) { Btn(text, alignX[i], sei, "SetFontAlignmentX", i, sei); Btn(text, alignY[i], sei, "SetFontAlignmentY", i, sei); }
         Dropdown overflow = Ui<Dropdown>(text, "Overflow", sei, "dd_text_overflow");
@@ -426,11 +430,11 @@ public static partial class Scenes
         On(overflow.onValueChanged, sei, "UpdateTextOverflow");
         On(Ui<Toggle>(text, "BestFit", sei, "tog_font_best_fit").onValueChanged, sei, "UpdateFontBestFit");
         GameObject bestFitSizes = Ui<CanvasGroup>(text, "BestFitSizes", sei, "bestfit_container").gameObject;
-        Field(bestFitSizes, "BestFitMin", sei, "UpdateBestFitMinSize", sei, "font_best_fit_min", true);
-        Field(bestFitSizes, "BestFitMax", sei, "UpdateBestFitMaxSize", sei, "font_best_fit_max", true);
+        Number(Field(bestFitSizes, "BestFitMin", sei, "UpdateBestFitMinSize", sei, "font_best_fit_min", true));
+        Number(Field(bestFitSizes, "BestFitMax", sei, "UpdateBestFitMaxSize", sei, "font_best_fit_max", true));
         GameObject rect = Obj("Rect", content);
         foreach (string f in new[] { "PosX", "PosY", "Width", "Height", "MinX", "MinY", "MaxX", "MaxY", "PivotX", "PivotY", "ScaleX", "ScaleY" })
-            Field(rect, f, sei, "Update" + f, sei, char.ToLower(f[0]) + f.Substring(1), true);
+            Number(Field(rect, f, sei, "Update" + f, sei, char.ToLower(f[0]) + f.Substring(1), true));
         On(Ui<Toggle>(rect, "AspectLock", sei, "aspectToggle").onValueChanged, sei, "UpdateAspectToggle");
         Btn(rect, "MirrorX", sei, "ToggleMirrorElementX");
         Btn(rect, "MirrorY", sei, "ToggleMirrorElementY");

@@ -18,10 +18,7 @@ public static class Program
         }
         Scenes.Build(args);
         string script = args.Skip(1).FirstOrDefault(a => !a.StartsWith("--"));
-        using (TextReader input = script == null ? Console.In : new StreamReader(script))
-        {
-            Player.Run(input);
-        }
+        Player.Run(script == null ? Console.In : new StreamReader(script));     // Console.In stays open: its reader may be waiting for a line
         return 0;
     }
 }

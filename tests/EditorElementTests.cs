@@ -111,8 +111,8 @@ public class EditorElementTests
     [Fact]
     public void E11_InspectorEditsReachDataAndCanvas()
     {
-        string dir = TestScene.Dir;
         CourseSlideElement element = NewElement(0);
+        string dir = TestScene.Dir;
         CourseSlideElementText text = element.courseSlideElementText;
         TMP_Text shown = OnCanvas<SlideTextElement>(TextEl).textInputContainer.textComponent;
         TestScene.Do("set " + Text + "FontWeight 1");
@@ -133,6 +133,8 @@ public class EditorElementTests
         TestScene.Do("type " + Rect + "PosX 40", "type " + Rect + "ScaleY 2");
         Assert.Equal((40f, 2f), (element.courseSlideRectData.PosX, element.courseSlideRectData.ScaleY));
         Assert.Equal((40f, 2f), (OnCanvas<RectTransform>(TextEl).anchoredPosition.x, OnCanvas<RectTransform>(TextEl).localScale.y));
+        TestScene.Do("pointer drag " + Rect + "PosX/Label 100 0");                              // the field's label dragged right
+        Assert.Equal((45f, 45f), (element.courseSlideRectData.PosX, OnCanvas<RectTransform>(TextEl).anchoredPosition.x));
 
         // an image element: its picture and size, its interaction
         TestScene.Do("call SlideElementsController.AddNewElement 1", "pointer down " + ImageEl, "pointer up " + ImageEl);

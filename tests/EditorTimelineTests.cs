@@ -81,6 +81,7 @@ public class EditorTimelineTests
         Assert.Equal("0:02 min", EditorCourse.Text("TimelineEditor.clip_Total_Time"));
         RawImage wave = Player.Resolve("TimelineEditor.wave_RawImg").GetComponent<RawImage>();
         Assert.True(TestScene.RunUntil(() => wave.texture != null && wave.texture.width == 2048, 1));       // the waveform
+        Assert.True(StbImageSharp.ImageResult.FromMemory(((Texture2D)wave.texture).EncodeToPNG()).Data.Distinct().Count() > 2);   // drawn: not black on black
 
         // a keyframe at 1 s with a text element of its own, copied and pasted at 1.5 s
         string scrub = "set TimelineEditor/Scrubber/Scrubber(Clone) ";

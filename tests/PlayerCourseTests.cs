@@ -114,8 +114,8 @@ public class PlayerCourseTests : IDisposable
         Do("set ToolbarDesktop/s_Scrubber 0.8");
         Assert.Contains("Step 3: Act and report", Player.Show("ViewPanel"));
 
+        Assert.True(TestScene.RunUntil(() => Record(9201).PageNumber == 4));
         Assert.Equal(new[] { 1, 2, 3, 4 }, service.State.PageSaves.Where(s => s.ScratchPadKey == 9201 && s.Applied).Select(s => s.PageNumber));
-        Assert.Equal(4, Record(9201).PageNumber);
         Do("click ToolbarDesktop/menuHomeButton");                                      // home: the module menu
         Assert.True(Menu.gameObject.activeInHierarchy && !P.isPlaying);
         Do("click ModuleMenu/playbackQuit");                                            // stop: back to the dashboard
@@ -137,7 +137,7 @@ public class PlayerCourseTests : IDisposable
         Assert.False(Tbc.IndexViewObj.activeSelf);
         Assert.Equal("Hazard signs", Slide);
         Assert.Equal("2 / 3", Tbc.slideCountText.text);
-        Assert.Contains(service.State.PageSaves, s => s.ScratchPadKey == 9102 && s.PageNumber == 2 && s.Applied);
+        Assert.True(TestScene.RunUntil(() => service.State.PageSaves.Any(s => s.ScratchPadKey == 9102 && s.PageNumber == 2 && s.Applied)));
 
         Do("click ToolbarDesktop/previous_BTN");                                        // back to the bundle slide
         Assert.True(TestScene.RunUntil(() => Slide == "Forklift scene"));
@@ -167,8 +167,8 @@ public class PlayerCourseTests : IDisposable
         Do("click Continue");                                                           // the last slide: the module is done
         Assert.True(TestScene.RunUntil(() => Menu.gameObject.activeInHierarchy && Items.Count == 3));
         Assert.True(Data.courseModule[0].ModuleSlides[4].SlideCompleted);
+        Assert.True(TestScene.RunUntil(() => Record(9201).Completed == 1));
         Assert.Contains(service.State.TestRecords, r => r.ScratchPadKey == 9201 && r.PassCode == "C" && r.Applied);
-        Assert.Equal(1, Record(9201).Completed);
         Assert.Empty(Player.Errors);
     }
 
@@ -183,12 +183,11 @@ public class PlayerCourseTests : IDisposable
         Assert.Equal("60%", Tdc.BeginPercentRequired.text);
         Do("click Tests/BeginView/Begin");
         Answer(1, 0, 1);                                                                // right, wrong, right
-        Assert.True(TestScene.RunUntil(() => service.State.TestRecords.Count == 1));
+        Assert.True(TestScene.RunUntil(() => Record(9103).Completed == 1));
         Assert.Equal("PASSED", Tdc.resultTitle.text);
         Assert.Equal("x 100 = 66%", Tdc.FSText.text);
         WebService.TestRecord saved = service.State.TestRecords.Last();
         Assert.Equal((9103, 3, 2, "P", true), (saved.ScratchPadKey, saved.Asked, saved.Correct, saved.PassCode, saved.Applied));
-        Assert.Equal(1, Record(9103).Completed);
 
         Do("click Tests/ResultsViews/OK");                                              // passed, not perfect: review
         Assert.Equal("Final Test Review", Tdc.reviewTitle.text);
@@ -298,7 +297,7 @@ public class PlayerCourseTests : IDisposable
         Assert.Equal(new[] { true, true, true, false, false }, Data.courseModule[0].ModuleSlides.Select(s => s.SlideCompleted));
         Do("click continueButtonObject");
         Assert.Equal("Three steps", Slide);
-        Assert.Equal(4, Record(9201).PageNumber);
+        Assert.True(TestScene.RunUntil(() => Record(9201).PageNumber == 4));
         Assert.Empty(Player.Errors);
     }
 

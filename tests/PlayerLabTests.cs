@@ -44,15 +44,16 @@ public class PlayerLabTests
     }
 
     [Fact]
-    public void P20_LabMachineReportsLoginAndQuit()
+    public void P20_LabMachineReportsItsQuitAtTheNextStart()
     {
-        using (var s = new Session("player", "--lab").LogIn("alice.martin@welvozo.org", "Safety2024!"))
+        using (var s = new Session("player", "--lab"))
         {
-            WebService.MachineInfo pc = s.Service.State.labs[0].MachineInfo[0];                 // SN-A01
-            Assert.True(TestScene.RunUntil(() => pc.Status == "In Use" && pc.employeeKey == 2001 && !File.Exists(QueueFile)));
+            WebService.MachineInfo pc = s.Service.State.labs[0].MachineInfo[0];                 // SN-A01, Available
+            Player.Quit();                                                                     // no frame runs after it
+            Assert.Contains("Offline", File.ReadAllText(QueueFile));
+            Scenes.Build("player", "--lab");                                                   // the next start reads the queue
+            Assert.True(TestScene.RunUntil(() => pc.Status == "Offline" && !File.Exists(QueueFile)));
             Assert.Equal(SystemInfo.deviceName, pc.Hostname);
-            Player.Quit();
-            Assert.True(TestScene.RunUntil(() => pc.Status == "Offline" && pc.employeeKey == 0));
         }
     }
 

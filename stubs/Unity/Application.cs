@@ -54,14 +54,15 @@ namespace UnityEngine
     {
         static HashSet<KeyCode> held = new HashSet<KeyCode>(), last = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> next = new HashSet<KeyCode>();
-        internal static bool mouseHeld, mouseWasHeld, mouseNext;
+        internal static bool mouseHeld, mouseWasHeld, mouseNext, mousePressed;    // pressed: since the last frame, if only for a moment
         internal static Vector3 mousePos;
         internal static void BeginFrame()
         {
             last = held;
             held = new HashSet<KeyCode>(next);
             next.Clear();
-            mouseWasHeld = mouseHeld;
+            mouseWasHeld = mouseHeld || mousePressed;
+            mousePressed = false;
             mouseHeld = mouseNext;
         }
         public static bool GetKey(KeyCode key) { return held.Contains(key); }

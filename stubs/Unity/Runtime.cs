@@ -57,13 +57,13 @@ namespace UnityEngine
         internal static double lastFrameTime;
         internal static double Now { get { return clock.Elapsed.TotalSeconds; } }
 
-        internal sealed class InvokeEntry { public MonoBehaviour owner; public string method; public double due; public float repeat; }
+        internal sealed class InvokeEntry { public MonoBehaviour owner; public string method; public double due; public float repeat; public int frame; }
 
         internal static void Reset()
         {
             foreach (GameObject g in all.ToList()) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
             all.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear(); timedDestroy.Clear();
-            awoken.Clear(); started.Clear(); enabledCalled.Clear(); errors.Clear(); loading = 0;
+            awoken.Clear(); started.Clear(); enabledCalled.Clear(); errors.Clear(); loading = 0; lastFrameTime = Now;
         }
 
         // ---------- registry ----------
@@ -300,14 +300,14 @@ namespace UnityEngine
         // ---------- invokes ----------
         internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
         {
-            invokes.Add(new InvokeEntry { owner = owner, method = method, due = Now + Math.Max(0f, time), repeat = repeat });
+            invokes.Add(new InvokeEntry { owner = owner, method = method, due = lastFrameTime + Math.Max(0f, time), repeat = repeat, frame = frame });
         }
         internal static void CancelInvoke(MonoBehaviour owner, string method) { invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method)); }
         internal static bool IsInvoking(MonoBehaviour owner, string method) { return invokes.Any(i => i.owner == owner && i.method == method); }
         static void RunInvokes()
         {
-            double now = Now;
-            foreach (InvokeEntry e in invokes.Where(i => i.due <= now).ToList())
+            double now = lastFrameTime;      // the frame's time: it stands still within a frame
+            foreach (InvokeEntry e in invokes.Where(i => i.due <= now && i.frame != frame).ToList())
             {
                 if (!invokes.Contains(e)) continue;
                 if (e.repeat > 0) e.due = now + e.repeat; else invokes.Remove(e);
@@ -321,6 +321,7 @@ namespace UnityEngine
         // ---------- the frame ----------
         internal static void Frame()
         {
+            EndOfFrame();       // what input destroyed between frames is gone before this frame runs anything
             frame++;
             double now = Now;
             Time.deltaTime = (float)Math.Min(0.1, Math.Max(0.0, now - lastFrameTime));
@@ -339,6 +340,10 @@ namespace UnityEngine
                 if (started.Contains(b) && !b.destroyed && b.isActiveAndEnabled) Send(b, "OnGUI");
             GUI.EndFrame();
             RunCoroutines(true);
+            EndOfFrame();
+        }
+        static void EndOfFrame()
+        {
             foreach (var kv in timedDestroy.Where(k => k.Key <= Now).ToList()) { timedDestroy.Remove(kv); pendingDestroy.Add(kv.Value); }
             foreach (Object o in pendingDestroy.ToList()) DestroyNow(o);
             pendingDestroy.Clear();
