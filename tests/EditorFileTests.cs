@@ -89,6 +89,23 @@ public class EditorFileTests
     }
 
     [Fact]
+    public void E1_ClosingOrReplacingTheCourseDropsItsSlideSelection()
+    {
+        string folder = EditorCourse.Open();
+        EditorCourse.Slide(0, 1);
+        Player.Run(0.35);
+        Menu("_File 4");
+        Assert.False(Player.Resolve("Toolbar/Save").GetComponent<Button>().interactable || Player.Resolve("Toolbar/Play").GetComponent<Button>().interactable);
+        Menu("_File 1", "pick " + folder);
+        EditorCourse.Slide(0, 1);
+        Player.Run(0.35);
+        Menu("_File 0");
+        Assert.Empty(Fm.dataSet.courseModule);
+        Assert.False(FileManager.fm.GetComponent<SlideController>().hasSelectedSlide());
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
     public void E1_OpeningAFolderWithoutACourseFileShowsAnError()
     {
         TestScene.Build("editor");

@@ -43,4 +43,16 @@ public class EditorStartTests
         EditorFileTests.Menu("_Edit 7");
         Assert.False(ElementAlignmentTools.sharedInstance.snappingEnabled);
     }
+
+    [Fact]
+    public void E14_SlideInspectorShowsTheSelectedSlide()
+    {
+        EditorCourse.Open();
+        CourseModuleSlide slide = EditorCourse.Slide(0, 1);
+        Player.Run(0.35);
+        EditorFileTests.Menu("_Window 2");
+        Assert.Equal(new[] { slide.SlideName, "Slide 2 of 5", slide.CourseSlideEventNode.Count + " Event Nodes" },
+            new[] { "slideName", "slideNumber", "slideNodes" }.Select(f => EditorCourse.Text("SlideInspector/Properties/" + f)));
+        Assert.Empty(Player.Errors);
+    }
 }

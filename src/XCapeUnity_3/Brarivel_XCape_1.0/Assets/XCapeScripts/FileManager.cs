@@ -254,7 +254,11 @@ public class FileManager : MonoBehaviour {
             activeFile = false;
             fileChanged = false;
             ResetUndoRedo();
-            if (editorBuild) { ViewController.vc.resetViews(); }
+            if (editorBuild)
+            {
+                GetComponent<SlideController>().DeselectSlideEdit();    // the selection belonged to the course that went away
+                ViewController.vc.resetViews();
+            }
             if (OnRefresh != null) { OnRefresh(); }
             UpdateToolbar();
         });
@@ -267,6 +271,7 @@ public class FileManager : MonoBehaviour {
         ResetUndoRedo();
         if (editorBuild)
         {
+            GetComponent<SlideController>().DeselectSlideEdit();
             ViewController.vc.CloseAllViews();
             ViewController.vc.SetView(1);
         }

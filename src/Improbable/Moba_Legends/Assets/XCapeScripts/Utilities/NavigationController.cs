@@ -382,7 +382,7 @@ public class NavigationController : MonoBehaviour {
             case 2:
                 print("<color=magenta>MENU:</color><color=white><WINDOW > SLIDE INSPECTOR></color>");
                 ViewController.vc.SetView(8);
-                FileManager.fm.GetComponent<SlideElementInspector>().InitInspector();
+                FileManager.fm.GetComponent<SlidePropertiesInspector>().InitInspector();
                 break;
             case 3: //<Element Inspector>
                 print("<color=magenta>MENU:</color><color=white><WINDOW > ELEMENT INSPECTOR></color>");
