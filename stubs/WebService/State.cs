@@ -6,14 +6,6 @@ using System.Text.Json;
 
 namespace WebService;
 
-/// <summary>Billing stand-in. No request ever charges anything. Only a test's own in-process code may set
-/// AcceptPayments, to see the paid path (a well-formed payment then enrols the user); nothing over HTTP, no
-/// environment variable and no file sets it.</summary>
-public static class Billing
-{
-    public static bool AcceptPayments;
-}
-
 public sealed class ServiceState
 {
     // ---- seed data (changed by the calls) ----
@@ -65,9 +57,6 @@ public sealed class ServiceState
     public MachineInfo? Machine(string serial, string hostname) =>
         labs.SelectMany(l => l.MachineInfo).FirstOrDefault(m => serial != "" && m.serial == serial)
         ?? labs.SelectMany(l => l.MachineInfo).FirstOrDefault(m => hostname != "" && string.Equals(m.Hostname, hostname, StringComparison.OrdinalIgnoreCase));
-
-    public int NextScratchKey() => users.SelectMany(u => u.enrolments).SelectMany(e => e.scratchPadRecord).Select(r => r.ScratchPadKey).DefaultIfEmpty(9000).Max() + 1;
-    public int NextLoginId() => users.SelectMany(u => u.enrolments).Select(e => int.TryParse(e.loginid, out var n) ? n : 0).DefaultIfEmpty(40000).Max() + 1;
 }
 
 /// <summary>A user: sign-in password, the EmployeeProfile fields, enrolments and training records.</summary>
@@ -153,4 +142,4 @@ public sealed record PageSave(DateTime At, int ScratchPadKey, int ModuleID, int 
 public sealed record TestRecord(DateTime At, int ScratchPadKey, int ModuleID, string QuestionData, int Asked, int Correct, string PassCode, bool Applied);
 public sealed record Feedback(DateTime At, string WelvozoID, string CourseName, int Module, int Slide, string Text);
 public sealed record UploadedCourse(DateTime At, string FileName, byte[] Data, byte[] Manifest, string CourseName, int Upload);
-public sealed record PaymentRequest(DateTime At, string PaymentData, int EmployeeKey, List<string> CourseIDs, double Amount, bool Valid, string Message);
+public sealed record PaymentRequest(string PaymentData, int EmployeeKey, List<string> CourseIDs, bool Valid, string Message);

@@ -98,7 +98,7 @@ public static class WebServiceHost
     }
 }
 
-/// <summary>The web service calls (notes/code-G3.md section 10.1).</summary>
+/// <summary>The web service calls.</summary>
 sealed class Calls(ServiceState state, string dataDir)
 {
     const string Svc = "/Svc/ws.asmx/";
@@ -272,14 +272,7 @@ sealed class Calls(ServiceState state, string dataDir)
     object LabMachineUpdate(string serial, string hostname, string status, string scratchKey, string employeeKey)
     {
         var m = state.Machine(serial, hostname);
-        if (m == null)
-        {   // a machine reporting for the first time joins the first lab, at the next free place of its grid
-            var lab = state.labs.FirstOrDefault() ?? new Lab { LabID = "LAB-NEW", Name = "New lab", RoomName = "New lab", SizeX = "4", SizeY = "1" };
-            if (state.labs.Count == 0) state.labs.Add(lab);
-            int n = lab.MachineInfo.Count, w = Math.Max(1, int.TryParse(lab.SizeX, out var sx) ? sx : 1);
-            m = new MachineInfo { serial = serial, Hostname = hostname, FriendlyName = hostname, X = (n % w).ToString(), Y = (n / w).ToString() };
-            lab.MachineInfo.Add(m);
-        }
+        if (m == null) return Result(false, $"Unknown lab machine (serial '{serial}', host '{hostname}').");
         if (hostname != "") m.Hostname = hostname;
         if (m.serial == "") m.serial = serial;
         m.Status = status;
@@ -437,80 +430,29 @@ sealed class Calls(ServiceState state, string dataDir)
             + (upload > 1 ? $", replacing upload {upload - 1}." : "."));
     }
 
+    // Billing stand-in: records the request as sent and always answers unpaid; nothing is ever charged.
     object Payment(string json)
     {
-        int key = 0; double amount = 0; var ids = new List<string>(); bool valid = false; string message;
+        int key = 0; var ids = new List<string>(); string message;
         try
         {
             using var doc = JsonDocument.Parse(json);
             var p = doc.RootElement;
-            key = (int)Num(p, "EmployeeKey"); amount = Num(p, "processamount");
+            key = (int)Num(p, "EmployeeKey");
             if (Get(p, "courseList").ValueKind == JsonValueKind.Array)
                 ids.AddRange(Get(p, "courseList").EnumerateArray().Select(c => ((int)Num(c, "courseKey")).ToString()));
-            var user = state.UserByKey(key);
-            var courses = ids.Select(state.CourseById).ToList();
-            decimal price = courses.Sum(c => decimal.TryParse(c?.coursecost, NumberStyles.Number, CultureInfo.InvariantCulture, out var v) ? v : 0);
-            string what = ids.Count == 0 ? "no course" : string.Join(", ", courses.Select((c, i) => c == null ? "course " + ids[i] : $"{c.coursename} (course {c.courseNameID})"));
-            string total = (price * 1.13m).ToString("$#,##0.00", CultureInfo.InvariantCulture);
-            string? problem =
-                user == null ? $"no account has employee key {key}" :
-                ids.Count == 0 ? "the payment names no course" :
-                courses.Any(c => c == null) ? "a course is not in the catalogue" :
-                user.enrolments.Any(e => ids.Contains(e.courseNameID)) ? $"{user.ACMEmployeeFirstName} {user.ACMEmployeeLastName} is already enrolled" :
-                Str(p, "ccn").Trim() == "" ? "the cardholder name is missing" :
-                !CardNumberOk(Str(p, "ccc")) ? "the card number is not valid" :
-                !ExpiryOk(Str(p, "cce")) ? "the card expiry date (YYMM) is not valid or has passed" :
-                Math.Abs(Num(p, "baseamount") - (double)price) > 0.005 ? $"the amount {Num(p, "baseamount"):0.00} is not the price {price:0.00}" :
-                Math.Abs(amount - (double)price * 1.13) > 0.01 ? $"the total {amount:0.00} is not {total} (price plus 13% tax)" : null;
-            if (problem != null) message = $"Payment refused for {what}: {problem}. No charge was made.";
-            else if (!Billing.AcceptPayments) message = $"No charge was made for {what} ({total} with tax): online payment is not available on this service.";
-            else
-            {
-                valid = true;
-                foreach (var c in courses) Enrol(user!, c!);
-                message = $"Payment of {total} accepted for {what}; {user!.ACMEmployeeFirstName} {user.ACMEmployeeLastName} is now enrolled.";
-            }
+            string what = ids.Count == 0 ? "no course" : string.Join(", ", ids.Select(id => state.CourseById(id) is { } c ? $"{c.coursename} (course {id})" : "course " + id));
+            message = $"No charge was made for {what} (amount {Num(p, "processamount").ToString("$#,##0.00", CultureInfo.InvariantCulture)}): online payment is not available on this service.";
         }
         catch (Exception e) when (e is JsonException or InvalidOperationException or FormatException or OverflowException)
         {
             message = "The payment data could not be read: " + e.Message;
         }
-        state.PaymentRequests.Add(new PaymentRequest(DateTime.UtcNow, json, key, ids, amount, valid, message));
-        return new { valid, message };
-    }
-
-    void Enrol(User u, Course c)
-    {
-        var e = new Enrolment { courseNameID = c.courseNameID, loginid = state.NextLoginId().ToString(), pid = $"{u.ACMEmployeeKey}-{c.courseNameID}", courseLinkDate = Now() };
-        u.enrolments.Add(e);
-        for (int i = 1; i <= Math.Max(1, int.TryParse(c.coursemodulecount, out var n) ? n : 1); i++)
-            e.scratchPadRecord.Add(new ScratchPadRecord { ScratchPadKey = state.NextScratchKey(), ModuleID = i, courseID = c.courseNameID, FinalTestEnabled = true });
+        state.PaymentRequests.Add(new PaymentRequest(json, key, ids, false, message));
+        return new { valid = false, message };
     }
 
     static JsonElement Get(JsonElement e, string name) =>
         e.ValueKind == JsonValueKind.Object && e.TryGetProperty(name, out var v) ? v : default;
     static double Num(JsonElement e, string name) => Get(e, name) is { ValueKind: JsonValueKind.Number } v ? v.GetDouble() : 0;
-    static string Str(JsonElement e, string name) => Get(e, name) is { ValueKind: JsonValueKind.String } v ? v.GetString() ?? "" : "";
-
-    static bool CardNumberOk(string number)
-    {
-        var digits = number.Where(ch => ch != ' ' && ch != '-').ToArray();
-        if (digits.Length is < 12 or > 19 || !digits.All(char.IsAsciiDigit)) return false;
-        int sum = 0;
-        for (int i = 0; i < digits.Length; i++)
-        {
-            int d = digits[digits.Length - 1 - i] - '0';
-            sum += i % 2 == 1 ? (d * 2 > 9 ? d * 2 - 9 : d * 2) : d;
-        }
-        return sum % 10 == 0;
-    }
-
-    static bool ExpiryOk(string yymm)
-    {   // the client sends year then month as typed: YYMM (or YYYYMM)
-        yymm = yymm.Trim();
-        if (yymm.Length is not (4 or 6) || !yymm.All(char.IsAsciiDigit)) return false;
-        int year = int.Parse(yymm[..^2]), month = int.Parse(yymm[^2..]);
-        if (year < 100) year += 2000;
-        return month is >= 1 and <= 12 && new DateTime(year, month, 1).AddMonths(1) > DateTime.UtcNow;
-    }
 }
