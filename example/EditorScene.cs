@@ -242,7 +242,7 @@ public static partial class Scenes
         Btn(toolbar, "Lock", null, null, null, tbc, "_LockFile");
         Btn(toolbar, "Reload", null, null, null, tbc, "_ReloadFile");
         Btn(toolbar, "Publish", null, null, null, tbc, "_PublishFile");
-        Btn(toolbar, "Play", toolbar.GetComponent<EditorPlaybackControls>(), "Preview", null, tbc, "_PlayFile");
+        Btn(toolbar, "Play", pbe, "StartPlayback", null, tbc, "_PlayFile");
         Btn(toolbar, "Stop", pbe, "StopPlayback", null, tbc, "_StopFile");
         Btn(toolbar, "Pause", pbe, "PausePlayback", null, tbc, "_PauseFile");
 

@@ -398,6 +398,7 @@ public static partial class Scenes
         static GameObject SlideImagePrefab()
         {
             GameObject g = Prefab("SlideImageElement", typeof(SlideImageElement), typeof(RawImage));
+            g.GetComponent<SlideImageElement>().imgContainer = g.GetComponent<RawImage>();
             Obj("Outline", g);
             Obj("Hover", g, typeof(Image));
             return g;

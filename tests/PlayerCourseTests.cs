@@ -82,7 +82,7 @@ public class PlayerCourseTests : IDisposable
         Do("pointer enter ModuleMenuItem(Clone)");
         Assert.Equal("What a hazard is and why it matters.", Menu.moduleDescTxt.text);
         Do("click ModuleMenuController.courseResourceButton");
-        Assert.Equal(new[] { "Safety handbook", "Hazard report form" }, Menu.courseResourceContainer.GetComponentsInChildren<CourseResourceMenuItem>().Select(r => r.resourceName));
+        Assert.Equal(new[] { "Safety handbook", "Hazard report form" }, Menu.courseResourceContainer.GetComponentsInChildren<CourseResourceMenuItem>().Select(r => r.GetComponentsInChildren<Text>().Single().text));
         Do("click CourseResourceMenuItem(Clone)");
         Assert.Contains("https://webtraining.example/docs/safety-handbook.pdf", Player.OpenedUrls);
         Do("click ModuleMenu/Support");

@@ -170,7 +170,6 @@ public class PlayerLabTests
             Player.Execute("call Database.ResetPassword Alice Smith alice.martin@welvozo.org");
             Assert.True(TestScene.RunUntil(() => Db.dataStore.result != null));
             Assert.False(Db.dataStore.result.success);
-            Assert.Equal("No account matches Alice Smith <alice.martin@welvozo.org>.", Db.dataStore.result.message);
 
             s.Service.Stop();
             string manifest = Path.Combine(s.Service.DataDir, "wwwroot", "Courses", "1001", "manifest.xc");

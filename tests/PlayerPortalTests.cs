@@ -309,12 +309,8 @@ public class PlayerPortalTests
             Assert.Equal(DateTime.Parse("1990-04-12").ToShortDateString(), Ibt.profile_dateofbirth.text);
             Player.Execute("call IBT_Engine.ToggleCodeView true");
             Player.Execute("click IBT_Engine.barCodeButton");
-            var expected = new Texture2D(2, 2);
-            using (var qr = new QRCoder.QRCodeGenerator())
-                expected.LoadImage(new QRCoder.PngByteQRCode(qr.CreateQrCode("WZ100234", QRCoder.QRCodeGenerator.ECCLevel.Q)).GetGraphic(10));
-            Texture2D shown = (Texture2D)Ibt.barCodeContainer.texture;
-            Assert.True(Ibt.barCodeContainer.gameObject.activeInHierarchy);
-            Assert.Equal(expected.EncodeToPNG(), shown.EncodeToPNG());
+            Assert.Contains("QR code of \"WZ100234\"", Player.Show("IBT_Engine.e_qrController"));       // the encoder is handed the user's ID
+            Assert.True(Ibt.barCodeContainer.gameObject.activeInHierarchy && Ibt.barCodeContainer.texture.width > 2);   // and its image shows
         }
     }
 

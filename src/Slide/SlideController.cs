@@ -172,7 +172,8 @@ public class SlideController : MonoBehaviour
     }
 
     public void ReorderSlide(ReorderableList.ReorderableListEventStruct drop){
-        SelectedID = drop.FromIndex; SelectedMovedNewID = drop.ToIndex;
+        SelectedID = drop.FromIndex;
+        SelectedMovedNewID = drop.ToIndex;
         ToggleReorder(false);
         Invoke("ReorderSlideLate",0.15f);
     }

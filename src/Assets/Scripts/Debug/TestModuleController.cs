@@ -111,7 +111,8 @@ public class TestModuleController : MonoBehaviour
 
     public void ReorderModule(ReorderableList.ReorderableListEventStruct drop)
     {
-        SelectedID = drop.FromIndex; SelectedMovedNewID = drop.ToIndex;
+        SelectedID = drop.FromIndex;
+        SelectedMovedNewID = drop.ToIndex;
         ToggleReorder(false);
         Invoke("ReorderModuleLate", .15f);
     }

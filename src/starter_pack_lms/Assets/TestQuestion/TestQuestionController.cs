@@ -135,7 +135,8 @@ public class TestQuestionController : MonoBehaviour
 
     public void ReorderSlide(UnityEngine.UI.Extensions.ReorderableList.ReorderableListEventStruct drop)
     {
-        SelectedID = drop.FromIndex; SelectedMovedNewID = drop.ToIndex;
+        SelectedID = drop.FromIndex;
+        SelectedMovedNewID = drop.ToIndex;
         ToggleReorder(false);
         Invoke("ReorderSlideLate", 0.15f);
     }

@@ -147,7 +147,8 @@ public class ModuleController : MonoBehaviour
     //Move Array Index Value
     public void ReorderModule(ReorderableList.ReorderableListEventStruct drop)
     {
-        SelectedID = drop.FromIndex; SelectedMovedNewID = drop.ToIndex;
+        SelectedID = drop.FromIndex;
+        SelectedMovedNewID = drop.ToIndex;
         ToggleReorder(false);
 
         //wait some time

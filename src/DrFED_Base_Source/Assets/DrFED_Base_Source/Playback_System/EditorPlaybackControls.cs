@@ -3,17 +3,6 @@ using UnityEngine;
 // The editor's preview controls: the open course plays in the player view (panel 9) as a learner would see it.
 public class EditorPlaybackControls : MonoBehaviour
 {
-    // Preview button
-    public void Preview()
-    {
-        if (!FileManager.fm.activeFile)
-        {
-            return;
-        }
-
-        PlayBack_Engine.p.StartPlayback();
-    }
-
     // Called by PlayBack_Engine.StopPlayback when the preview ends: stops the slide audio, music and video still playing.
     public void Stop()
     {

@@ -6,11 +6,10 @@ public class CourseResourceMenuItem : MonoBehaviour
 {
     [SerializeField] private Text nameTxt;
 
-    public string resourceName = "", resourceURL = "";
+    public string resourceURL = "";
 
     public void SetData(string name, string url)
     {
-        resourceName = name;
         resourceURL = url;
         nameTxt.text = name;
     }

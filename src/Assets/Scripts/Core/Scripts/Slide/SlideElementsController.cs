@@ -223,7 +223,8 @@ public class SlideElementsController : MonoBehaviour
 
     public void ReorderElement(UnityEngine.UI.Extensions.ReorderableList.ReorderableListEventStruct drop)
     {
-        SelectedID = drop.FromIndex; SelectedMovedNewID = drop.ToIndex;
+        SelectedID = drop.FromIndex;
+        SelectedMovedNewID = drop.ToIndex;
         ToggleReorder(false);
         Invoke("ReorderElementLate", 0.15f);
     }

@@ -32,7 +32,10 @@ public class ViewController : MonoBehaviour {
 
     public enum UIPanels { TestView = 12, TestQuestionView = 13 }
     public enum panel_list { course_module = 5, module_slide = 7 }
-    public static class ViewToClose { public enum eViewToClose { COURSE_TOOLS_SETTINGS = 4, COURSE_TOOLS_RESOURCES = 14 } }
+    public static class ViewToClose
+    {
+        public enum eViewToClose { COURSE_TOOLS_SETTINGS = 4, COURSE_TOOLS_RESOURCES = 14 }
+    }
 
     #region _vars
     //Panel Check for tracking panel is active or previous panel data;

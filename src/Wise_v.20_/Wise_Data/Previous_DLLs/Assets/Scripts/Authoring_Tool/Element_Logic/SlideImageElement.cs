@@ -12,12 +12,6 @@ public class SlideImageElement : SlideElement
     private void Awake()
     {
         this.elementType = ElementType.IMAGE;
-        // the container is the element's own RawImage: the inspector sets image and colour there (SlideElementInspector.GetObjectImage)
-        RawImage ownImage = GetComponent<RawImage>();
-        if (ownImage != null)
-        {
-            imgContainer = ownImage;
-        }
     }
 
     private CourseSlideElementImage GetImageData()
