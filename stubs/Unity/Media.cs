@@ -117,7 +117,7 @@ namespace UnityEngine
         public void Release() { }
     }
 
-    public enum AudioType { UNKNOWN = 0, ACC = 1, AIFF = 2, MPEG = 13, OGGVORBIS = 14, WAV = 20 }
+    public enum AudioType { UNKNOWN = 0 }
 
     public sealed class AudioClip : Object
     {
@@ -128,7 +128,6 @@ namespace UnityEngine
         public float length { get { return freq > 0 ? (float)frames / freq : 0f; } }
         public int samples { get { return frames; } }
         public int channels { get { return chans; } }
-        public int frequency { get { return freq; } }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
@@ -357,7 +356,7 @@ namespace UnityEngine.Audio
 
 namespace UnityEngine.Video
 {
-    public enum VideoAudioOutputMode { None = 0, AudioSource = 1, Direct = 2, APIOnly = 3 }
+    public enum VideoAudioOutputMode { Direct = 2 }
 
     /// <summary>Shows nothing. Prepare reads the length from the file's MP4 `mvhd` box (local path, file: URL, or
     /// an http(s) URL through UNITY_HOSTS) off the frame and raises prepareCompleted on a later frame; the time runs
@@ -371,7 +370,6 @@ namespace UnityEngine.Video
         [field: NonSerialized] public event EventHandler loopPointReached;
         public VideoAudioOutputMode audioOutputMode = VideoAudioOutputMode.Direct;
         string urlValue;
-        AudioSource audioTarget;
         [NonSerialized] bool preparing, prepared, playing, playWhenPrepared;
         [NonSerialized] double duration, position, anchor;
         [NonSerialized] Task<double?> probe;
@@ -391,7 +389,7 @@ namespace UnityEngine.Video
             get { return playing ? Math.Min(duration, position + Runtime.Now - anchor) : position; }
             set { position = Math.Max(0.0, prepared ? Math.Min(value, duration) : value); anchor = Runtime.Now; }
         }
-        public void SetTargetAudioSource(ushort trackIndex, AudioSource source) { audioTarget = source; }
+        public void SetTargetAudioSource(ushort trackIndex, AudioSource source) { }
 
         public void Prepare()
         {

@@ -65,22 +65,18 @@ namespace XMLSafeSave
 namespace UnityEngine.UI.Extensions
 {
     /// <summary>A list whose rows can be dragged to a new place. The list root carries it; its first child is the
-    /// viewport and that one's first child the content, whose children are the rows (unless ContentLayout says).</summary>
+    /// viewport and that one's first child the content, whose children are the rows.</summary>
     public class ReorderableList : MonoBehaviour
     {
         [Serializable]
         public struct ReorderableListEventStruct
         {
-            public GameObject DroppedObject;
             public int FromIndex;
-            public ReorderableList FromList;
             public int ToIndex;
-            public ReorderableList ToList;
         }
         [Serializable]
         public class ReorderableListHandler : UnityEvent<ReorderableListEventStruct> { }
 
-        public RectTransform ContentLayout;
         public bool IsDraggable = true;
         public bool IsDropable = true;
         public ReorderableListHandler OnElementDropped = new ReorderableListHandler();
@@ -89,7 +85,6 @@ namespace UnityEngine.UI.Extensions
         {
             get
             {
-                if (ContentLayout != null) return ContentLayout;
                 Transform t = transform;
                 return t.childCount > 0 && t.GetChild(0).childCount > 0 ? t.GetChild(0).GetChild(0) : null;
             }
@@ -114,7 +109,7 @@ namespace UnityEngine.UI.Extensions
             int from = row.transform.GetSiblingIndex();
             int to = Math.Max(0, Math.Min(toIndex, content.childCount - 1));
             row.transform.SetSiblingIndex(to);
-            OnElementDropped.Invoke(new ReorderableListEventStruct { DroppedObject = row, FromIndex = from, FromList = this, ToIndex = to, ToList = this });
+            OnElementDropped.Invoke(new ReorderableListEventStruct { FromIndex = from, ToIndex = to });
         }
 
         internal override string Describe()

@@ -22,7 +22,6 @@ namespace TMPro
     public struct TMP_FontWeightPair
     {
         public TMP_FontAsset regularTypeface;
-        public TMP_FontAsset italicTypeface;
     }
 
     /// <summary>A font asset; its weight table has TMP's ten slots (weights 0-900), empty in a blank asset.</summary>
