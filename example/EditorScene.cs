@@ -3,7 +3,6 @@
 // ViewController, the menus and the toolbar, the shapes read by child index, the prefabs it instantiates and the
 // Inspector wiring it relies on but never adds. Everything else is filled by Player.Load.
 using System;
-using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -16,30 +15,7 @@ public static partial class Scenes
 {
     static void Editor()
     {
-        // ---------- objects set in the Inspector (fields of any access) ----------
-        void Wire(object owner, string field, object value)
-        {
-            FieldInfo f = null;
-            for (Type t = owner.GetType(); f == null && t != null; t = t.BaseType) f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (value is Component && f.FieldType == typeof(GameObject)) value = ((Component)value).gameObject;
-            if (value is Component && f.FieldType == typeof(Transform)) value = ((Component)value).transform;
-            f.SetValue(owner, value);
-        }
-        // A child of parent carrying T, set into owner's field (the child's name unless field says)
-        T Ui<T>(GameObject parent, string name, object owner = null, string field = null) where T : Component
-        {
-            T c = Obj(name, parent, typeof(T)).GetComponent<T>();
-            if (owner != null) Wire(owner, field ?? name, c);
-            return c;
-        }
-        // A button with its icon (child 0), calling target.method
-        Button Btn(GameObject parent, string name, UnityEngine.Object target, string method, object arg = null, object owner = null, string field = null)
-        {
-            Button b = Ui<Button>(parent, name, owner, field);
-            Obj("Icon", b.gameObject, typeof(Image));
-            if (target != null) On(b.onClick, target, method, arg);
-            return b;
-        }
+        // ---------- helpers of this scene (the shared ones are in Scenes.cs) ----------
         // An input field whose end of edit (or change, for the settings forms' temporary values) calls target.method
         InputField Field(GameObject parent, string name, UnityEngine.Object target, string method, object owner = null, string field = null, bool change = false)
         {
@@ -63,13 +39,6 @@ public static partial class Scenes
             if (go != null) On(row.GetComponent<Button>().onClick, c, go);
             foreach (string b in buttons) Btn(row, b, c, b);
             return row;
-        }
-        // An object that starts hidden
-        GameObject Hidden(string name, GameObject parent, params Type[] types)
-        {
-            GameObject g = Obj(name, parent, types);
-            g.SetActive(false);
-            return g;
         }
 
         // ---------- the manager ----------

@@ -14,7 +14,7 @@ public static partial class Scenes
 {
     static void PlayerScene(bool webgl, bool mobile, bool lab, bool appstore) { PlayerParts.Build(webgl, mobile, lab, appstore); }
 
-    /// <summary>The player scene's parts and helpers (a class of their own: apart from the other scenes' helpers).</summary>
+    /// <summary>The player scene's parts and the helpers only it uses (the shared ones are in Scenes.cs).</summary>
     static class PlayerParts
     {
         internal static void Build(bool webgl, bool mobile, bool lab, bool appstore)
@@ -37,8 +37,8 @@ public static partial class Scenes
             Put(slides, slideFolder, "_sb");
             manager.GetComponent<FontData>().validFonts = new[] { new TMP_FontAsset { name = "Regular" }, new TMP_FontAsset { name = "Bold" } };
             AudioController audio = manager.GetComponent<AudioController>();
-            Set(audio, "channels", Enumerable.Range(0, 3).Select(i => Obj("Channel" + i, manager, typeof(AudioSource)).GetComponent<AudioSource>()).ToArray());
-            Set(audio, "sounds", new[] { "transition", "correct_a", "incorrect_a", "test_passed", "test_failed" }
+            Wire(audio, "channels", Enumerable.Range(0, 3).Select(i => Obj("Channel" + i, manager, typeof(AudioSource)).GetComponent<AudioSource>()).ToArray());
+            Wire(audio, "sounds", new[] { "transition", "correct_a", "incorrect_a", "test_passed", "test_failed" }
                 .Select(n => new AudioController.NamedSound { name = n, clip = AudioClip.Create(n, 1, 1, 44100, false) }).ToList());
             Obj("Main Camera", (Transform)null, typeof(Camera));
 
@@ -55,7 +55,7 @@ public static partial class Scenes
             IBT_Modal modal = Obj("Modal", (Transform)null, typeof(IBT_Modal)).GetComponent<IBT_Modal>();
             Put(modal, modal.gameObject, "modalView");
             Put(modal, modal.modalView, "titleText descText");
-            Btn("Close", modal.modalView, modal, "BTN_CloseModal");
+            Btn(modal.modalView, "Close", modal, "BTN_CloseModal");
 
             // ---------- the course player: ViewController panel 9 ----------
             GameObject playObj = Obj("Playback", (Transform)null, typeof(PlayBack_Engine));
@@ -64,15 +64,15 @@ public static partial class Scenes
             pb.editorUI = Obj("EditorUI", playObj, typeof(CanvasGroup));
             GameObject panel = Hidden("PlaybackView", playObj);
             panel.AddComponent<PlaybackToolbarInit>();
-            Set(pb, "viewPanel", Obj("ViewPanel", panel));
+            Wire(pb, "viewPanel", Obj("ViewPanel", panel));
             GameObject canvas = Obj("SlideCanvas", Get<GameObject>(pb, "viewPanel"), typeof(SlideCanvasController), typeof(MobileElementResizer));
             MobileElementResizer resizer = canvas.GetComponent<MobileElementResizer>();
             resizer.videoContainer = Obj("Video_", canvas, typeof(AspectRatioFitter));
             resizer.elementContainer = Obj("Elements", canvas);
             SlideCanvasController scc = canvas.GetComponent<SlideCanvasController>();
-            Set(scc, "element_container_editor", resizer.elementContainer.transform);
-            Set(scc, "ui_element_text", SlideTextPrefab());
-            Set(scc, "ui_element_image", SlideImagePrefab());
+            Wire(scc, "element_container_editor", resizer.elementContainer.transform);
+            Wire(scc, "ui_element_text", SlideTextPrefab());
+            Wire(scc, "ui_element_image", SlideImagePrefab());
             GameObject video = Prefab("VideoAsset", typeof(VideoPlayer));
             Obj("RenderView", video, typeof(RawImage));
             pb.videoComponentAsset = video;
@@ -94,7 +94,7 @@ public static partial class Scenes
             pb.LoadingScreen.SetActive(false);
             pb.remoteTestDisabledNotification.SetActive(false);
             pb.remoteTestDisabledNotification.AddComponent<Text>().text = "Final Test has been disabled. Must complete at a WELVOZO location.";
-            Btn("Close", pb.remoteTestDisabledNotification, pb.remoteTestDisabledNotification, "SetActive", false);
+            Btn(pb.remoteTestDisabledNotification, "Close", pb.remoteTestDisabledNotification, "SetActive", false);
             Tests(manager.GetComponent<TestDisplayController>(), Obj("Tests", panel));
 
             // ViewController: panel 6 the dialog window, 7 the editor's slide folder (closed), 9 the player
@@ -103,7 +103,7 @@ public static partial class Scenes
             Put(dialog, dialogObj, "dialogTitle dialogDescription statusDialog button1 button2");
             On(Get<Button>(dialog, "button1").onClick, dialog, "ConfirmDialog", true);
             On(Get<Button>(dialog, "button2").onClick, dialog, "ConfirmDialog", false);
-            Put(dialog, Btn("Button3", dialogObj, dialog, "CancelDialog"), "button3Text");
+            Put(dialog, Btn(dialogObj, "Button3", dialog, "CancelDialog").gameObject, "button3Text");
             manager.GetComponent<ViewController>().UI_View = Enumerable.Range(0, 10).Select(i => new ViewItem
             {
                 view_ID = i,
@@ -135,8 +135,8 @@ public static partial class Scenes
             GameObject updateUIObj = Hidden("UpdateUI", updater, typeof(xcUpdateUI));
             xcUpdateUI updateUI = updateUIObj.GetComponent<xcUpdateUI>();
             Put(updateUI, updateUIObj, "UpdateContainer DownloadContainer");
-            Btn("Skip", updateUI.UpdateContainer.gameObject, updateUI, "OnUpdateSelection", 0);
-            Btn("Update", updateUI.UpdateContainer.gameObject, updateUI, "OnUpdateSelection", 1);
+            Btn(updateUI.UpdateContainer.gameObject, "Skip", updateUI, "OnUpdateSelection", 0);
+            Btn(updateUI.UpdateContainer.gameObject, "Update", updateUI, "OnUpdateSelection", 1);
             Put(updateUI, updateUI.DownloadContainer.gameObject, "windowsVersionText DownloadBar");
             GameObject web = Obj("WebGL", (Transform)null, typeof(xcWebGLManager), typeof(displayMemoryCache));
             xcWebGLManager wgl = web.GetComponent<xcWebGLManager>();
@@ -155,7 +155,7 @@ public static partial class Scenes
             string[] names = { "Login", "Dashboard", "MyTraining", "BrowseCourses", "CourseDetails", "Purchase", null, null, "Logout", "Profile", null, "Loading" };
             var views = names.Select(n => new Views { viewObj = n == null ? null : Obj(n, root) }).ToList();
             views.Add(views[4]);                                    // SetNav(4) shows the course details as view 12
-            Set(ibt, p + "views", views);
+            Wire(ibt, p + "views", views);
             GameObject login = views[0].viewObj, dash = views[1].viewObj, train = views[2].viewObj, browse = views[3].viewObj;
             GameObject details = views[4].viewObj, buy = views[5].viewObj, logout = views[8].viewObj, profile = views[9].viewObj;
 
@@ -165,22 +165,22 @@ public static partial class Scenes
             string[] nav = { "B_Dashboard", "B_MyTraining", "B_BrowseCourses", "B_AccountProfile" };
             Put(ibt, header, string.Join(" ", nav) + " profileImage userWelcomeText", p);
             for (int i = 0; i < nav.Length; i++) Bind(G(ibt, p + nav[i]), ibt, "SetNav", i);
-            Btn("Logout", header, ibt, "DebugLogout");
-            foreach (string link in new[] { "BTN_SupportURL", "BTN_WelvozoURL", "BTN_MyIBTURL", "BTN_Contact", "BTN_Privacy_Policy", "BTN_Terms" }) Btn(link, header, ibt, link);
+            Btn(header, "Logout", ibt, "DebugLogout");
+            foreach (string link in new[] { "BTN_SupportURL", "BTN_WelvozoURL", "BTN_MyIBTURL", "BTN_Contact", "BTN_Privacy_Policy", "BTN_Terms" }) Btn(header, link, ibt, link);
             Put(ibt, login, "mainLoginPanel qrPanel statusView", p);
             GameObject form = G(ibt, p + "mainLoginPanel") ?? login;
             Put(ibt, form, "IF_username IF_password saveLoginInfo loginSB", p);
-            Btn("LoginButton", form, ibt, "DebugLogin");
-            Btn("ForgotPassword", form, ibt, "BTN_ForgotPassword");
+            Btn(form, "LoginButton", ibt, "DebugLogin");
+            Btn(form, "ForgotPassword", ibt, "BTN_ForgotPassword");
             if (p == "")
             {
-                Btn("QRLogin", form, ibt, "loadQRCamera");
-                Btn("CloseQR", ibt.qrPanel, ibt, "closeQRCamera");
+                Btn(form, "QRLogin", ibt, "loadQRCamera");
+                Btn(ibt.qrPanel, "CloseQR", ibt, "closeQRCamera");
                 ibt.qrPanel.SetActive(false);
             }
             Put(ibt, G(ibt, p + "statusView"), "loadingLogin errorLogin", p);
             Put(ibt, G(ibt, p + "errorLogin"), "errorLoginTitle errorLoginDesc", p);
-            Btn("Retry", G(ibt, p + "errorLogin"), ibt, "BTN_LoginRetry");
+            Btn(G(ibt, p + "errorLogin"), "Retry", ibt, "BTN_LoginRetry");
 
             // dashboard (view 1): the enrolled courses
             GameObject enrolled = Row("IBT_EnrolledCourseItem", typeof(IBT_EnrolledCourseItem), "courseName courseImg courseModules courseValidity courseDuration courseProgressText courseProgressBar loader");
@@ -189,33 +189,33 @@ public static partial class Scenes
             Put(ec, ec.courseValidity, "courseValidityText");
             Put(ec, ec.courseDuration, "courseDurationText");
             On(enrolled.AddComponent<Button>().onClick, ec, "BTN_LaunchCourse");
-            Set(ibt, p + "enrolledCourseItem", enrolled);
+            Wire(ibt, p + "enrolledCourseItem", enrolled);
             Put(ibt, dash, "B_Dash_ViewAll B_Dash_ViewRecent B_Dash_ViewInSession B_Dash_ViewHideLegacy B_Dash_ViewRefresh enrolledCourseSearch " +
                 "fullname company dash_welvozoID welvozoQRID enrolledCourseCount completionPercent completion_progress_wheel statusTitleDashboardFilter noEnrolledFilterFound dashSB", p);
             string[] filters = { "BTN_EP_ViewAll", "BTN_EP_ViewRecent", "BTN_EP_ViewInSession", "BTN_EP_Legacy", "BTN_Refresh" };
             string[] filterButtons = { "B_Dash_ViewAll", "B_Dash_ViewRecent", "B_Dash_ViewInSession", "B_Dash_ViewHideLegacy", "B_Dash_ViewRefresh" };
             for (int i = 0; i < 5; i++) Bind(G(ibt, p + filterButtons[i]), ibt, filters[i]);
             On(G(ibt, p + "enrolledCourseSearch").GetComponent<InputField>().onEndEdit, ibt, "EnrolledSearch");
-            Btn("ClearSearch", dash, ibt, "BTN_ClearEnrolledSearch");
+            Btn(dash, "ClearSearch", ibt, "BTN_ClearEnrolledSearch");
             Put(ibt, Scroll("EnrolledCourses", dash), "enrolledCourseContainer", p);
 
             // my training (view 2): the training records and a record's details
             GameObject record = Row("IBT_TrainingRecordItem", typeof(IBT_TrainingRecordItem), "courseName completionDate expiryDate validityText validityIcon detailsButton");
             Bind(record.GetComponent<IBT_TrainingRecordItem>().detailsButton, record.GetComponent<IBT_TrainingRecordItem>(), "BTN_ViewDetails");
-            Set(ibt, p + "mytraining_record_item", record);
-            Set(ibt, p + "mt_record_details_object", Row("IBT_RecordDetailsModuleItem", typeof(IBT_RecordDetailsModuleItem), "moduleName moduleResult moduleResultBar"));
+            Wire(ibt, p + "mytraining_record_item", record);
+            Wire(ibt, p + "mt_record_details_object", Row("IBT_RecordDetailsModuleItem", typeof(IBT_RecordDetailsModuleItem), "moduleName moduleResult moduleResultBar"));
             Put(ibt, train, "B_MT_ViewAll B_MT_ViewValid mytraining_search MT_fullname mytraining_norcatid mytraining_qr mytraining_profileimg " +
                 "mytraining_recordscount MT_ViewTypeText noRecordsAvailable mytrainingSB mt_record_details_view", p);
             Bind(G(ibt, p + "B_MT_ViewAll"), ibt, "BTN_MT_ViewAll");
             Bind(G(ibt, p + "B_MT_ViewValid"), ibt, "BTN_MT_ViewValid");
             On(G(ibt, p + "mytraining_search").GetComponent<InputField>().onEndEdit, ibt, "MyTrainingSearch");
-            Btn("ClearSearch", train, ibt, "BTN_ClearMyTrainingSearch");
+            Btn(train, "ClearSearch", ibt, "BTN_ClearMyTrainingSearch");
             Put(ibt, Scroll("Records", train), "mytraining_container", p);
             GameObject recordView = G(ibt, p + "mt_record_details_view");
             Put(ibt, recordView, "mt_record_details_courseName mt_record_details_moduleCount mt_record_valid_until_field mt_record_details_score_counter " +
                 "mt_record_details_score_percent mt_record_details_nodata mt_record_details_downloadBtn", p);
             G(ibt, p + "mt_record_details_downloadBtn").AddComponent<Button>();
-            Btn("Close", recordView, ibt, "BTN_CloseRecordDetails");
+            Btn(recordView, "Close", ibt, "BTN_CloseRecordDetails");
             Put(ibt, Scroll("Modules", recordView), "mt_record_details_container", p);
 
             // browse courses (view 3): the catalogue; ScrollRect -> viewport -> content (the mobile list reads it)
@@ -225,10 +225,10 @@ public static partial class Scenes
             Put(ci, ci.courseValidity, "courseValidityText");
             Put(ci, ci.courseDuration, "courseDurationText");
             On(course.AddComponent<Button>().onClick, ci, "BTN_ViewCourse");
-            Set(ibt, p + "courseItem", course);
+            Wire(ibt, p + "courseItem", course);
             Put(ibt, browse, "courseSearch courseCount coursesSB next_browse prev_browse", p);
             On(G(ibt, p + "courseSearch").GetComponent<InputField>().onEndEdit, ibt, "CourseSearch");
-            Btn("ClearSearch", browse, ibt, "BTN_ClearCourseSearch");
+            Btn(browse, "ClearSearch", ibt, "BTN_ClearCourseSearch");
             Put(ibt, Scroll("Courses", browse), "courseItemContainer", p);
 
             // course details (views 4 and 12), purchase (view 5)
@@ -241,28 +241,28 @@ public static partial class Scenes
             Put(ibt, G(ibt, p + "priceDetails"), "coursePrice coursePriceDetails", p);
             Bind(G(ibt, p + "purchaseBtn"), ibt, "BTN_BuyCourse");
             Bind(G(ibt, p + "requestBtn"), ibt, "BTN_RequestCourse");
-            Btn("Close", details, ibt, "BTN_CloseCourseDetails");
+            Btn(details, "Close", ibt, "BTN_CloseCourseDetails");
             Put(ibt, buy, "purchase_coursename purchase_course_cost purchase_course_cost_hst purchase_course_cost_total purchase_billing_address " +
                 "cardholder_name card_number card_expiry_month card_expiry_year card_ccv payment_verify payment_error payment_success", p);
-            Btn("Confirm", buy, ibt, "BTN_PurchaseConfirm");
-            Btn("Close", buy, ibt, "BTN_ClosePurchase");
+            Btn(buy, "Confirm", ibt, "BTN_PurchaseConfirm");
+            Btn(buy, "Close", ibt, "BTN_ClosePurchase");
             Put(ibt, G(ibt, p + "payment_error"), "purchase_response_message", p);
-            Btn("OK", G(ibt, p + "payment_error"), ibt, "BTN_PurchaseFailureConfirm");
-            Btn("OK", G(ibt, p + "payment_success"), ibt, "BTN_PurchaseSuccessConfirm");
+            Btn(G(ibt, p + "payment_error"), "OK", ibt, "BTN_PurchaseFailureConfirm");
+            Btn(G(ibt, p + "payment_success"), "OK", ibt, "BTN_PurchaseSuccessConfirm");
             foreach (string s in new[] { "payment_verify", "payment_error", "payment_success" }) G(ibt, p + s).SetActive(false);
 
             // log out (view 8, over the current view), profile (view 9), loading a streamed course (view 11)
-            Btn("Confirm", logout, ibt, "DebugLogoutConfirm");
-            Btn("Cancel", logout, logout, "SetActive", false);
+            Btn(logout, "Confirm", ibt, "DebugLogoutConfirm");
+            Btn(logout, "Cancel", logout, "SetActive", false);
             Put(ibt, profile, "profile_firstname profile_lastname profile_email profile_dateofbirth profile_phonenumber profile_username profile_password " +
                 "profile_image profile_qr profile_welvozoID profileFullname noCompany companyName companyLogo streamingToggle profileSB codeView call_to_action_qr_object", p);
             if (p == "")
             {
-                Btn("ShowCode", profile, ibt, "ToggleCodeView", true);
+                Btn(profile, "ShowCode", ibt, "ToggleCodeView", true);
                 Put(ibt, ibt.codeView, "qrCodeContainer barCodeContainer qrCodeButton barCodeButton e_qrController");
                 Bind(ibt.qrCodeButton.gameObject, ibt, "BTN_ViewQRCode");
                 Bind(ibt.barCodeButton.gameObject, ibt, "BTN_ViewBarcode");
-                Btn("Close", ibt.codeView, ibt, "ToggleCodeView", false);
+                Btn(ibt.codeView, "Close", ibt, "ToggleCodeView", false);
                 ibt.codeView.SetActive(false);
             }
         }
@@ -289,14 +289,14 @@ public static partial class Scenes
             Bind(tbc.indexCloseButton, tbc, "CloseIndexButton");
             Put(tbc, Scroll("Slides", tbc.IndexViewObj), "IndexMenuItemHolder");
             Put(tbc, tbc.HelpMasterView, "HelpView FeedbackView NotifyFeedbackSubmitted");
-            Btn("RequestSupport", tbc.HelpView, tbc, "BTN_RequestSupport");
-            Btn("Feedback", tbc.HelpView, tbc, "BTN_Feedback");
-            Btn("Exit", tbc.HelpView, tbc, "BTN_ExitHelpMenu");
+            Btn(tbc.HelpView, "RequestSupport", tbc, "BTN_RequestSupport");
+            Btn(tbc.HelpView, "Feedback", tbc, "BTN_Feedback");
+            Btn(tbc.HelpView, "Exit", tbc, "BTN_ExitHelpMenu");
             Put(tbc, tbc.HelpView, "SupportNotification");
-            Btn("OK", tbc.SupportNotification, tbc, "ClearSupportNotification");
+            Btn(tbc.SupportNotification, "OK", tbc, "ClearSupportNotification");
             Put(tbc, tbc.FeedbackView, "FeedbackInput");
-            Btn("Submit", tbc.FeedbackView, tbc, "BTN_SubmitFeedback");
-            Btn("Close", tbc.FeedbackView, tbc, "BTN_CloseFeedback");
+            Btn(tbc.FeedbackView, "Submit", tbc, "BTN_SubmitFeedback");
+            Btn(tbc.FeedbackView, "Close", tbc, "BTN_CloseFeedback");
             Put(tbc, tbc.NotifyFeedbackSubmitted, "iconSubmitContainer submitTitleText submitDescText");
             foreach (GameObject g in new[] { tbc.HelpMasterView, tbc.SupportNotification, tbc.FeedbackView, tbc.NotifyFeedbackSubmitted }) g.SetActive(false);
             return bar;
@@ -315,9 +315,9 @@ public static partial class Scenes
             mmc.courseResourceItem = resourceItem;
             Bind(mmc.courseResourceButton, mmc, "ViewCourseResources_BTN");
             Put(mmc, mmc.CourseResourceView, "courseResourceContainer");
-            Btn("Close", mmc.CourseResourceView, mmc, "CloseCourseResources_BTN");
-            Btn("Support", menu, mmc, "ShowSupportView");
-            Btn("Close", mmc.courseSupportView, mmc, "CloseSupportView_BTN");
+            Btn(mmc.CourseResourceView, "Close", mmc, "CloseCourseResources_BTN");
+            Btn(menu, "Support", mmc, "ShowSupportView");
+            Btn(mmc.courseSupportView, "Close", mmc, "CloseSupportView_BTN");
             Bind(mmc.resetAccount, mmc, "ResetAccount_BTN");
             Bind(mmc.unlockAllAccount, mmc, "UnlockAllAccount_BTN");
             Bind(mmc.playbackQuit, pb, "StopPlayback");
@@ -344,11 +344,11 @@ public static partial class Scenes
         {
             Put(tdc, parent, "BeginView ResultsViews ReviewView");
             Put(tdc, tdc.BeginView, "BeginTitle BeginSubtitle BeginPercentRequired BeginPercentRequiredDesc BeginWheelFill");
-            Btn("Begin", tdc.BeginView, tdc, "BeginTestButton");
+            Btn(tdc.BeginView, "Begin", tdc, "BeginTestButton");
             Put(tdc, tdc.ResultsViews, "ResultIcon resultTitle resultSubtitle resultCorrectAnswers resultTotalQuestions FSresultCorrectAnswers FSresultTotalQuestions resultNeedPassText FSText");
-            Btn("OK", tdc.ResultsViews, tdc, "ResultsButtonOK");
+            Btn(tdc.ResultsViews, "OK", tdc, "ResultsButtonOK");
             Put(tdc, tdc.ReviewView, "reviewTitle reviewSubtitle");
-            Btn("OK", tdc.ReviewView, tdc, "StartReviewButton");
+            Btn(tdc.ReviewView, "OK", tdc, "StartReviewButton");
             tdc.HideViews();
 
             GameObject answer = Prefab("AnswerKey", typeof(AnswerKeyController), typeof(Button));
@@ -364,9 +364,9 @@ public static partial class Scenes
             ReviewQuestionItem rqi = review.GetComponent<ReviewQuestionItem>();
             rqi.AnswerKeyObject = answer;
             Put(rqi, rqi.CorrectResponseView, "CorrectResponseText");
-            Btn("Continue", rqi.CorrectResponseView, rqi, "CorrectAnswerSubmit");
+            Btn(rqi.CorrectResponseView, "Continue", rqi, "CorrectAnswerSubmit");
             Put(rqi, rqi.IncorrectResponseView, "IncorrectResponseText");
-            Btn("TryAgain", rqi.IncorrectResponseView, rqi, "IncorrectAnswerSubmit");
+            Btn(rqi.IncorrectResponseView, "TryAgain", rqi, "IncorrectAnswerSubmit");
             rqi.CorrectResponseView.SetActive(false);
             rqi.IncorrectResponseView.SetActive(false);
             GameObject final = Row("FinalTestQuestionItem", typeof(FinalTestQuestionItem), question + " titleText subtitleText");
@@ -376,7 +376,7 @@ public static partial class Scenes
             {
                 GameObject full = G(q, "QuestionImageFullScreenContainer");
                 Put(q, full, "QuestionImageFullScreen");
-                Btn("Close", full, full, "SetActive", false);
+                Btn(full, "Close", full, "SetActive", false);
                 Bind(G(q, "QuestionImage"), q, "BTN_Enlarge_PreviewImg");
                 full.SetActive(false);
             }
@@ -405,13 +405,6 @@ public static partial class Scenes
         }
 
         // ---------- helpers of this scene ----------
-        /// <summary>An inactive scene object.</summary>
-        static GameObject Hidden(string name, GameObject parent, params Type[] components)
-        {
-            GameObject g = Obj(name, parent, components);
-            g.SetActive(false);
-            return g;
-        }
         /// <summary>A list row prefab carrying component, with its fields placed as children.</summary>
         static GameObject Row(string name, Type component, string fields)
         {
@@ -422,13 +415,6 @@ public static partial class Scenes
         /// <summary>A scroll view: name (ScrollRect) -> Viewport; returns the viewport, whose child is the content.</summary>
         static GameObject Scroll(string name, GameObject parent) { return Obj("Viewport", Obj(name, parent, typeof(ScrollRect))); }
 
-        /// <summary>A button under parent whose click calls target.method (with a constant argument when given).</summary>
-        static GameObject Btn(string name, GameObject parent, UnityEngine.Object target, string method, object argument = null)
-        {
-            GameObject g = Obj(name, parent);
-            Bind(g, target, method, argument);
-            return g;
-        }
         /// <summary>The Inspector's click binding of g's Button (added if g has none).</summary>
         static void Bind(GameObject g, UnityEngine.Object target, string method, object argument = null)
         {
@@ -451,17 +437,7 @@ public static partial class Scenes
                 f.SetValue(c, t == typeof(GameObject) ? g : component ? (object)g.GetComponent(t) : g.transform);
             }
         }
-        static FieldInfo Field(Type t, string name)
-        {
-            for (; t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) return f;
-            }
-            return null;
-        }
         static T Get<T>(object o, string field) { return (T)Field(o.GetType(), field).GetValue(o); }
-        static void Set(object o, string field, object value) { Field(o.GetType(), field).SetValue(o, value); }
         /// <summary>The GameObject a field holds (a GameObject or a component's), or null.</summary>
         static GameObject G(object o, string field)
         {
