@@ -8,22 +8,14 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class PlayerCourseTests : IDisposable
+public class PlayerCourseTests : WithService
 {
     internal const string Alice = "alice.martin@welvozo.org Safety2024!", Dana = "dana.demo@welvozo.org DemoOnly1";
-    internal readonly WebService.RunningWebService service = TestScene.StartService();
-
-    public void Dispose()
-    {
-        Environment.SetEnvironmentVariable("UNITY_HOSTS", null);
-        service.Stop();
-    }
 
     internal static PlayBack_Engine P { get { return PlayBack_Engine.p; } }
     internal static PlaybackToolbarController Tbc { get { return P.tbc; } }
     internal static ModuleMenuController Menu { get { return (P.isMobile ? P.ModuleMenuMobileObj : P.ModuleMenuObj).GetComponent<ModuleMenuController>(); } }
     internal static List<ModuleMenuItem> Items { get { return Menu.moduleItemHolder.Cast<Transform>().Select(t => t.GetComponent<ModuleMenuItem>()).Where(i => i != null).ToList(); } }
-    internal static Database Db { get { return FileManager.fm.GetComponent<Database>(); } }
     static TestDisplayController Tdc { get { return FileManager.fm.GetComponent<TestDisplayController>(); } }
     internal static string Slide { get { return Tbc.slideNameText.text; } }
 
@@ -53,7 +45,7 @@ public class PlayerCourseTests : IDisposable
 
     internal static bool Field(string typeField) { return Player.Resolve(typeField).activeSelf; }
 
-    WebService.ScratchPadRecord Record(int key) { return service.State.users.SelectMany(u => u.enrolments).SelectMany(e => e.scratchPadRecord).First(r => r.ScratchPadKey == key); }
+    WebService.ScratchPadRecord Record(int key) { return Service.State.users.SelectMany(u => u.enrolments).SelectMany(e => e.scratchPadRecord).First(r => r.ScratchPadKey == key); }
 
     /// <summary>A demo tool's commands, then the course's relaunch: a new module menu.</summary>
     static void Relaunch(params string[] commands)
@@ -115,7 +107,7 @@ public class PlayerCourseTests : IDisposable
         Assert.Contains("Step 3: Act and report", Player.Show("ViewPanel"));
 
         Assert.True(TestScene.RunUntil(() => Record(9201).PageNumber == 4));
-        Assert.Equal(new[] { 1, 2, 3, 4 }, service.State.PageSaves.Where(s => s.ScratchPadKey == 9201 && s.Applied).Select(s => s.PageNumber));
+        Assert.Equal(new[] { 1, 2, 3, 4 }, Service.State.PageSaves.Where(s => s.ScratchPadKey == 9201 && s.Applied).Select(s => s.PageNumber));
         Do("click ToolbarDesktop/menuHomeButton");                                      // home: the module menu
         Assert.True(Menu.gameObject.activeInHierarchy && !P.isPlaying);
         Do("click ModuleMenu/playbackQuit");                                            // stop: back to the dashboard
@@ -137,7 +129,7 @@ public class PlayerCourseTests : IDisposable
         Assert.False(Tbc.IndexViewObj.activeSelf);
         Assert.Equal("Hazard signs", Slide);
         Assert.Equal("2 / 3", Tbc.slideCountText.text);
-        Assert.True(TestScene.RunUntil(() => service.State.PageSaves.Any(s => s.ScratchPadKey == 9102 && s.PageNumber == 2 && s.Applied)));
+        Assert.True(TestScene.RunUntil(() => Service.State.PageSaves.Any(s => s.ScratchPadKey == 9102 && s.PageNumber == 2 && s.Applied)));
 
         Do("click ToolbarDesktop/previous_BTN");                                        // back to the bundle slide
         Assert.True(TestScene.RunUntil(() => Slide == "Forklift scene"));
@@ -168,7 +160,7 @@ public class PlayerCourseTests : IDisposable
         Assert.True(TestScene.RunUntil(() => Menu.gameObject.activeInHierarchy && Items.Count == 3));
         Assert.True(Data.courseModule[0].ModuleSlides[4].SlideCompleted);
         Assert.True(TestScene.RunUntil(() => Record(9201).Completed == 1));
-        Assert.Contains(service.State.TestRecords, r => r.ScratchPadKey == 9201 && r.PassCode == "C" && r.Applied);
+        Assert.Contains(Service.State.TestRecords, r => r.ScratchPadKey == 9201 && r.PassCode == "C" && r.Applied);
         Assert.Empty(Player.Errors);
     }
 
@@ -186,7 +178,7 @@ public class PlayerCourseTests : IDisposable
         Assert.True(TestScene.RunUntil(() => Record(9103).Completed == 1));
         Assert.Equal("PASSED", Tdc.resultTitle.text);
         Assert.Equal("x 100 = 66%", Tdc.FSText.text);
-        WebService.TestRecord saved = service.State.TestRecords.Last();
+        WebService.TestRecord saved = Service.State.TestRecords.Last();
         Assert.Equal((9103, 3, 2, "P", true), (saved.ScratchPadKey, saved.Asked, saved.Correct, saved.PassCode, saved.Applied));
 
         Do("click Tests/ResultsViews/OK");                                              // passed, not perfect: review
@@ -220,13 +212,13 @@ public class PlayerCourseTests : IDisposable
         Launch(Alice, "--lab");
         Do("call ModuleMenuItem#1.LoadModule", "click continueButtonObject", "click ToolbarDesktop/HelpButton");
         Assert.True(Tbc.HelpView.activeSelf && !P.isPlaying);
-        WebService.MachineInfo pc = service.State.labs[0].MachineInfo.First(m => m.serial == "SN-A01");
+        WebService.MachineInfo pc = Service.State.labs[0].MachineInfo.First(m => m.serial == "SN-A01");
         Do("click HelpView/RequestSupport");
         Assert.True(TestScene.RunUntil(() => pc.Status == "Help"));
         Assert.Equal((2001, 9102), (pc.employeeKey, pc.scratchKey));
         Do("click HelpView/Feedback", "type PlaybackToolbarController.FeedbackInput The sign slide needs captions.", "click FeedbackView/Submit");
         Assert.True(TestScene.RunUntil(() => Tbc.submitTitleText.text == "FEEDBACK SUBMITTED"));
-        WebService.Feedback f = service.State.FeedbackReceived.Single();
+        WebService.Feedback f = Service.State.FeedbackReceived.Single();
         Assert.Equal(("WZ100234", "Workplace Safety Basics", 2, 2, "The sign slide needs captions."), (f.WelvozoID, f.CourseName, f.Module, f.Slide, f.Text));
         Do("click FeedbackView/Close", "click HelpView/Exit");
         Assert.True(TestScene.RunUntil(() => pc.Status == "In Use"));
@@ -307,11 +299,11 @@ public class PlayerCourseTests : IDisposable
         var s = new CourseModuleSlideTestSettings { QuestionCount = count, ScorePercentageRequirement = passMark, PreTestScorePercentageRequirement = passMark };
         Transform box = Player.Resolve("SlideCanvas/Elements").transform;
         if (preTest) Tdc.GeneratePreTest(box, 1, 2, false, s, true); else Tdc.GenerateFinalTest(box, 1, 2, false, s);
-        int saved = service.State.TestRecords.Count;
+        int saved = Service.State.TestRecords.Count;
         Do("click Tests/BeginView/Begin");
         Answer(answers);
-        Assert.True(TestScene.RunUntil(() => service.State.TestRecords.Count > saved));
-        WebService.TestRecord r = service.State.TestRecords.Last();
+        Assert.True(TestScene.RunUntil(() => Service.State.TestRecords.Count > saved));
+        WebService.TestRecord r = Service.State.TestRecords.Last();
         return Tdc.resultTitle.text + " " + r.PassCode + " " + r.Correct + "/" + r.Asked + " " + Tdc.FSText.text;
     }
 
@@ -323,7 +315,7 @@ public class PlayerCourseTests : IDisposable
         Assert.Equal("FAILED F 1/2 x 100 = 50%", TakeTest(false, 2, 51, 0, 1));
         Assert.Equal("PASSED PTP 2/2 x 100 = 100%", TakeTest(true, 2, 100, 1, 1));
         Assert.Equal("FAILED PTF 1/2 x 100 = 50%", TakeTest(true, 2, 100, 1, 0));
-        Assert.All(service.State.TestRecords, r => Assert.True(r.Applied && r.ScratchPadKey == 9102));
+        Assert.All(Service.State.TestRecords, r => Assert.True(r.Applied && r.ScratchPadKey == 9102));
         Assert.Empty(Player.Errors);
     }
 

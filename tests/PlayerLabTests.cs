@@ -1,15 +1,14 @@
 // The training lab, the offline save queue, the updater and the public calls (example player) against the web
 // service stand-in; and the rules they rest on.
-using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static WithService;
 
 public class PlayerLabTests
 {
-    static Database Db { get { return Session.Db; } }
     static string QueueFile { get { return Application.persistentDataPath + "\\IBTqueue"; } }
 
     [Fact]

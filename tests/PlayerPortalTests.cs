@@ -10,11 +10,9 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>One test's web service stand-in and player scene (args as `example player` takes them).</summary>
-sealed class Session : IDisposable
+sealed class Session : WithService
 {
-    public readonly WebService.RunningWebService Service = TestScene.StartService();
     public static IBT_Engine Ibt { get { return IBT_Engine.ibte; } }
-    public static Database Db { get { return UnityEngine.Object.FindObjectOfType<Database>(); } }
 
     public Session(params string[] args) { TestScene.Build(args.Length == 0 ? new[] { "player" } : args); }
 
@@ -44,12 +42,6 @@ sealed class Session : IDisposable
         for (int i = 0; i < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
         using (var http = new HttpClient())
             return http.PostAsync(Service.BaseUrl + "/Svc/ws.asmx/" + call, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
-    }
-
-    public void Dispose()
-    {
-        Environment.SetEnvironmentVariable("UNITY_HOSTS", null);
-        Service.Stop();
     }
 }
 

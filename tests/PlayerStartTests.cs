@@ -1,5 +1,4 @@
 // The learner portal's start (example player): the login view, and a login against the web service stand-in.
-using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -22,10 +21,8 @@ public class PlayerStartTests
     [Fact]
     public void P2_LoginShowsDashboard()
     {
-        WebService.RunningWebService service = TestScene.StartService();
-        try
+        using (new Session())
         {
-            TestScene.Build("player");
             Player.Execute("type IBT_Engine.IF_username alice.martin@welvozo.org");
             Player.Execute("type IBT_Engine.IF_password Safety2024!");
             Player.Execute("call IBT_Engine.DebugLogin");
@@ -43,11 +40,6 @@ public class PlayerStartTests
             Assert.Equal("Unable to log in", IBT_Engine.ibte.errorLoginTitle.text);
             Assert.False(IBT_Engine.ibte.masterView.activeInHierarchy);
             Assert.Empty(Player.Errors);
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("UNITY_HOSTS", null);
-            service.Stop();
         }
     }
 }

@@ -1,23 +1,14 @@
 // The player's WebGL and mobile builds (example player --webgl / --mobile) against the web service stand-in: a course
 // streamed from the course host through xcWebGLManager's cache and its overlay (P23), the mobile views, toolbar and
 // layout (P24); the rules they rest on: the cache's slide window and eviction, the desktop window-shape warning.
-using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 using static PlayerCourseTests;
 
-public class PlayerWebMobileTests : IDisposable
+public class PlayerWebMobileTests : WithService
 {
-    readonly WebService.RunningWebService service = TestScene.StartService();
-
-    public void Dispose()
-    {
-        Environment.SetEnvironmentVariable("UNITY_HOSTS", null);
-        service.Stop();
-    }
-
     static bool Cached(string file)
     {
         return FileManager.fm.xcWebGL.memStorage.ContainsKey(file) && File.Exists(Path.Combine(Application.temporaryCachePath, Path.GetFileName(file)));

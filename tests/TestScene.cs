@@ -32,16 +32,23 @@ static class TestScene
         foreach (string c in commands) Player.Execute(c);
     }
 
-    /// <summary>Starts the web service stand-in on a free loopback port and maps the code's hosts to it.</summary>
-    public static WebService.RunningWebService StartService()
-    {
-        WebService.RunningWebService service = WebService.WebServiceHost.Start(seed: null, port: 0);
-        MapHosts(service.BaseUrl);
-        return service;
-    }
-
     public static void MapHosts(string baseUrl)
     {
         Environment.SetEnvironmentVariable("UNITY_HOSTS", "webtraining.example=" + baseUrl + ",courses.example=" + baseUrl + ",updates.example=" + baseUrl);
+    }
+}
+
+/// <summary>The web service stand-in on a free loopback port with the code's hosts mapped to it, until disposed.</summary>
+public class WithService : IDisposable
+{
+    public readonly WebService.RunningWebService Service = WebService.WebServiceHost.Start(seed: null, port: 0);
+    public static Database Db { get { return FileManager.fm.GetComponent<Database>(); } }
+
+    public WithService() { TestScene.MapHosts(Service.BaseUrl); }
+
+    public void Dispose()
+    {
+        Environment.SetEnvironmentVariable("UNITY_HOSTS", null);
+        Service.Stop();
     }
 }
