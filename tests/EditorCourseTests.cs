@@ -1,6 +1,9 @@
 // The authoring tool's course contents (example editor): course settings (E3), resources (E4), modules (E6), slides
 // (E7), test modules (E12), questions and answers (E13); the rules they rest on: a dropped row lands where it was
-// dropped, removing a question fixes the slides that point at later questions, a question has at most 8 answers.
+// dropped, removing or moving a question keeps the slides on their questions, a question has at most 8 answers, an
+// item's ID (read as its index by the rows, the forms and the player) is its place in its list after every edit.
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -50,6 +53,30 @@ public class EditorCourseTests
     }
 
     static CourseTestItem Question { get { return Data.courseTestModule[0].CourseTestItem[0]; } }
+
+    /// <summary>In the open list the first row is duplicated and the copy (row #count) dragged to the top, then the first
+    /// row is removed; after each round, with the lists closed (no row renumbers the items), its edits are undone and
+    /// redone: every step holds each item's ID at its place.</summary>
+    static void IdsStayPlaces(string row, string what, int count, Action open, Func<IEnumerable<int>> ids)
+    {
+        Do("call " + row + "#0.GoBtn", "call " + row + "#0.Duplicate" + what);
+        Drag(row + "#" + count + ".tGO", -count);
+        UndoRedoClosed(2, ids);
+        open();
+        Do("call " + row + "#0.GoBtn", "call " + row + "#0.Delete" + what);  // selecting a slide or question restarts the undo steps
+        UndoRedoClosed(1, ids);
+    }
+
+    static void UndoRedoClosed(int steps, Func<IEnumerable<int>> ids)
+    {
+        EditorFileTests.Menu("_Window 5");
+        for (int i = 0; i < steps; i++) EditorFileTests.Menu("_Edit 0");
+        for (int i = 0; i < steps; i++)
+        {
+            EditorFileTests.Menu("_Edit 1");
+            Assert.Equal(Enumerable.Range(0, ids().Count()), ids());
+        }
+    }
 
     [Fact]
     public void E3_CourseSettingsLandInTheCourseDataAndAreSaved()
@@ -114,6 +141,15 @@ public class EditorCourseTests
     }
 
     [Fact]
+    public void E6_DuplicatedMovedAndRemovedModulesLeaveEachIdAtItsPlace()
+    {
+        NewCourse();
+        EditorFileTests.Menu("_Window 0");
+        Do("click AddModule", "click AddModule");
+        IdsStayPlaces("ModuleListItem", "Module", 2, () => EditorFileTests.Menu("_Window 0"), () => Data.courseModule.Select(m => m.CourseModuleID));
+    }
+
+    [Fact]
     public void E7_SlidesAreListedWithTheirIconsRenamedDuplicatedAndRemoved()
     {
         NewModuleSlides(2);
@@ -136,6 +172,14 @@ public class EditorCourseTests
     }
 
     [Fact]
+    public void E7_DuplicatedMovedAndRemovedSlidesLeaveEachIdAtItsPlace()
+    {
+        NewModuleSlides(2);
+        IdsStayPlaces("SlideListItem", "Slide", 2, () => { EditorFileTests.Menu("_Window 0"); Do("call ModuleListItem.GoSlidesBtn"); },
+            () => Data.courseModule[0].ModuleSlides.Select(x => x.SlideID));
+    }
+
+    [Fact]
     public void E12_TestModulesAreAddedRenamedDuplicatedAndRemoved()
     {
         NewCourse();
@@ -150,6 +194,23 @@ public class EditorCourseTests
         Do("call TestModuleListItem#0.GoBtn", "call TestModuleListItem#0.DeleteModule");
         Assert.Equal("Duplicated Final Quiz", Assert.Single(Data.courseTestModule).TestModuleName);
         Assert.Equal("1", Text("TestModuleListItem(Clone)/test_module_PosTxt"));
+    }
+
+    [Fact]
+    public void E12_DuplicatedMovedAndRemovedTestModulesLeaveEachIdAtItsPlace()
+    {
+        NewCourse();
+        EditorFileTests.Menu("_Window 6");
+        Do("click AddTestModule", "click AddTestModule");
+        IdsStayPlaces("TestModuleListItem", "Module", 2, () => EditorFileTests.Menu("_Window 6"), () => Data.courseTestModule.Select(m => m.TestModuleID));
+    }
+
+    [Fact]
+    public void E13_DuplicatedMovedAndRemovedQuestionsLeaveEachIdAtItsPlace()
+    {
+        NewTestQuestions(2);
+        IdsStayPlaces("TestQuestionListItem", "Slide", 2, () => { EditorFileTests.Menu("_Window 6"); Do("call TestModuleListItem.GoQuestionsBtn"); },
+            () => Data.courseTestModule[0].CourseTestItem.Select(q => q.TestItemID));
     }
 
     [Fact]
@@ -190,7 +251,7 @@ public class EditorCourseTests
     }
 
     [Fact]
-    public void E13_RemovingAQuestionFixesTheSlidesThatPointAtLaterQuestions()
+    public void E13_RemovingOrMovingAQuestionKeepsTheSlidesOnTheirQuestions()
     {
         NewTestQuestions(3);
         var module = new CourseModule();
@@ -206,6 +267,10 @@ public class EditorCourseTests
         Assert.Equal(new[] { "New Untitled Test Question 1", "New Untitled Test Question 3" }, Data.courseTestModule[0].CourseTestItem.Select(q => q.TestItemName));
         Assert.Equal(0, module.ModuleSlides[0].courseModuleSlideTestSettings.QuestionID);
         Assert.Equal(1, module.ModuleSlides[2].courseModuleSlideTestSettings.QuestionID);
+
+        Drag("TestQuestionListItem#1.tGO", -1);  // question 3 to the top: its slide follows it, question 1's slide too
+        Assert.Equal(1, module.ModuleSlides[0].courseModuleSlideTestSettings.QuestionID);
+        Assert.Equal(0, module.ModuleSlides[2].courseModuleSlideTestSettings.QuestionID);
     }
 
     [Fact]

@@ -183,6 +183,9 @@ public class SlideController : MonoBehaviour
         tCS = FileManager.fm.dataSet.courseModule[currentModuleIndex].ModuleSlides[SelectedID];
         FileManager.fm.dataSet.courseModule[currentModuleIndex].ModuleSlides.RemoveAt(SelectedID);
         FileManager.fm.dataSet.courseModule[currentModuleIndex].ModuleSlides.Insert(SelectedMovedNewID,tCS);
+        // A slide's ID is its place in the module
+        for(int i = 0; i < FileManager.fm.dataSet.courseModule[currentModuleIndex].ModuleSlides.Count; i++)
+            FileManager.fm.dataSet.courseModule[currentModuleIndex].ModuleSlides[i].SlideID = i;
         Init();
         FileManager.fm.Activity();
     }
@@ -254,6 +257,9 @@ public class SlideController : MonoBehaviour
     public void RemoveSlide(GameObject go){
         StopSelection();
         FileManager.fm.dataSet.courseModule[currentModuleIndex].ModuleSlides.RemoveAt(SelectedID);
+        // The slides after it move up a place, their IDs with them
+        for(int i = SelectedID; i < FileManager.fm.dataSet.courseModule[currentModuleIndex].ModuleSlides.Count; i++)
+            FileManager.fm.dataSet.courseModule[currentModuleIndex].ModuleSlides[i].SlideID = i;
         Invoke("Init",0.03f);     
 
         UpdateSlideListLate();      
@@ -284,6 +290,7 @@ public class SlideController : MonoBehaviour
         CourseModuleSlide NewSlideModule = FileManager.DeepCopy(FileManager.fm.dataSet.courseModule[currentModuleIndex].ModuleSlides[indexConst]);
 
         NewSlideModule.SlideName = "Duplicated " + NewSlideModule.SlideName;
+        NewSlideModule.SlideID = FileManager.fm.dataSet.courseModule[currentModuleIndex].ModuleSlides.Count;
         
         FileManager.fm.dataSet.courseModule[currentModuleIndex].ModuleSlides.Add(NewSlideModule);
     }

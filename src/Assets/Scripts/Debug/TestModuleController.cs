@@ -123,6 +123,8 @@ public class TestModuleController : MonoBehaviour
         myMod = FileManager.fm.dataSet.courseTestModule[SelectedID];
         FileManager.fm.dataSet.courseTestModule.RemoveAt(SelectedID);
         FileManager.fm.dataSet.courseTestModule.Insert(SelectedMovedNewID, myMod);
+        for (int i = 0; i < FileManager.fm.dataSet.courseTestModule.Count; i++)
+            FileManager.fm.dataSet.courseTestModule[i].TestModuleID = i;//a module's ID is its place in the list
         Init();
 
         FileManager.fm.Activity();//chnages made
@@ -163,6 +165,8 @@ public class TestModuleController : MonoBehaviour
         StopSelection();
 
         FileManager.fm.dataSet.courseTestModule.RemoveAt(SelectedID);
+        for (int i = SelectedID; i < FileManager.fm.dataSet.courseTestModule.Count; i++)
+            FileManager.fm.dataSet.courseTestModule[i].TestModuleID = i;//the modules after it move up a place
         Invoke("Init", .03f);//need a delay to destroy then update
         UpdateModuleListLate();
         FileManager.fm.Activity();//chnages made
@@ -190,6 +194,7 @@ public class TestModuleController : MonoBehaviour
         //duplicate
         CourseTestModule duplicate = FileManager.DeepCopy(FileManager.fm.dataSet.courseTestModule[myIndex]);
         duplicate.TestModuleName = "Duplicated " + duplicate.TestModuleName;
+        duplicate.TestModuleID = FileManager.fm.dataSet.courseTestModule.Count;//its place at the end
         FileManager.fm.dataSet.courseTestModule.Add(duplicate);
     }
 

@@ -146,6 +146,18 @@ public class TestQuestionController : MonoBehaviour
         tempCourseItem = FileManager.fm.dataSet.courseTestModule[currentModuleIndex].CourseTestItem[SelectedID];
         FileManager.fm.dataSet.courseTestModule[currentModuleIndex].CourseTestItem.RemoveAt(SelectedID);
         FileManager.fm.dataSet.courseTestModule[currentModuleIndex].CourseTestItem.Insert(SelectedMovedNewID, tempCourseItem);
+        for (int i = 0; i < FileManager.fm.dataSet.courseTestModule[currentModuleIndex].CourseTestItem.Count; i++)
+            FileManager.fm.dataSet.courseTestModule[currentModuleIndex].CourseTestItem[i].TestItemID = i;
+        if (FileManager.fm.dataSet.courseModule.Count > currentModuleIndex)
+            foreach (CourseModuleSlide x in FileManager.fm.dataSet.courseModule[currentModuleIndex].ModuleSlides)
+            {
+                //the slides keep their questions: the moved one takes its new place, those it passed shift by one
+                int q = x.courseModuleSlideTestSettings.QuestionID;
+                if (!x.courseModuleSlideTestSettings.isTestQuestion) continue;
+                if (q == SelectedID) q = SelectedMovedNewID;
+                else { if (q > SelectedID) q--; if (q >= SelectedMovedNewID) q++; }
+                x.courseModuleSlideTestSettings.QuestionID = q;
+            }
         Init();
         FileManager.fm.Activity();
     }
@@ -184,6 +196,8 @@ public class TestQuestionController : MonoBehaviour
     public void RemoveSlide(GameObject go){
         StopSelection();
         FileManager.fm.dataSet.courseTestModule[currentModuleIndex].CourseTestItem.RemoveAt(SelectedID);
+        for (int i = SelectedID; i < FileManager.fm.dataSet.courseTestModule[currentModuleIndex].CourseTestItem.Count; i++)
+            FileManager.fm.dataSet.courseTestModule[currentModuleIndex].CourseTestItem[i].TestItemID = i;
         Invoke("Init", 0.03f);
         UpdateSlideListLate();
         FixSlideTestData();
@@ -230,6 +244,7 @@ public class TestQuestionController : MonoBehaviour
 
         CourseTestItem DuplicatedItem = FileManager.DeepCopy(FileManager.fm.dataSet.courseTestModule[currentModuleIndex].CourseTestItem[i]);
         DuplicatedItem.TestItemName = "Duplicated " + DuplicatedItem.TestItemName;
+        DuplicatedItem.TestItemID = FileManager.fm.dataSet.courseTestModule[currentModuleIndex].CourseTestItem.Count;
 
         //Insert Duplicated item
         FileManager.fm.dataSet.courseTestModule[currentModuleIndex].CourseTestItem.Add(DuplicatedItem);        

@@ -164,6 +164,10 @@ public class ModuleController : MonoBehaviour
         FileManager.fm.dataSet.courseModule.RemoveAt(SelectedID);
         FileManager.fm.dataSet.courseModule.Insert(SelectedMovedNewID, courseModule);
 
+        //A module's ID is its place in the list
+        for (int i = 0; i < FileManager.fm.dataSet.courseModule.Count; i++)
+            FileManager.fm.dataSet.courseModule[i].CourseModuleID = i;
+
         //Refresh list
         Init();
         FileManager.fm.Activity();
@@ -228,6 +232,10 @@ public class ModuleController : MonoBehaviour
         StopSelection();
         FileManager.fm.dataSet.courseModule.RemoveAt(SelectedID);
 
+        //The modules after it move up a place, their IDs with them
+        for (int i = SelectedID; i < FileManager.fm.dataSet.courseModule.Count; i++)
+            FileManager.fm.dataSet.courseModule[i].CourseModuleID = i;
+
         //Give time to delete, reset array count live while re-init
         Invoke("Init", 0.03f);
 
@@ -268,6 +276,7 @@ public class ModuleController : MonoBehaviour
         dupedMod = FileManager.DeepCopy(FileManager.fm.dataSet.courseModule[index]);
 
         dupedMod.CourseModuleName = "Duplicated " + dupedMod.CourseModuleName;
+        dupedMod.CourseModuleID = FileManager.fm.dataSet.courseModule.Count;
 
         FileManager.fm.dataSet.courseModule.Add(dupedMod);
     }
