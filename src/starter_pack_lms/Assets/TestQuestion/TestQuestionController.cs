@@ -158,6 +158,7 @@ public class TestQuestionController : MonoBehaviour
                 else { if (q > SelectedID) q--; if (q >= SelectedMovedNewID) q++; }
                 x.courseModuleSlideTestSettings.QuestionID = q;
             }
+        StopSelection();
         Init();
         FileManager.fm.Activity();
     }

@@ -62,7 +62,7 @@ public class ModuleListItem : MonoBehaviour, IPointerEnterHandler, IPointerExitH
             {
             parentToMove = GameObject.Find("ModuleList");
                 scrollrect = parentToMove.GetComponent<ScrollRect>();
-                ScrollBarReset();
+                StartCoroutine(ScrollBarReset());
         }
     }
 
@@ -154,7 +154,7 @@ public class ModuleListItem : MonoBehaviour, IPointerEnterHandler, IPointerExitH
     //Call a Sibling Controller to initage module editing
     public void GoBtn()
     {
-        ScrollBarReset();
+        StartCoroutine(ScrollBarReset());
         ModifyModule();
         selectedModule = true;
     }
