@@ -49,6 +49,7 @@ public class ModuleSettingController : MonoBehaviour
 
         if (moduleFileImg.text == "")
         {
+            tModuleImgPath = "";
             selectImgButton.SetActive(true);
             clearImgButton.SetActive(false);
         }
