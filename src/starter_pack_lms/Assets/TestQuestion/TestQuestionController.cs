@@ -152,8 +152,8 @@ public class TestQuestionController : MonoBehaviour
             foreach (CourseModuleSlide x in FileManager.fm.dataSet.courseModule[currentModuleIndex].ModuleSlides)
             {
                 //the slides keep their questions: the moved one takes its new place, those it passed shift by one
-                int q = x.courseModuleSlideTestSettings.QuestionID;
                 if (!x.courseModuleSlideTestSettings.isTestQuestion) continue;
+                int q = x.courseModuleSlideTestSettings.QuestionID;
                 if (q == SelectedID) q = SelectedMovedNewID;
                 else { if (q > SelectedID) q--; if (q >= SelectedMovedNewID) q++; }
                 x.courseModuleSlideTestSettings.QuestionID = q;
