@@ -76,6 +76,20 @@ public class EditorElementTests
     }
 
     [Fact]
+    public void E9_BulletLineBreakAndEmptiedText()
+    {
+        CourseSlideElement text = NewElement(0);
+        Player.Run(0.35);
+        TestScene.Do("pointer down " + TextEl, "pointer up " + TextEl, "pointer down " + TextEl, "pointer up " + TextEl,
+            "click " + Text + "Bullets", "type " + TextEl + "/textInputContainer • one\n\n• two");     // Enter at the end of the first line
+        Assert.Equal("• one\n• \n• two", text.courseSlideElementText.textString);
+        TestScene.Do("type " + TextEl + "/textInputContainer ");
+        Assert.Equal("", text.courseSlideElementText.textString);
+        Assert.Equal("", EditorCourse.Text("SlideElementItem(Clone)#2/element_name"));
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
     public void E10_ElementListAddsSelectsRenamesLocksAndReorders()
     {
         TestScene.Build("editor");                                                            // a new course: no slide, nothing to add to

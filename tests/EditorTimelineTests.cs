@@ -171,6 +171,23 @@ public class EditorTimelineTests
     }
 
     [Fact]
+    public void E8_UnreadableAudioNoQuestionPickedAndCountWithoutTestModule()
+    {
+        EditorCourse.Open();
+        CourseModuleSlide slide = EditorCourse.Slide(0, 0);
+        File.WriteAllText(Path.Combine(TestScene.Dir, "bad.wav"), "not a sound");
+        Player.Enqueue("pick " + Path.Combine(TestScene.Dir, "bad.wav"));
+        TestScene.Do("click TimelineEditor/LoadAudio");
+        Assert.False(TestScene.RunUntil(() => slide.SlideAudioClipString != "" || Player.Errors.Count > 0, 1));   // not taken
+        TestScene.Do("call TimelineEditor.UpdateSelectedQuestion -1");                                               // none picked
+        TestScene.Do("call NavigationController._Window 0", "click CourseModules/AddModule", "click ModuleListItem(Clone)#3/GoSlidesBtn", "click ModuleSlides/AddSlide");
+        Player.Run(0.1);
+        TestScene.Do("click SlideListItem(Clone)#0", "type TestSettings/QuestionCount 2");   // the course has no test questions for module 4
+        Assert.Equal(0, FileManager.fm.dataSet.courseModule[3].ModuleSlides[0].courseModuleSlideTestSettings.QuestionCount);
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
     public void Timeline_VideoLengthAndBundleLinkPerPlatform()
     {
         string dir = EditorCourse.Open();

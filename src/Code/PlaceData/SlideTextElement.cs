@@ -41,6 +41,12 @@ public class SlideTextElement : SlideElement
 	{
 		if (currentText.Equals(""))
 		{
+			FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>().currentModuleIndex].ModuleSlides[FileManager.fm.GetComponent<SlideController>().SelectedID].CourseSlideEventNode[nodeIndex].courseSlideElement[elementID].courseSlideElementText.textString = currentText;
+			SlideElementItem emptyItem = SlideElementLayerUpdateManager.sharedInstance.GetLayerElementForSlideElement(this);
+			if (emptyItem != null)
+			{
+				emptyItem.UpdateElementItem(currentText);
+			}
 			return;
 		}
 		if ((Input.GetKey(KeyCode.RightControl) || Input.GetKey(KeyCode.LeftControl)) && Input.GetKeyDown(KeyCode.I) && System.Text.RegularExpressions.Regex.Matches(this.textInputContainer.text, "\t").Count > Regex.Matches(this.lastKnownText, "\t").Count)
@@ -85,8 +91,8 @@ public class SlideTextElement : SlideElement
 				{
 					text3 = text3.Remove(num4, 1);
 					text3 = text3.Insert(num4, "\n• ");
-					num3 += 3;
-					num2 += 3;
+					num3 += 2;
+					num2 += 2;
 				}
 			}
 			if (text3.Length > 0 && text3.IndexOf("• ") != 0)
@@ -253,7 +259,7 @@ public class SlideTextElement : SlideElement
 		}
 		while (!flag)
 		{
-			if (i > 0 && i < source.Length - 1)
+			if (i > 1 && i < source.Length - 1)
 			{
 				if (source[i] == '>' && source[i - 1] == tag[1] && source[i - 2] == '/' && i > 3 && source[i - 3] == '<')
 				{
@@ -392,18 +398,19 @@ public class SlideTextElement : SlideElement
 		}
 		list = this.GetTags(str);
 		num = 0;
+		string source = str;
 		for (int i = 0; i < list.Count; i++)
 		{
 			TagData tagData = list[i];
 			bool flag3 = true;
 			if (tagData.isCloseTag)
 			{
-				if (tagData.index >= 3 && str[tagData.index - 1] == '>' && str[tagData.index - 2] == tagData.innerString[0] && str[tagData.index - 3] == '<')
+				if (tagData.index >= 3 && source[tagData.index - 1] == '>' && source[tagData.index - 2] == tagData.innerString[0] && source[tagData.index - 3] == '<')
 				{
 					flag3 = false;
 				}
 			}
-			else if (str.Length > tagData.index + 4 && str[tagData.index + 1] == '<' && str[tagData.index - 2] == '/' && str[tagData.index - 3] == tagData.innerString[0] && str[tagData.index - 4] == '>')
+			else if (source.Length > tagData.index + 6 && source[tagData.index + 3] == '<' && source[tagData.index + 4] == '/' && source[tagData.index + 5] == tagData.innerString[0] && source[tagData.index + 6] == '>')
 			{
 				flag3 = false;
 			}
@@ -520,7 +527,7 @@ public class SlideTextElement : SlideElement
     {
 		if (this.textInputContainer != null)
         {
-            this.textInputContainer.text = null;
+            this.textInputContainer.SetTextWithoutNotify(null);
         }
 	}
 

@@ -92,6 +92,10 @@ public class TestQuestionSettingController : MonoBehaviour
             {
                 clearAudioFieldButton.SetActive(true);
             }
+            else
+            {
+                clearAudioFieldButton.SetActive(false);
+            }
 
             if (FileManager.fm.dataSet.courseTestModule[FileManager.fm.GetComponent<TestQuestionController>().currentModuleIndex].CourseTestItem[tqli.SlideID].isMandatory)
             {
@@ -597,7 +601,7 @@ public class DraggableInputLabel : MonoBehaviour, IPointerEnterHandler, IPointer
 
     public void OnPointerDown(PointerEventData eventData)
     {
-        if (input.text.Contains("."))
+        if (input.text.Contains(System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator))
         {
             intmode = false;
         }
@@ -608,7 +612,7 @@ public class DraggableInputLabel : MonoBehaviour, IPointerEnterHandler, IPointer
         // enter 'dragging mode' with appropriate controls
 
         startDragPos = eventData.position;
-        originalValue = float.Parse(input.text);
+        float.TryParse(input.text, out originalValue);
         dragging = true;
     }
 }

@@ -1190,7 +1190,7 @@ ActiveNodeID()].courseSlideElement[currentElementID]
 
         if (ele != null && ele.isAspectLocked)
         {
-            if (!float.IsNaN(aspectratio))
+            if (!float.IsNaN(aspectratio) && !float.IsInfinity(aspectratio))
             {
                 tempWidth = 0;
                 float tempHeight;
@@ -1207,7 +1207,7 @@ ActiveNodeID()].courseSlideElement[currentElementID]
                 ActiveNodeID()].courseSlideElement[currentElementID]
                 .courseSlideRectData.Width = tempWidth;
 
-                if (tempWidth != float.NaN)
+                if (!float.IsNaN(tempWidth))
                 {
                     width.text = tempWidth.ToString();
                 }

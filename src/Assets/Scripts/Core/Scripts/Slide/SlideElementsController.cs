@@ -102,7 +102,7 @@ public class SlideElementsController : MonoBehaviour
             Destroy(tChild.gameObject);
         }
 
-        UpdateElementList();
+        UpdateElementListLate();
     }
 
     public void StopSelection()

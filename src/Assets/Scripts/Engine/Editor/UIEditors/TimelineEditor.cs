@@ -394,7 +394,8 @@ public class TimelineEditor : MonoBehaviour {
         public void SetTimeFromFileT (string t) {
             trackTime.text = t;
             timeInputTimeline.text = t;
-            int tt = System.Convert.ToInt32 (t);
+            int tt;
+            int.TryParse (t, out tt);
             SetTimeFromFile (tt);
             UpdateNodeTimes ();
         }
@@ -441,6 +442,7 @@ public class TimelineEditor : MonoBehaviour {
 
                 if (www.error != null) {
                     UnityEngine.Debug.Log (www.error);
+                    yield break;
                 } else {
                     ac = DownloadHandlerAudioClip.GetContent (www);
                 }
@@ -1445,9 +1447,9 @@ public class TimelineEditor : MonoBehaviour {
             } else {
                 confirmQuestionButton.SetActive(false);
             }
-            selectedQuestionDetailsText.text = GetQuestionDetails(questionID);
+            selectedQuestionDetailsText.text = questionID >= 0 ? GetQuestionDetails(questionID) : "";
 
-            if (FileManager.fm.dataSet.courseTestModule[editingModuleID].CourseTestItem[questionID].QuestionImage != "" ) {
+            if (questionID >= 0 && FileManager.fm.dataSet.courseTestModule[editingModuleID].CourseTestItem[questionID].QuestionImage != "" ) {
                 testQuestionPreviewImage.enabled = true;
                 testQuestionPreviewImage.texture = FileManager.fm.GetImageFromPath(FileManager.fm.dataSet.courseTestModule[editingModuleID].CourseTestItem[questionID].QuestionImage);
             } else {
@@ -1521,7 +1523,7 @@ public class TimelineEditor : MonoBehaviour {
                 FileManager.fm.dataSet.courseModule[editingModuleID].ModuleSlides[editingSlideID].courseModuleSlideTestSettings.isPreTest = false;
                 testPreTestPercentRequired.interactable = false;
                 // We only need one module available to run a pre test index tally for that module
-                FileManager.fm.dataSet.courseModule[editingModuleID].PreTestAvailable = false;
+                FileManager.fm.dataSet.courseModule[editingModuleID].PreTestAvailable = FileManager.fm.dataSet.courseModule[editingModuleID].ModuleSlides.Exists(s => s.courseModuleSlideTestSettings.isPreTest);
             } else {
                 preTestToggleAnim.SetTrigger("enabled");
                 FileManager.fm.dataSet.courseModule[editingModuleID].ModuleSlides[editingSlideID].courseModuleSlideTestSettings.isPreTest = true;
@@ -1534,7 +1536,8 @@ public class TimelineEditor : MonoBehaviour {
         }
         
         public void UpdateFinalTestQuestionCount(string val) { // the display of how many questions will be displayed in the drop down list
-            int i = System.Convert.ToInt32(val);
+            int i;
+            int.TryParse(val, out i);
             if (FileManager.fm.dataSet.courseModule[editingModuleID].ModuleSlides[editingSlideID].courseModuleSlideTestSettings.isUsingAllQuestions) {
                 // if we are accessing all the questions, we need to set it to be the counter of ALL QUESTIONS.. witl least being the ALL MANDATORY QUESTION COUNT
                 if (i > GetAllQuestionCount(false)) {
@@ -1544,7 +1547,7 @@ public class TimelineEditor : MonoBehaviour {
                 }
             } else {
                 if (i > GetQuestionCount(false)) {
-                    i = FileManager.fm.dataSet.courseTestModule[editingModuleID].CourseTestItem.Count;
+                    i = GetQuestionCount(false);
                 } else if (i < GetQuestionCount(true)) {
                     i = GetQuestionCount(true);
                 }
@@ -1639,7 +1642,8 @@ public class TimelineEditor : MonoBehaviour {
         }
 
         public void UpdatePreTestPercentRequirement(string val) {
-            int i = System.Convert.ToInt32(val);
+            int i;
+            int.TryParse(val, out i);
 
             if (i > 100) {
                 i = 100;
@@ -1649,7 +1653,8 @@ public class TimelineEditor : MonoBehaviour {
         }
 
         public void UpdateFinalTestPercentRequirement(string val) {
-            int i = System.Convert.ToInt32(val);
+            int i;
+            int.TryParse(val, out i);
 
             if (i > 100) {
                 i = 100;

@@ -511,6 +511,7 @@ public class NavigationController : MonoBehaviour {
     private void navChk_File()
     {
         GameObject[] uiItem = GameObject.FindGameObjectsWithTag("_File");
+        System.Array.Sort(uiItem, (a, b) => a.transform.GetSiblingIndex().CompareTo(b.transform.GetSiblingIndex()));
 
         if (FileManager.fm.activeFile)
         {
@@ -542,6 +543,7 @@ public class NavigationController : MonoBehaviour {
         Debug.Log("Navigation Controller [ Check ]");
         CheckUtilities();
         GameObject[] uiItem = GameObject.FindGameObjectsWithTag("_Edit");
+        System.Array.Sort(uiItem, (a, b) => a.transform.GetSiblingIndex().CompareTo(b.transform.GetSiblingIndex()));
 
         if (FileManager.fm.activeFile)
         {
@@ -568,6 +570,7 @@ public class NavigationController : MonoBehaviour {
     private void navChk_Window()
     {
         GameObject[] uiItem = GameObject.FindGameObjectsWithTag("_Window");
+        System.Array.Sort(uiItem, (a, b) => a.transform.GetSiblingIndex().CompareTo(b.transform.GetSiblingIndex()));
 
         if (FileManager.fm.activeFile)
         {

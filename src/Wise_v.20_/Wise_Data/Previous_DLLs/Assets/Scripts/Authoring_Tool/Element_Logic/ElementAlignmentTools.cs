@@ -12,6 +12,7 @@ public class ElementAlignmentTools : MonoBehaviour
     private Vector3[] elementCorners = new Vector3[4];
     private Vector3[] canvasCorners = new Vector3[4];
     private Vector3 elementPos;
+    private Vector2 canvasScale;                                                // world units per canvas unit
 
     void Awake() => sharedInstance = this;
 
@@ -34,6 +35,7 @@ public class ElementAlignmentTools : MonoBehaviour
         rt.GetWorldCorners(elementCorners);
         canvas.GetWorldCorners(canvasCorners);
         elementPos = rt.position;
+        canvasScale = new Vector2((canvasCorners[2].x - canvasCorners[0].x) / canvas.rect.width, (canvasCorners[2].y - canvasCorners[0].y) / canvas.rect.height);
 
         Vector2 snapped = GetSnappedPosition(elementPos);
         return snapped.x != elementPos.x || snapped.y != elementPos.y;
@@ -44,19 +46,19 @@ public class ElementAlignmentTools : MonoBehaviour
     /// </summary>
     public Vector2 GetSnappedPosition(Vector3 pos)
     {
-        float x = Snap(pos.x, elementCorners[0].x - elementPos.x, elementCorners[2].x - elementPos.x, canvasCorners[0].x, canvasCorners[2].x);
-        float y = Snap(pos.y, elementCorners[0].y - elementPos.y, elementCorners[2].y - elementPos.y, canvasCorners[0].y, canvasCorners[2].y);
+        float x = Snap(pos.x, elementCorners[0].x - elementPos.x, elementCorners[2].x - elementPos.x, canvasCorners[0].x, canvasCorners[2].x, canvasScale.x);
+        float y = Snap(pos.y, elementCorners[0].y - elementPos.y, elementCorners[2].y - elementPos.y, canvasCorners[0].y, canvasCorners[2].y, canvasScale.y);
         return new Vector2(x, y);
     }
 
     // One axis: low edge, centre and high edge of the element (offsets from its position) against the canvas's low edge, centre and high edge
-    private float Snap(float pos, float lowOffset, float highOffset, float canvasLow, float canvasHigh)
+    private float Snap(float pos, float lowOffset, float highOffset, float canvasLow, float canvasHigh, float scale)
     {
         float[] offsets = { lowOffset, (lowOffset + highOffset) / 2f, highOffset };
         float[] lines = { canvasLow, (canvasLow + canvasHigh) / 2f, canvasHigh };
 
         float snapped = pos;
-        float nearest = snapDistance;
+        float nearest = snapDistance * scale;
         foreach (float offset in offsets)
         {
             foreach (float line in lines)

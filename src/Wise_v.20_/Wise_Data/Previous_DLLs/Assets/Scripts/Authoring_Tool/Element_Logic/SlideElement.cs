@@ -150,6 +150,7 @@ public class SlideElement : MonoBehaviour, IPointerClickHandler, IPointerDownHan
         {
             SelectObject(false);
             ElementUtilities.eu.selectedElements.Remove(this.gameObject);
+            return;
         }
         else
         {
@@ -420,7 +421,7 @@ public class SlideElement : MonoBehaviour, IPointerClickHandler, IPointerDownHan
                     }
                 }
 
-                if (ElementAlignmentTools.sharedInstance.snappingEnabled)
+                if (go != null && ElementAlignmentTools.sharedInstance.snappingEnabled)
                 {
                     if (ElementAlignmentTools.sharedInstance.IsInSnappingDistance(go.GetComponent<RectTransform>()))
                     {
@@ -586,12 +587,12 @@ public class SlideElement : MonoBehaviour, IPointerClickHandler, IPointerDownHan
     /// 
     void Update()
     {
-        if (Input.GetKey(KeyCode.Q))
+        if (Input.GetKeyDown(KeyCode.Q))
         {
             canSelect = false;
 
         }
-        else
+        else if (Input.GetKeyUp(KeyCode.Q))
         {
             canSelect = true;
         }
