@@ -123,6 +123,18 @@ public class EditorElementTests
     }
 
     [Fact]
+    public void E10_CourseClosedWithAnElementSelected()
+    {
+        EditorCourse.Open();
+        EditorCourse.Slide(0, 0);
+        TestScene.Do("pointer down Elements/TextElement(Clone)", "pointer up Elements/TextElement(Clone)");
+        Player.Run(0.35);
+        TestScene.Do("call NavigationController._File 4");
+        Assert.False(Player.Resolve("EditorUI/Toolbar/Save").GetComponent<Button>().interactable);
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
     public void E11_InspectorEditsReachDataAndCanvas()
     {
         CourseSlideElement element = NewElement(0);

@@ -162,7 +162,7 @@ public class SlideElementsController : MonoBehaviour
 
     public void UpdateElementRefresh()
     {
-        if(elementSelected && lastSelectedElement != null)
+        if(elementSelected && lastSelectedElement != null && GetComponent<SlideController>().hasSelectedSlide())
         {
             FileManager.fm.GetComponent<SlideElementInspector>().UpdateTempElement(SelectedID, lastSelectedElement, lastSelectedElement.GetComponent<SlideElementItem>().elementType);
             FileManager.fm.GetComponent<SlideElementInspector>().InitInspector();
