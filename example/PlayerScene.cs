@@ -418,7 +418,7 @@ public static partial class Scenes
         /// <summary>The Inspector's click binding of g's Button (added if g has none).</summary>
         static void Bind(GameObject g, UnityEngine.Object target, string method, object argument = null)
         {
-            Button b = g.GetComponent<Button>() ?? g.AddComponent<Button>();
+            Button b = g.GetComponent<Button>(); if (b == null) b = g.AddComponent<Button>();
             On(b.onClick, target, method, argument);
         }
 

@@ -39,6 +39,7 @@ public class IBT_CourseItem : MonoBehaviour
     }
     private void OnDestroy()
     {
+        if (FileManager.fm != null) FileManager.fm.transform.GetComponent<Database>().deregisterObject(this);
         Destroy(courseImg.texture);
     }
 

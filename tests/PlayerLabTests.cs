@@ -109,6 +109,18 @@ public class PlayerLabTests
     }
 
     [Fact]
+    public void P21_SaveCalledDirectlyLeavesTheQueuedSaveToBeSent()
+    {
+        using (var s = new Session())
+        {
+            Db.callWS("saveTest", "9102", "2", "", "3", "3", "P");                               // queued, goes out at the next frame
+            Db.savePage("9101", "1", "4");                                                     // called directly before that
+            Assert.True(TestScene.RunUntil(() => s.Service.State.TestRecords.Count == 1 && !File.Exists(QueueFile)));
+            Assert.Single(s.Service.State.PageSaves);
+        }
+    }
+
+    [Fact]
     public void P22_UpdaterOffersNewerVersionAndDownloadsTheInstaller()
     {
         using (var s = new Session())
@@ -176,6 +188,20 @@ public class PlayerLabTests
             Assert.True(TestScene.RunUntil(() => Db.doneUploadCourse));
             Assert.Equal("Network Error: 0", Player.Resolve("DialogWindow.dialogDescription").GetComponent<Text>().text);
             Assert.Equal("Upload Failed", Player.Resolve("DialogWindow.statusDialog").GetComponent<Text>().text);
+        }
+    }
+
+    [Fact]
+    public void P25_CancelledUploadLetsTheSaveUnderWayFinish()
+    {
+        using (var s = new Session())
+        {
+            string manifest = Path.Combine(s.Service.DataDir, "wwwroot", "Courses", "1001", "manifest.xc");
+            Db.callWS("savePage", "9101", "1", "4");
+            Player.Execute("call Database.UploadCourse " + manifest + " " + manifest);         // and a frame: the save goes out
+            Player.Execute("call Database.CancelUploadCourse");
+            Assert.True(TestScene.RunUntil(() => !File.Exists(QueueFile)));
+            Assert.Single(s.Service.State.PageSaves);
         }
     }
 }

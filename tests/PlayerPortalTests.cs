@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -263,6 +264,36 @@ public class PlayerPortalTests
             Player.Execute("call IBT_Engine.BTN_CloseCourseDetails");
             Player.Execute("type IBT_Engine.courseSearch first");
             Assert.Single(Session.Rows<IBT_CourseItem>(Ibt.courseItemContainer, 1));
+        }
+    }
+
+    [Fact]
+    public void P8_CataloguePagesShowTheirCourses()
+    {
+        using (new Session().LogIn("alice.martin@welvozo.org", "Safety2024!"))
+        {
+            Player.Execute("click IBT_Engine.B_BrowseCourses");
+            Session.Rows<IBT_CourseItem>(Ibt.courseItemContainer, 3);
+            Ibt.coursesPerPage = 2;
+            Ibt.Paginate(Session.Db.dataStore.courses.course);
+            Player.Execute("call IBT_Engine.NextPageLoad");
+            Assert.Equal(new[] { "Workplace Safety Basics", "Forklift Operator Refresher" }, Session.Rows<IBT_CourseItem>(Ibt.courseItemContainer, 2).Select(r => r.courseName.text));
+            Player.Execute("call IBT_Engine.NextPageLoad");
+            Assert.Equal("First Aid Essentials", Session.Rows<IBT_CourseItem>(Ibt.courseItemContainer, 1).Single().courseName.text);
+        }
+    }
+
+    [Fact]
+    public void P8_RemovedCatalogueRowsNoLongerTakeImages()
+    {
+        using (new Session().LogIn("alice.martin@welvozo.org", "Safety2024!"))
+        {
+            Player.Execute("click IBT_Engine.B_BrowseCourses");
+            Session.Rows<IBT_CourseItem>(Ibt.courseItemContainer, 3);
+            Player.Execute("type IBT_Engine.courseSearch first");                              // the three rows go, one comes
+            Session.Rows<IBT_CourseItem>(Ibt.courseItemContainer, 1);
+            var handlers = (Delegate)typeof(Database).GetField("onWWWImageReady", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Session.Db);
+            Assert.All(handlers.GetInvocationList(), h => Assert.True((UnityEngine.Object)h.Target != null));
         }
     }
 

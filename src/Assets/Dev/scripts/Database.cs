@@ -170,14 +170,14 @@ public class Database : MonoBehaviour {
 
     }
 
-    private void removeFromDataStackQueue()
+    private void removeFromDataStackQueue(string function, params object[] parameters)
     {
         Debug.Log("REMOVING FROM DATA STACK QUEUE...");
         DataStack d = new DataStack();
-        d = dataStackQueue[0];
+        d = dataStackQueue.FirstOrDefault();
 
-        //We only add saving functions save to drive
-        if (d.function.StartsWith("save"))
+        //We only add saving functions save to drive; only the entry that was sent leaves it
+        if (d != null && d.function == function && d.parameters.SequenceEqual(parameters))
         {
             Debug.Log("REMOVING FROM OFFLINE FILE");
             dataStackQueue.RemoveAt(0);
@@ -422,7 +422,7 @@ public class Database : MonoBehaviour {
             if (!uwr.isNetworkError && !uwr.isHttpError && uwr.responseCode == 200)
             {
                 //remove from stack if stored; if the post got sent out we dont need it; should be zero anyways
-                removeFromDataStackQueue();
+                removeFromDataStackQueue("saveLabMachineUpdate", serial, hostname, status, strachkey, employeeKey);
             }
 
             blnProcessingDataStack = false;
@@ -492,7 +492,7 @@ public class Database : MonoBehaviour {
             if (!uwr.isNetworkError && !uwr.isHttpError && uwr.responseCode == 200)
             {
                 //remove from stack if stored; if the post got sent out we dont need it
-                removeFromDataStackQueue();
+                removeFromDataStackQueue("saveLabAdminLogin", u, p, hostname, welvozoID);
             }
 
             blnProcessingDataStack = false;
@@ -523,7 +523,7 @@ public class Database : MonoBehaviour {
             if (!uwr.isNetworkError && !uwr.isHttpError && uwr.responseCode == 200)
             {
                 //remove from stack if stored; if the post got sent out we dont need it
-                removeFromDataStackQueue();
+                removeFromDataStackQueue("saveLabAdminLogout", u, p, hostname, welvozoID);
             }
 
             blnProcessingDataStack = false;
@@ -800,7 +800,7 @@ public class Database : MonoBehaviour {
                 Debug.Log("DB: SAVE PAGE HIT");
 
                 //REMOVE FROM STORED JOBS ON DISK
-                removeFromDataStackQueue();
+                removeFromDataStackQueue("savePage", scratchKey, moduleID, slide);
             }
         }
         blnProcessingDataStack = false;
@@ -832,7 +832,7 @@ public class Database : MonoBehaviour {
             if (!uwr.isNetworkError && !uwr.isHttpError && uwr.responseCode == 200)
             {
                 //REMOVE FROM STORED JOBS ON DISK
-                removeFromDataStackQueue();
+                removeFromDataStackQueue("saveTest", scratchKey, moduleID, qData, qAsked, qCorrect, passCode);
             }
         }
         blnProcessingDataStack = false;
@@ -863,6 +863,7 @@ public class Database : MonoBehaviour {
 
 					print("<color=orange>CACHE: Cached WWW Mode</color>  :  <color=white>" + ImageData + "</color>");
 					ImageData = filePath.LocalPath.Replace("/", "_").ToLower();
+					imgName = ImageData;
 				}
 				else {
 					if (filePath.LocalPath != "/")
@@ -896,8 +897,8 @@ public class Database : MonoBehaviour {
 		else
 		{
 			//not a web request
-			//check to see if the data is in jpg or png format
-			if (ImageData.ToLower().Contains(".jpg") || ImageData.ToLower().Contains(".png"))
+			//check to see if the data is in jpg or png format, or names a cached web image
+			if (ImageData.ToLower().Contains(".jpg") || ImageData.ToLower().Contains(".png") || File.Exists(imgPath + ImageData))
 			{
 				//we know that we need to check for status of the file & read it from disk or store it
 				print("<color=orange>CACHE: Cached File Mode</color>  :  <color=white>" + ImageData + "</color>");
@@ -962,6 +963,7 @@ public class Database : MonoBehaviour {
 		if  (www.result != UnityWebRequest.Result.Success)
 		{
 			Debug.Log("<color=red>404 - File or directory not found.</color>");
+			File.Delete(fPath + fName);
 		}
 		else
 		{
@@ -1013,6 +1015,10 @@ public class Database : MonoBehaviour {
 		{
 			IBT_EnrolledCourseItem EnrolledCourseItem = obj as IBT_EnrolledCourseItem;
 			this.onWWWImageReady -= EnrolledCourseItem.OnImageUpdate;
+		}
+		else if (obj is IBT_CourseItem)
+		{
+			this.onWWWImageReady -= ((IBT_CourseItem)obj).OnImageUpdate;
 		}
 		else if (obj is IBT_Engine)
 		{
@@ -1131,12 +1137,12 @@ public class Database : MonoBehaviour {
 
     public void UploadCourse(string filePath, string manifest)
     {
-        StartCoroutine(WaitForRequest_UploadCourse(filePath,manifest));
+        uploadCoroutine = StartCoroutine(WaitForRequest_UploadCourse(filePath,manifest));
     }
 
     public void CancelUploadCourse()
     {
-        StopAllCoroutines();
+        if (uploadCoroutine != null) StopCoroutine(uploadCoroutine);
         blnProcessingDataStack = false;
         doneUploadCourse = true;
         if (uploadRequest != null)
@@ -1154,6 +1160,7 @@ public class Database : MonoBehaviour {
         }
     }
     UnityWebRequest uploadRequest;
+    Coroutine uploadCoroutine;
 
     IEnumerator WaitForRequest_UploadCourse(string filePath, string manifest)
     {

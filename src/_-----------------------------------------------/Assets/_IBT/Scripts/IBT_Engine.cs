@@ -1686,7 +1686,7 @@ public class IBT_Engine : MonoBehaviour
     {
         int totalCourses = allCourses.Count;
         List<Course> c = new List<Course>(allCourses.ToArray());
-        List<List<Course>> paginatedCourses = new List<List<Course>>();
+        paginatedCourses = new List<List<Course>>();
 
 
         Debug.Log("Total Courses: " + totalCourses);
