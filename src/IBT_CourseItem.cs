@@ -25,6 +25,7 @@ public class IBT_CourseItem : MonoBehaviour
     string costdetails;
     Texture2D course_img;
     string id;
+    UnityWebRequest request;
 
     // An object got updated
     public void OnImageUpdate(string cid, Texture2D courseimg)
@@ -46,10 +47,11 @@ public class IBT_CourseItem : MonoBehaviour
     private void OnDisable()
     {
         StopAllCoroutines();
+        if (request != null) request.Dispose();
     }
     private void OnEnable()
     {
-        if (courseImg.texture == null)
+        if (courseImg.texture == null && !String.IsNullOrEmpty(courseImageLocation))
         {
             loader.SetActive(true);
             StartCoroutine(GetImage(courseImageLocation));
@@ -131,7 +133,7 @@ public class IBT_CourseItem : MonoBehaviour
     {
 
 
-        UnityWebRequest request = UnityWebRequestTexture.GetTexture(url);
+        request = UnityWebRequestTexture.GetTexture(url);
         yield return request.SendWebRequest();
         if (request.result != UnityWebRequest.Result.ProtocolError && request.result != UnityWebRequest.Result.ConnectionError && request.result != UnityWebRequest.Result.DataProcessingError)
         {
@@ -197,16 +199,16 @@ public class IBT_CourseItem : MonoBehaviour
                     {
                         if (Math.Floor(subvl) > 1)
                         {
-                            ret_val = Math.Floor(tempvl) + " day " + Math.Floor(subvl).ToString() + " hours";
+                            ret_val = Math.Floor(tempvl) + (tempvl >= 2 ? " days " : " day ") + Math.Floor(subvl).ToString() + " hours";
                         }
                         else
                         {
-                            ret_val = Math.Floor(tempvl) + " day " + Math.Floor(subvl).ToString() + " hour";
+                            ret_val = Math.Floor(tempvl) + (tempvl >= 2 ? " days " : " day ") + Math.Floor(subvl).ToString() + " hour";
                         }
                     }
                     else
                     {
-                        ret_val = Math.Floor(tempvl) + " day " + Math.Floor(subvl).ToString() + " h " + Math.Ceiling(60 * (subvl % 1)) + " min";
+                        ret_val = Math.Floor(tempvl) + (tempvl >= 2 ? " days " : " day ") + Math.Floor(subvl).ToString() + " h " + Math.Ceiling(60 * (subvl % 1)) + " min";
                     }
                 }
             }
@@ -263,12 +265,17 @@ public class IBT_CourseItem : MonoBehaviour
         string ret_val = "";
 
         decimal.TryParse(courseValidity_, out tempvl);
+        decimal months = tempvl;
 
         tempvl = tempvl / 12;
 
         if (tempvl == 50)
         {
             ret_val = " Does not expire";
+        }
+        else if (months % 12 != 0)
+        {
+            ret_val = " Valid for " + months + (months == 1 ? " month" : " months");
         }
         else if (tempvl > 1)
         {

@@ -452,9 +452,10 @@ public class Database : MonoBehaviour {
             if (!uwr.isNetworkError && !uwr.isHttpError && uwr.responseCode == 200)
             {
                 //check for response; if the message contains logout; then we logout; for now we logout
-                r = JsonUtility.FromJson<Result>(uwr.downloadHandler.text);
+                try { r = JsonUtility.FromJson<Result>(uwr.downloadHandler.text); }
+                catch (Exception e) { Debug.Log("ERROR: " + e.StackTrace); }
                 
-                if (r.success)
+                if (r != null && r.success)
                 {
                     if (r.message == "Logout")
                     { 
@@ -638,7 +639,7 @@ public class Database : MonoBehaviour {
 				}
             }
 
-            if (imgCounter > 1)//just a check to see if we dont have images
+            if (imgCounter > 0)//just a check to see if we dont have images
             {
                 print("<color=orange>WAITING FOR DOWNLOADS TO COMPLETE</color>");
                 while (imgCounter > 0) { yield return null; }
@@ -981,6 +982,7 @@ public class Database : MonoBehaviour {
 			File.WriteAllBytes(fPath + fName, bytes);
 			if (onWWWImageReady != null) { onWWWImageReady(cID, image); }
 		}
+		www.Dispose();
 
 		imgCounter--;
 		if (imgCounter <= 0)
@@ -1310,6 +1312,7 @@ public class Database : MonoBehaviour {
             errorOccurredBody = "We cannot retrive that document at this time. Please ensure you have a valid connection and try again.";
             doneRequestGetDocument = true;
         }
+        www.Dispose();
     }
     public bool doneRequestGetDocument = false;
 

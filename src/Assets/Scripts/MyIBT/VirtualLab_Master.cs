@@ -60,6 +60,7 @@ public class VirtualLab_Master : MonoBehaviour
             database.doneGetLabAdminStatus = false;
 
             string xGetWelvozoID = database.dataStore.adminMachineStatus.WelvozoID.Trim();
+            welvozoID = xGetWelvozoID;
             Admin_NORCATID.GetComponent<Text>().text = xGetWelvozoID;
 
             if (database.dataStore.adminMachineStatus.CourseName.Trim() == "")

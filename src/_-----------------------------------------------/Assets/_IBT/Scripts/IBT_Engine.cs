@@ -787,6 +787,7 @@ public class IBT_Engine : MonoBehaviour
                 // SET LAB CHECKER //
                 if (employeeProfile.LabAdmin)
                 {
+                    CancelInvoke("labStatusRoutine");
                     InvokeRepeating("labStatusRoutine", 0.5f, 10f);
                     return;
                 }
@@ -1107,6 +1108,7 @@ public class IBT_Engine : MonoBehaviour
 
         FileManager.fm.UpdateTrainingLabMachine("Available", "0", "0");
         CancelInvoke("CheckForRemoteCommand");
+        CancelInvoke("labStatusRoutine");
         if (FileManager.fm.isLabMachine) InvokeRepeating("CheckForRemoteLogin", 1f, 10f);
 
         ClearProfileImages();
@@ -1743,7 +1745,7 @@ public class IBT_Engine : MonoBehaviour
         {
             for (var i = 0; i < coursesPerPage; i++)
             {
-                if(courseItemContainer.childCount == 0)
+                if(courseItemContainer.childCount <= i)
                     break;
 
                 Destroy(courseItemContainer.GetChild(i).gameObject);
@@ -2153,11 +2155,10 @@ public class IBT_Engine : MonoBehaviour
         ClearCourses();
         ClearDashboardCourses();
 
+        courseCount.text = courses.Count + " Available Courses";
         if (courses.Count > 0)
         {
             currentCourseIndex = 0;
-
-            courseCount.text = courses.Count + " Available Courses";
 
             bool mobile = false;
             if (FileManager.fm.mobileBuild)
@@ -2418,9 +2419,10 @@ public class IBT_Engine : MonoBehaviour
     void getQRResult(string resultStr)
     {
         closeQRCamera();
-        FillLoginInfo(resultStr, "QRLOGIN");
         saveLogin = true;
         sc.SetSaveLogin(true);
-        DebugLogin();
+        FillLoginInfo(resultStr, "QRLOGIN");
+        if (!autoLogin)
+            DebugLogin();
     }
 }

@@ -21,6 +21,7 @@ public class IBT_EnrolledCourseItem : MonoBehaviour
     public GameObject loader;
     string courseImageLocation;
     Texture2D downloadedImg;
+    UnityWebRequest request;
     Database database;
     string id;
     string loginid;
@@ -53,6 +54,7 @@ public class IBT_EnrolledCourseItem : MonoBehaviour
     private void OnDisable()
     {
         StopAllCoroutines();
+        if (request != null) request.Dispose();
     }
 
     private void OnEnable()
@@ -116,7 +118,7 @@ public class IBT_EnrolledCourseItem : MonoBehaviour
     IEnumerator GetImage(string url)
     {
         loader.SetActive(true);
-        UnityWebRequest request = UnityWebRequestTexture.GetTexture(url);
+        request = UnityWebRequestTexture.GetTexture(url);
         yield return request.SendWebRequest();
         if (request.result != UnityWebRequest.Result.ProtocolError && request.result != UnityWebRequest.Result.ConnectionError && request.result != UnityWebRequest.Result.DataProcessingError)
         {
