@@ -246,6 +246,43 @@ public class PlayerCourseTests : WithService
         Assert.Empty(Player.Errors);
     }
 
+    [Fact]
+    public void P10_AnotherCoursesRecordsLeaveTheMenuAsItIs()
+    {
+        Launch(Alice);                                                                  // a reply with her course 1002's records too
+        foreach (WebService.ScratchPadRecord r in Service.State.users.SelectMany(u => u.enrolments).SelectMany(e => e.scratchPadRecord).Where(r => r.courseID == "1002"))
+            Db.dataStore.scratchPadRecords.scratchPadRecord.Add(new ScratchPadRecord { ScratchPadKey = r.ScratchPadKey, ModuleID = r.ModuleID, courseID = r.courseID, PreTestEnabled = r.PreTestEnabled, Completed = r.Completed });
+        Do("click ToolbarDesktop/menuHomeButton");
+        Assert.Equal("1 / 3", Menu.modulesCompletedText.text);
+        Assert.True(Field("ModuleMenuItem#1.preTestButton"));                            // course 1001's module 2 still offers its pre-test
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
+    public void P12_NextIsOffOnTheLastSlide()
+    {
+        Launch(Dana);
+        Db.dataStore.scratchPadRecords.scratchPadRecord[0].PageNumber = 6;              // every slide of module 1 done
+        Do("call ModuleMenuItem#0.LoadModule", "click IndexMenuItem#3.slideButton");
+        Assert.True(Tbc.next_BTN.GetComponent<Button>().interactable);
+        Do("click ToolbarDesktop/next_BTN");
+        Assert.True(TestScene.RunUntil(() => Slide == "Review question"));
+        Assert.False(Tbc.next_BTN.GetComponent<Button>().interactable);
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
+    public void P14_PreTestWithAnEmptyBankCompletesThePreTest()
+    {
+        Launch(Alice);
+        Data.courseTestModule[1].CourseTestItem.Clear();                                // module 2's bank holds no question
+        Do("click ModuleMenuItem#1.preTestButton", "click Tests/BeginView/Begin");
+        Assert.True(TestScene.RunUntil(() => Menu.gameObject.activeInHierarchy && Items.Count == 3));
+        Assert.Equal("2 / 3", Menu.modulesCompletedText.text);
+        Assert.True(Data.courseModule[1].PreTestPassed);
+        Assert.Empty(Player.Errors);
+    }
+
     // ---------- the rules ----------
 
     [Fact]

@@ -67,6 +67,36 @@ public class PlayerWebMobileTests : WithService
     }
 
     [Fact]
+    public void P23_SlideAudioTheHostLacksLeavesTheSlideWaitingWithoutAnError()
+    {
+        Launch(Dana, "--webgl");
+        FileManager.fm.dataSet.courseModule[0].ModuleSlides[1].SlideAudioClipString = "/audio/missing.wav";
+        Do("click ModuleMenuItem(Clone)");
+        Assert.True(TestScene.RunUntil(() => Slide == "Welcome"));
+        Settle();
+        Do("set ToolbarDesktop/s_Scrubber 0.995");
+        Assert.True(TestScene.RunUntil(() => Slide == "Narration"));
+        Player.Run(1);
+        Assert.Null(P.a_src.clip);
+        Do("click ToolbarDesktop/menuHomeButton");
+        Assert.True(Menu.gameObject.activeInHierarchy);
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
+    public void P23_QuestionAudioTheHostLacksLeavesTheQuestionAnswerable()
+    {
+        Launch(Dana, "--webgl");
+        FileManager.fm.dataSet.courseTestModule[0].CourseTestItem[0].TestQuestionAudioClip = "/audio/missing.wav";
+        Db.dataStore.scratchPadRecords.scratchPadRecord[0].PageNumber = 5;              // saved at the question
+        Do("call ModuleMenuItem#0.LoadModule", "click continueButtonObject");
+        Assert.True(TestScene.RunUntil(() => Object.FindObjectOfType<ReviewQuestionItem>() != null));
+        Do("call AnswerKeyController#1.SelectAnswerButton");
+        Assert.True(Object.FindObjectOfType<ReviewQuestionItem>().CorrectResponseView.activeSelf);
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
     public void P24_MobileBuildUsesTheMobileViewsToolbarAndLayout()
     {
         TestScene.Build("player", "--mobile");

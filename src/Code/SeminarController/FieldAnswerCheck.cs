@@ -12,7 +12,7 @@ public class FieldAnswerCheck : MonoBehaviour
     //function to find string distance
     public static int FindDistance(String a, String b)
     {
-        if (a[0] == b[0])
+        if (a.Length > 0 && b.Length > 0 && a[0] == b[0])
         {
             //get length of s1 and s2
             int s1 = a.Length;

@@ -33,12 +33,12 @@ public class MusicPlayer
         System.Text.StringBuilder lengthBuf = new System.Text.StringBuilder(32);
         Pcommand = "open \"" + sFileName + "\" type mpegvideo alias MediaFile";
 
-        mciSendString(Pcommand, null, 0, 0);
+        long error = mciSendString(Pcommand, null, 0, 0);
         mciSendString("status MediaFile length", lengthBuf, lengthBuf.Capacity, 0);
         int.TryParse(lengthBuf.ToString(), out audioLength);
         audioLength = audioLength / 1000;
 
-        isOpen = true;
+        isOpen = (int)error == 0;
         Debug.Log("MUSIC IS OPEN");
     }
 

@@ -220,7 +220,7 @@ public class PlaybackToolbarController : MonoBehaviour
         if (FileManager.fm.dataSet.courseModule[currentModule].ModuleSlides[currentSlide].SlideCompleted == true)
         {
             //If its the last module, hide it
-            if (currentSlide >= FileManager.fm.dataSet.courseModule[currentModule].ModuleSlides.Count)
+            if (currentSlide >= FileManager.fm.dataSet.courseModule[currentModule].ModuleSlides.Count - 1)
             {
                 ToggleButton(next_BTN, false);
             }

@@ -187,7 +187,14 @@ public class TestDisplayController : MonoBehaviour
         if (generatedCourseTestItems.Any() == false)
         {
             Debug.Log("No questions in list");
-            PlayBack_Engine.p.CompleteTest(true);//complete test
+            if (isPreTest)
+            {
+                PlayBack_Engine.p.CompletePreTest(true, tempModuleID);
+            }
+            else
+            {
+                PlayBack_Engine.p.CompleteTest(true);//complete test
+            }
         }
         else
         {

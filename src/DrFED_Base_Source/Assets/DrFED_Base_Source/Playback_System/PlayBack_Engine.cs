@@ -679,7 +679,7 @@ public class PlayBack_Engine : MonoBehaviour
 		{
             int modulesComplete = 0;
 			//update ALL Modules completed from ScratchPadLoadRequest
-			foreach(ScratchPadRecord spr in database.dataStore.scratchPadRecords.scratchPadRecord)
+			foreach(ScratchPadRecord spr in database.dataStore.scratchPadRecords.scratchPadRecord.Where(q => q.courseID.Equals(FileManager.fm.GetCourse())))
 			{
 				if(spr.Completed == 1)
 				{
@@ -1518,6 +1518,7 @@ public class PlayBack_Engine : MonoBehaviour
             {
                 a_src.loop = false;
                 ac = FileManager.fm.xcWebGL.getCacheAudio(path);
+                if (ac == null) { yield return null; continue; }
                 musicLength = (int)ac.length;
             }
 
@@ -1568,10 +1569,12 @@ public class PlayBack_Engine : MonoBehaviour
             { 
                 a_src.loop = false;
                 ac = FileManager.fm.xcWebGL.getCacheAudio(path);
+                if (ac == null) { yield return null; }
             }
 
         }
 
+        if (ac == null) { yield break; }
         a_src.clip = Instantiate(ac);
         Destroy(ac); //to fully safe memory
 
@@ -1748,7 +1751,7 @@ public class PlayBack_Engine : MonoBehaviour
             }
             else
             {
-                slideTime += Time.deltaTime;
+                t = currentTimeMarker;
             }
         }
 

@@ -143,7 +143,7 @@ public class ModuleMenuController : MonoBehaviour
             if (FileManager.fm.dataSet.courseGeneralData.HeaderColorHex != "")
             {
                 Color col;
-                ColorUtility.TryParseHtmlString(FileManager.fm.dataSet.courseGeneralData.HeaderColorHex, out col);
+                if (!ColorUtility.TryParseHtmlString(FileManager.fm.dataSet.courseGeneralData.HeaderColorHex, out col)) { col = new Color(.1f, .1f, .1f, 1); }
                 CourseNameTxt.color = col;
             }
             else
@@ -154,7 +154,7 @@ public class ModuleMenuController : MonoBehaviour
             if (FileManager.fm.dataSet.courseGeneralData.SubtitleColorHex != "")
             {
                 Color col;
-                ColorUtility.TryParseHtmlString(FileManager.fm.dataSet.courseGeneralData.SubtitleColorHex, out col);
+                if (!ColorUtility.TryParseHtmlString(FileManager.fm.dataSet.courseGeneralData.SubtitleColorHex, out col)) { col = new Color(.1f, .1f, .1f, 1); }
                 CourseDescTxt.color = col;
             }
             else
@@ -214,7 +214,7 @@ public class ModuleMenuController : MonoBehaviour
                 moduleIcon.SetActive(true);
             }
 
-            float perc = (float)GetModulesCompleted() / (float)FileManager.fm.dataSet.courseModule.Count;
+            float perc = FileManager.fm.dataSet.courseModule.Count == 0 ? 0 : (float)GetModulesCompleted() / (float)FileManager.fm.dataSet.courseModule.Count;
 
             moduleProgressCircular.fillAmount = perc;
             moduleProgressBar.fillAmount = perc;
