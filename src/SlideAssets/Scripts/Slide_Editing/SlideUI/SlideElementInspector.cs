@@ -36,7 +36,7 @@ public class SlideElementInspector : MonoBehaviour
     [Header("Color Picker Tool")]
     public ColorPickerControl colorPickerController;
     private bool colorPickingText, colorPickingImage;
-    Color c1, c2;
+    Color colorBeforePicking, colorAfterPicking;
 
     [Space(15)]
     [Header("Text Inspector Items")]
@@ -327,15 +327,15 @@ public class SlideElementInspector : MonoBehaviour
         }
     }
 
-    public void DD_SetInteractivityType(int intTypeVal)
+    public void DD_SetInteractivityType(int interactionType)
     {
-        FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>().currentModuleIndex].ModuleSlides[FileManager.fm.GetComponent<SlideController>().SelectedID].CourseSlideEventNode[ActiveNodeID()].courseSlideElement[currentElementID].courseSlideElementImage.interatableType = intTypeVal;
+        FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>().currentModuleIndex].ModuleSlides[FileManager.fm.GetComponent<SlideController>().SelectedID].CourseSlideEventNode[ActiveNodeID()].courseSlideElement[currentElementID].courseSlideElementImage.interatableType = interactionType;
         this.InteractiveURLCheck();
     }
 
-    public void IF_InteractionCustomURL(string s)
+    public void IF_InteractionCustomURL(string url)
     {
-        FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>().currentModuleIndex].ModuleSlides[FileManager.fm.GetComponent<SlideController>().SelectedID].CourseSlideEventNode[ActiveNodeID()].courseSlideElement[currentElementID].courseSlideElementImage.customURL = s;
+        FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>().currentModuleIndex].ModuleSlides[FileManager.fm.GetComponent<SlideController>().SelectedID].CourseSlideEventNode[ActiveNodeID()].courseSlideElement[currentElementID].courseSlideElementImage.customURL = url;
     }
 
     void InteractiveURLCheck()
@@ -360,9 +360,9 @@ public class SlideElementInspector : MonoBehaviour
         }
     }
 
-    void ToggleClearImageButton(bool x)
+    void ToggleClearImageButton(bool hasImage)
     {
-        if (x)
+        if (hasImage)
         {
             imageDeleteBtn.gameObject.SetActive(true);
             imageLocationFileStatus.text = FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>().currentModuleIndex].ModuleSlides[FileManager.fm.GetComponent<SlideController>().SelectedID].CourseSlideEventNode[ActiveNodeID()].courseSlideElement[currentElementID].courseSlideElementImage.imgLocation;
@@ -478,14 +478,14 @@ public class SlideElementInspector : MonoBehaviour
             colorPickingText = true;
             colorPickingImage = false;
             colorPickerController.CurrentColor = text_color.color;
-            c1 = text_color.color;
+            colorBeforePicking = text_color.color;
         }
         else
         {
             colorPickingText = false;
             colorPickingImage = true;
             colorPickerController.CurrentColor = image_color.color;
-            c1 = image_color.color;
+            colorBeforePicking = image_color.color;
 
         }
     }
@@ -497,9 +497,9 @@ public class SlideElementInspector : MonoBehaviour
         colorPickingImage = false;
 
         
-        c2 = colorPickerController.CurrentColor;
+        colorAfterPicking = colorPickerController.CurrentColor;
 
-        if(c1 != c2)
+        if(colorBeforePicking != colorAfterPicking)
         {
             FileManager.fm.Activity();
         }
@@ -534,8 +534,8 @@ public class SlideElementInspector : MonoBehaviour
     {
 
 
-        int f = 0;
-        int.TryParse(fontsize, out f);
+        int size = 0;
+        int.TryParse(fontsize, out size);
 
 
 
@@ -546,9 +546,9 @@ public class SlideElementInspector : MonoBehaviour
         FileManager.fm.GetComponent<SlideController>()
         .SelectedID].CourseSlideEventNode[
         ActiveNodeID()].courseSlideElement[currentElementID]
-        .courseSlideElementText.fontSize = f;
+        .courseSlideElementText.fontSize = size;
 
-        GetObjectText().innerText.fontSize = f;
+        GetObjectText().innerText.fontSize = size;
     }
 
     internal void SetTextItalicButton(bool hasItalics)
@@ -641,8 +641,8 @@ public class SlideElementInspector : MonoBehaviour
     {
 
 
-        float lines = 0;
-        float.TryParse(linespacing, out lines);
+        float spacing = 0;
+        float.TryParse(linespacing, out spacing);
 
 
         // set the spacing value in our slideText
@@ -651,9 +651,9 @@ public class SlideElementInspector : MonoBehaviour
         FileManager.fm.GetComponent<SlideController>()
         .SelectedID].CourseSlideEventNode[
         ActiveNodeID()].courseSlideElement[currentElementID]
-        .courseSlideElementText.lineSpacing = lines;
+        .courseSlideElementText.lineSpacing = spacing;
 
-        GetObjectText().innerText.lineSpacing = lines;
+        GetObjectText().innerText.lineSpacing = spacing;
     }
 
     public void SetFontAlignmentX(int val)
@@ -1522,9 +1522,9 @@ ActiveNodeID()].courseSlideElement[currentElementID]
         currentElementObj.GetComponent<SlideElement>().isAspectLocked = isOn;
     }
 
-    public void UpdateRectPositioning(int ID)
+    public void UpdateRectPositioning(int anchorID)
     {
-        FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>().currentModuleIndex].ModuleSlides[FileManager.fm.GetComponent<SlideController>().SelectedID].CourseSlideEventNode[this.ActiveNodeID()].courseSlideElement[currentElementID].courseSlideRectData.anchorID = ID;
+        FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>().currentModuleIndex].ModuleSlides[FileManager.fm.GetComponent<SlideController>().SelectedID].CourseSlideEventNode[this.ActiveNodeID()].courseSlideElement[currentElementID].courseSlideRectData.anchorID = anchorID;
 
         float anchorMinX = 0;
         float anchorMinY = 0;
@@ -1533,7 +1533,7 @@ ActiveNodeID()].courseSlideElement[currentElementID]
         float pivotX = 0;
         float pivotY = 0;
 
-        switch(ID)
+        switch(anchorID)
         {
             case 0: // topleft
                 anchorMinX = 0;
