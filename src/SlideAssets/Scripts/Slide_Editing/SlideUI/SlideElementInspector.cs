@@ -656,30 +656,30 @@ public class SlideElementInspector : MonoBehaviour
         GetObjectText().innerText.lineSpacing = spacing;
     }
 
-    public void SetFontAlignmentX(int val)
+    public void SetFontAlignmentX(int alignmentX)
     {
         FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
             .currentModuleIndex].ModuleSlides[
             FileManager.fm.GetComponent<SlideController>()
             .SelectedID].CourseSlideEventNode[
             ActiveNodeID()].courseSlideElement[currentElementID]
-            .courseSlideElementText.alignmentX = val;
+            .courseSlideElementText.alignmentX = alignmentX;
 
         SetFontAlignment();
-        UpdateFontAlignmentX(val);
+        UpdateFontAlignmentX(alignmentX);
     }
 
-    public void SetFontAlignmentY(int val)
+    public void SetFontAlignmentY(int alignmentY)
     {
         FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
             .currentModuleIndex].ModuleSlides[
             FileManager.fm.GetComponent<SlideController>()
             .SelectedID].CourseSlideEventNode[
             ActiveNodeID()].courseSlideElement[currentElementID]
-            .courseSlideElementText.alignmentY = val;
+            .courseSlideElementText.alignmentY = alignmentY;
 
         SetFontAlignment();
-        UpdateFontAlignmentY(val);
+        UpdateFontAlignmentY(alignmentY);
     }
 
     void SetFontAlignment()
@@ -845,13 +845,13 @@ public class SlideElementInspector : MonoBehaviour
         GetObjectText().innerText.color = c;
     }
 
-    void UpdateFontAlignmentX(int val)
+    void UpdateFontAlignmentX(int alignmentX)
     {
         b_font_align_left.interactable = true;
         b_font_align_center.interactable = true;
         b_font_align_right.interactable = true;
 
-        switch (val)
+        switch (alignmentX)
         {
             case 0:
                 b_font_align_left.interactable = false;
@@ -866,13 +866,13 @@ public class SlideElementInspector : MonoBehaviour
         }
     }
 
-    void UpdateFontAlignmentY(int val)
+    void UpdateFontAlignmentY(int alignmentY)
     {
         b_font_align_top.interactable = true;
         b_font_align_mid.interactable = true;
         b_font_align_bottom.interactable = true;
 
-        switch (val)
+        switch (alignmentY)
         {
             case 0:
                 b_font_align_top.interactable = false;
@@ -886,16 +886,16 @@ public class SlideElementInspector : MonoBehaviour
         }
     }
 
-    public void UpdateTextOverflow(int val)
+    public void UpdateTextOverflow(int textOverflow)
     {
         FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
     .currentModuleIndex].ModuleSlides[
     FileManager.fm.GetComponent<SlideController>()
     .SelectedID].CourseSlideEventNode[
     ActiveNodeID()].courseSlideElement[currentElementID]
-    .courseSlideElementText.textOverflow = val;
+    .courseSlideElementText.textOverflow = textOverflow;
 
-        switch (val)
+        switch (textOverflow)
         {
             case 0:
                 GetObjectText().innerText.enableWordWrapping = true;
@@ -908,9 +908,9 @@ public class SlideElementInspector : MonoBehaviour
         }
     }
 
-    private void SetTextOverflow(int val)
+    private void SetTextOverflow(int textOverflow)
     {
-        dd_text_overflow.value = val;
+        dd_text_overflow.value = textOverflow;
     }
 
     private void UpdateFontBestFitValues()
@@ -937,9 +937,9 @@ ActiveNodeID()].courseSlideElement[currentElementID]
 .courseSlideElementText.bestFitMax;
     }
 
-    public void UpdateFontBestFit(bool val)
+    public void UpdateFontBestFit(bool isOn)
     {
-        if (val)
+        if (isOn)
         {
             FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
                   .currentModuleIndex].ModuleSlides[
@@ -959,7 +959,7 @@ ActiveNodeID()].courseSlideElement[currentElementID]
         }
 
         UpdateFontBestFitValues();
-        ToggleBestFitContainer(val);
+        ToggleBestFitContainer(isOn);
     }
 
     private void SetFontBestFit(bool isOn)
@@ -987,18 +987,18 @@ ActiveNodeID()].courseSlideElement[currentElementID]
         }
     }
 
-    public void UpdateBestFitMinSize(string val)
+    public void UpdateBestFitMinSize(string minSizeText)
     {
-        int temp = 0;
+        int minSize = 0;
 
-        int.TryParse(val, out temp);
+        int.TryParse(minSizeText, out minSize);
 
         FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
               .currentModuleIndex].ModuleSlides[
               FileManager.fm.GetComponent<SlideController>()
               .SelectedID].CourseSlideEventNode[
               ActiveNodeID()].courseSlideElement[currentElementID]
-              .courseSlideElementText.bestFitMin = temp;
+              .courseSlideElementText.bestFitMin = minSize;
 
 
         GetObjectText().innerText.fontSizeMin = FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
@@ -1010,18 +1010,18 @@ ActiveNodeID()].courseSlideElement[currentElementID]
 
     }
 
-    public void UpdateBestFitMaxSize(string val)
+    public void UpdateBestFitMaxSize(string maxSizeText)
     {
-        int temp = 0;
+        int maxSize = 0;
 
-        int.TryParse(val, out temp);
+        int.TryParse(maxSizeText, out maxSize);
 
         FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
               .currentModuleIndex].ModuleSlides[
               FileManager.fm.GetComponent<SlideController>()
               .SelectedID].CourseSlideEventNode[
               ActiveNodeID()].courseSlideElement[currentElementID]
-              .courseSlideElementText.bestFitMax = temp;
+              .courseSlideElementText.bestFitMax = maxSize;
 
         GetObjectText().innerText.fontSizeMax = FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
 .currentModuleIndex].ModuleSlides[
@@ -1040,14 +1040,14 @@ ActiveNodeID()].courseSlideElement[currentElementID]
     /// <summary>
     /// Updates/Saves the X Position of an element in the sav file.
     /// </summary>
-    public void UpdatePosX(string val)
+    public void UpdatePosX(string posXText)
     {
         FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
       .currentModuleIndex].ModuleSlides[
       FileManager.fm.GetComponent<SlideController>()
       .SelectedID].CourseSlideEventNode[
       ActiveNodeID()].courseSlideElement[currentElementID]
-      .courseSlideRectData.PosX = GetFloatVal(val);
+      .courseSlideRectData.PosX = GetFloatVal(posXText);
 
 
 
@@ -1068,14 +1068,14 @@ ActiveNodeID()].courseSlideElement[currentElementID]
     /// <summary>
     /// Updates/Saves the Y Position of an element in the sav file.
     /// </summary>
-    public void UpdatePosY(string val)
+    public void UpdatePosY(string posYText)
     {
         FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
        .currentModuleIndex].ModuleSlides[
        FileManager.fm.GetComponent<SlideController>()
        .SelectedID].CourseSlideEventNode[
        ActiveNodeID()].courseSlideElement[currentElementID]
-       .courseSlideRectData.PosY = GetFloatVal(val);
+       .courseSlideRectData.PosY = GetFloatVal(posYText);
 
         GetObjectRect().anchoredPosition = new Vector2(FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
           .currentModuleIndex].ModuleSlides[
@@ -1094,7 +1094,7 @@ ActiveNodeID()].courseSlideElement[currentElementID]
     /// <summary>
     /// Updates/Saves the Width sav value of an element.
     /// </summary>
-    public void UpdateWidth(string val)
+    public void UpdateWidth(string widthText)
     {
         float tempHeight = FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
         .currentModuleIndex].ModuleSlides[
@@ -1123,9 +1123,9 @@ ActiveNodeID()].courseSlideElement[currentElementID]
                 tempHeight = 0;
                 float tempWidth;
 
-                if (float.TryParse(val, out tempWidth))
+                if (float.TryParse(widthText, out tempWidth))
                 {
-                    tempHeight = (aspectratio == 0) ? 0 : (float.Parse(val) / aspectratio);
+                    tempHeight = (aspectratio == 0) ? 0 : (float.Parse(widthText) / aspectratio);
                 }
 
                 FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
@@ -1147,7 +1147,7 @@ ActiveNodeID()].courseSlideElement[currentElementID]
                 FileManager.fm.GetComponent<SlideController>()
                 .SelectedID].CourseSlideEventNode[
                 ActiveNodeID()].courseSlideElement[currentElementID]
-                .courseSlideRectData.Width = GetFloatVal(val);
+                .courseSlideRectData.Width = GetFloatVal(widthText);
 
         GetObjectRect().sizeDelta = new Vector2(FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
       .currentModuleIndex].ModuleSlides[
@@ -1160,7 +1160,7 @@ ActiveNodeID()].courseSlideElement[currentElementID]
     /// <summary>
     /// Updates/Saves the Height sav value of an element.
     /// </summary>
-    public void UpdateHeight(string val)
+    public void UpdateHeight(string heightText)
     {
         // update height data
         float tempWidth = FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
@@ -1195,9 +1195,9 @@ ActiveNodeID()].courseSlideElement[currentElementID]
                 tempWidth = 0;
                 float tempHeight;
 
-                if (float.TryParse(val, out tempHeight))
+                if (float.TryParse(heightText, out tempHeight))
                 {
-                    tempWidth = float.Parse(val) * aspectratio;
+                    tempWidth = float.Parse(heightText) * aspectratio;
                 }
 
                 FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
@@ -1221,7 +1221,7 @@ ActiveNodeID()].courseSlideElement[currentElementID]
     FileManager.fm.GetComponent<SlideController>()
     .SelectedID].CourseSlideEventNode[
     ActiveNodeID()].courseSlideElement[currentElementID]
-    .courseSlideRectData.Height = GetFloatVal(val);
+    .courseSlideRectData.Height = GetFloatVal(heightText);
 
 
         GetObjectRect().sizeDelta = new Vector2(tempWidth, FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
@@ -1311,14 +1311,14 @@ ActiveNodeID()].courseSlideElement[currentElementID]
     /// <summary>
     /// Updates/Saves the MinX sav value of an element.
     /// </summary>
-    public void UpdateMinX(string val)
+    public void UpdateMinX(string minXText)
     {
         FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
       .currentModuleIndex].ModuleSlides[
       FileManager.fm.GetComponent<SlideController>()
       .SelectedID].CourseSlideEventNode[
       ActiveNodeID()].courseSlideElement[currentElementID]
-      .courseSlideRectData.anchorMinX = GetFloatVal(val);
+      .courseSlideRectData.anchorMinX = GetFloatVal(minXText);
 
 
         GetObjectRect().anchorMin = new Vector2(FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
@@ -1337,14 +1337,14 @@ ActiveNodeID()].courseSlideElement[currentElementID]
     /// <summary>
     /// Updates/Saves the MinY sav value of an element.
     /// </summary>
-    public void UpdateMinY(string val)
+    public void UpdateMinY(string minYText)
     {
         FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
       .currentModuleIndex].ModuleSlides[
       FileManager.fm.GetComponent<SlideController>()
       .SelectedID].CourseSlideEventNode[
       ActiveNodeID()].courseSlideElement[currentElementID]
-      .courseSlideRectData.anchorMinY = GetFloatVal(val);
+      .courseSlideRectData.anchorMinY = GetFloatVal(minYText);
 
         GetObjectRect().anchorMin = new Vector2(FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
          .currentModuleIndex].ModuleSlides[
@@ -1363,14 +1363,14 @@ ActiveNodeID()].courseSlideElement[currentElementID]
     /// <summary>
     /// Updates/Saves the MaxX sav value of an element.
     /// </summary>
-    public void UpdateMaxX(string val)
+    public void UpdateMaxX(string maxXText)
     {
         FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
       .currentModuleIndex].ModuleSlides[
       FileManager.fm.GetComponent<SlideController>()
       .SelectedID].CourseSlideEventNode[
       ActiveNodeID()].courseSlideElement[currentElementID]
-      .courseSlideRectData.anchorMaxX = GetFloatVal(val);
+      .courseSlideRectData.anchorMaxX = GetFloatVal(maxXText);
 
         GetObjectRect().anchorMax = new Vector2(FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
           .currentModuleIndex].ModuleSlides[
@@ -1388,14 +1388,14 @@ ActiveNodeID()].courseSlideElement[currentElementID]
     /// <summary>
     /// Updates/Saves the MaxY sav value of an element.
     /// </summary>
-    public void UpdateMaxY(string val)
+    public void UpdateMaxY(string maxYText)
     {
         FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
       .currentModuleIndex].ModuleSlides[
       FileManager.fm.GetComponent<SlideController>()
       .SelectedID].CourseSlideEventNode[
       ActiveNodeID()].courseSlideElement[currentElementID]
-      .courseSlideRectData.anchorMaxY = GetFloatVal(val);
+      .courseSlideRectData.anchorMaxY = GetFloatVal(maxYText);
 
         GetObjectRect().anchorMax = new Vector2(FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
           .currentModuleIndex].ModuleSlides[
@@ -1413,14 +1413,14 @@ ActiveNodeID()].courseSlideElement[currentElementID]
     /// <summary>
     /// Updates/Saves the Pivot X sav value of an element.
     /// </summary>
-    public void UpdatePivotX(string val)
+    public void UpdatePivotX(string pivotXText)
     {
         FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
       .currentModuleIndex].ModuleSlides[
       FileManager.fm.GetComponent<SlideController>()
       .SelectedID].CourseSlideEventNode[
       ActiveNodeID()].courseSlideElement[currentElementID]
-      .courseSlideRectData.pivotX = GetFloatVal(val);
+      .courseSlideRectData.pivotX = GetFloatVal(pivotXText);
 
         GetObjectRect().pivot = new Vector2(FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
          .currentModuleIndex].ModuleSlides[
@@ -1438,14 +1438,14 @@ ActiveNodeID()].courseSlideElement[currentElementID]
     /// <summary>
     /// Updates/Saves the Pivot Y sav value of an element.
     /// </summary>
-    public void UpdatePivotY(string val)
+    public void UpdatePivotY(string pivotYText)
     {
         FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
       .currentModuleIndex].ModuleSlides[
       FileManager.fm.GetComponent<SlideController>()
       .SelectedID].CourseSlideEventNode[
       ActiveNodeID()].courseSlideElement[currentElementID]
-      .courseSlideRectData.pivotY = GetFloatVal(val);
+      .courseSlideRectData.pivotY = GetFloatVal(pivotYText);
 
         GetObjectRect().pivot = new Vector2(FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
          .currentModuleIndex].ModuleSlides[
@@ -1463,14 +1463,14 @@ ActiveNodeID()].courseSlideElement[currentElementID]
     /// <summary>
     /// Updates/Saves the Scale X sav value of an element.
     /// </summary>
-    public void UpdateScaleX(string val)
+    public void UpdateScaleX(string scaleXText)
     {
         FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
       .currentModuleIndex].ModuleSlides[
       FileManager.fm.GetComponent<SlideController>()
       .SelectedID].CourseSlideEventNode[
       ActiveNodeID()].courseSlideElement[currentElementID]
-      .courseSlideRectData.ScaleX = GetFloatVal(val);
+      .courseSlideRectData.ScaleX = GetFloatVal(scaleXText);
 
 
         GetObjectRect().localScale = new Vector2(FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
@@ -1489,14 +1489,14 @@ ActiveNodeID()].courseSlideElement[currentElementID]
     /// <summary>
     /// Updates/Saves the Scale Y sav value of an element.
     /// </summary>
-    public void UpdateScaleY(string val)
+    public void UpdateScaleY(string scaleYText)
     {
         FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
       .currentModuleIndex].ModuleSlides[
       FileManager.fm.GetComponent<SlideController>()
       .SelectedID].CourseSlideEventNode[
       ActiveNodeID()].courseSlideElement[currentElementID]
-      .courseSlideRectData.ScaleY = GetFloatVal(val);
+      .courseSlideRectData.ScaleY = GetFloatVal(scaleYText);
 
         GetObjectRect().localScale = new Vector2(FileManager.fm.dataSet.courseModule[FileManager.fm.GetComponent<SlideController>()
         .currentModuleIndex].ModuleSlides[
