@@ -169,17 +169,17 @@ public class SlideElementsController : MonoBehaviour
         }
     }
 
-    public void EditSelectedElement(GameObject m, bool showInInspector = true)
+    public void EditSelectedElement(GameObject listItem, bool showInInspector = true)
     {
         elementSelected = true;
 
-        lastSelectedElement = m;
-        SelectedID = m.GetComponent<SlideElementItem>().ElementID;
+        lastSelectedElement = listItem;
+        SelectedID = listItem.GetComponent<SlideElementItem>().ElementID;
 
         if (showInInspector)
         {
             ViewController.vc.SetDialogView(10);
-            FileManager.fm.GetComponent<SlideElementInspector>().UpdateTempElement(SelectedID, scc.GetElementObject(SelectedID), m.GetComponent<SlideElementItem>().elementType);
+            FileManager.fm.GetComponent<SlideElementInspector>().UpdateTempElement(SelectedID, scc.GetElementObject(SelectedID), listItem.GetComponent<SlideElementItem>().elementType);
             FileManager.fm.GetComponent<SlideElementInspector>().InitInspector();
         }
 
@@ -261,18 +261,18 @@ public class SlideElementsController : MonoBehaviour
         //Initialize
         foreach (CourseSlideElement ele in FileManager.fm.dataSet.courseModule[GetComponent<SlideController>().currentModuleIndex].ModuleSlides[GetComponent<SlideController>().SelectedID].CourseSlideEventNode[tID].courseSlideElement)
         {
-            GameObject element = Instantiate(m_Item, this.transform.position, Quaternion.identity) as GameObject;
+            GameObject element = Instantiate(m_Item, this.transform.position, Quaternion.identity);
             element.transform.SetParent(m_tList);
             element.transform.localScale = new Vector3(1,1,1);
             
-            SlideElementItem sn = element.GetComponent<SlideElementItem>();
-            sn.ElementName = ele._ElementName;
-            sn.ElementID = ele._ElementID;
-            sn.elementType = (ElementType)ele._ElementType;
+            SlideElementItem item = element.GetComponent<SlideElementItem>();
+            item.ElementName = ele._ElementName;
+            item.ElementID = ele._ElementID;
+            item.elementType = (ElementType)ele._ElementType;
 
-            sn.SetLockState(ele.isLocked);
+            item.SetLockState(ele.isLocked);
 
-            sn.Init();
+            item.Init();
         }
 
         //
