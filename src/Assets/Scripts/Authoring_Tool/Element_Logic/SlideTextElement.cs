@@ -49,59 +49,58 @@ public class SlideTextElement : SlideElement
 			}
 			return;
 		}
-		if ((Input.GetKey(KeyCode.RightControl) || Input.GetKey(KeyCode.LeftControl)) && Input.GetKeyDown(KeyCode.I) && System.Text.RegularExpressions.Regex.Matches(this.textInputContainer.text, "\t").Count > Regex.Matches(this.lastKnownText, "\t").Count)
+		if ((Input.GetKey(KeyCode.RightControl) || Input.GetKey(KeyCode.LeftControl)) && Input.GetKeyDown(KeyCode.I) && Regex.Matches(this.textInputContainer.text, "\t").Count > Regex.Matches(this.lastKnownText, "\t").Count)
 		{
-			int num = this.textInputContainer.text.Length - this.lastKnownText.Length;
+			int addedLength = this.textInputContainer.text.Length - this.lastKnownText.Length;
 			this.textInputContainer.text = this.lastKnownText;
-			this.textInputContainer.stringPosition -= num;
+			this.textInputContainer.stringPosition -= addedLength;
 		}
 		if (this.shouldBNextChange)
 		{
 			this.shouldBNextChange = false;
-			string text = this.textInputContainer.text.Insert(this.textInputContainer.stringPosition - 1, "<b>");
-			text = text.Insert(this.textInputContainer.stringPosition + 3, "</b>");
-			this.textInputContainer.SetTextWithoutNotify(text);
+			string boldText = this.textInputContainer.text.Insert(this.textInputContainer.stringPosition - 1, "<b>");
+			boldText = boldText.Insert(this.textInputContainer.stringPosition + 3, "</b>");
+			this.textInputContainer.SetTextWithoutNotify(boldText);
 			this.textInputContainer.stringPosition += 3;
 		}
 		if (this.shouldINextChange)
 		{
 			this.shouldINextChange = false;
-			string text2 = this.textInputContainer.text.Insert(this.textInputContainer.stringPosition - 1, "<i>");
-			text2 = text2.Insert(this.textInputContainer.stringPosition + 3, "</i>");
-			this.textInputContainer.SetTextWithoutNotify(text2);
+			string italicText = this.textInputContainer.text.Insert(this.textInputContainer.stringPosition - 1, "<i>");
+			italicText = italicText.Insert(this.textInputContainer.stringPosition + 3, "</i>");
+			this.textInputContainer.SetTextWithoutNotify(italicText);
 			this.textInputContainer.stringPosition += 3;
 		}
 		this.ConsolidateTags();
 		if (this.bulletMode)
 		{
-			string text3 = this.textInputContainer.text;
-			int num2 = 0;
-			if (text3.Length == 1)
+			string bulletText = this.textInputContainer.text;
+			int caretShift = 0;
+			if (bulletText.Length == 1)
 			{
-				text3 = text3.Insert(0, "• ");
-				num2 += 2;
+				bulletText = bulletText.Insert(0, "• ");
+				caretShift += 2;
 			}
-			MatchCollection matchCollection = System.Text.RegularExpressions.Regex.Matches(text3, "\n");
-			int num3 = 0;
-			foreach (object obj in matchCollection)
+			MatchCollection matchCollection = Regex.Matches(bulletText, "\n");
+			int insertedLength = 0;
+			foreach (Match match in matchCollection)
 			{
-				Match match = (Match)obj;
-				int num4 = match.Index + num3;
-				if (num4 != -1 && !(text3.Length > num4 + 1 && text3.Substring(num4, 2).Equals("\n•")))
+				int newlineIndex = match.Index + insertedLength;
+				if (newlineIndex != -1 && !(bulletText.Length > newlineIndex + 1 && bulletText.Substring(newlineIndex, 2).Equals("\n•")))
 				{
-					text3 = text3.Remove(num4, 1);
-					text3 = text3.Insert(num4, "\n• ");
-					num3 += 2;
-					num2 += 2;
+					bulletText = bulletText.Remove(newlineIndex, 1);
+					bulletText = bulletText.Insert(newlineIndex, "\n• ");
+					insertedLength += 2;
+					caretShift += 2;
 				}
 			}
-			if (text3.Length > 0 && text3.IndexOf("• ") != 0)
+			if (bulletText.Length > 0 && bulletText.IndexOf("• ") != 0)
 			{
-				text3 = text3.Insert(0, "• ");
-				num2 += 2;
+				bulletText = bulletText.Insert(0, "• ");
+				caretShift += 2;
 			}
-			this.textInputContainer.SetTextWithoutNotify(text3);
-			this.textInputContainer.stringPosition += num2;
+			this.textInputContainer.SetTextWithoutNotify(bulletText);
+			this.textInputContainer.stringPosition += caretShift;
 		}
 		RectTransform component = this.innerText.GetComponent<RectTransform>();
 		component.offsetMin = new Vector2(component.offsetMin.x, 0f);
@@ -134,12 +133,12 @@ public class SlideTextElement : SlideElement
 				this.DisableSelection();
 				return;
 			}
-			bool flag = Input.GetKey(KeyCode.RightControl) || Input.GetKey(KeyCode.LeftControl);
-			if (flag && Input.GetKeyDown(KeyCode.B))
+			bool ctrlHeld = Input.GetKey(KeyCode.RightControl) || Input.GetKey(KeyCode.LeftControl);
+			if (ctrlHeld && Input.GetKeyDown(KeyCode.B))
 			{
 				this.ToggleTagSelection("<b>");
 			}
-			else if (flag && Input.GetKeyDown(KeyCode.I))
+			else if (ctrlHeld && Input.GetKeyDown(KeyCode.I))
 			{
 				this.ToggleTagSelection("<i>");
 			}
@@ -178,11 +177,9 @@ public class SlideTextElement : SlideElement
 		SlideElementInspector slideElementInspector = UnityEngine.Object.FindObjectOfType<SlideElementInspector>();
 		int startIndex = this.startSelectionIndex;
 		int endIndex = this.endSelectionIndex;
-		int @int = startIndex;
-		int int2 = endIndex;
 		bool textItalicButton = this.SelectionHasTag("<i>", ref startIndex, ref endIndex, this.textInputContainer.text);
-		startIndex = @int;
-		endIndex = int2;
+		startIndex = this.startSelectionIndex;
+		endIndex = this.endSelectionIndex;
 		slideElementInspector.SetTextItalicButton(textItalicButton);
 		bool textBoldButton = this.SelectionHasTag("<b>", ref startIndex, ref endIndex, this.textInputContainer.text);
 		slideElementInspector.SetTextBoldButton(textBoldButton);
