@@ -187,32 +187,29 @@ public class SlideTextElement : SlideElement
 
 	public void ToggleTagSelection(string tag)
 	{
-		string text = tag.Replace("<", "</");
-		string text2 = this.textInputContainer.text;
-		int num = (this.startSelectionIndex == -1) ? 0 : this.startSelectionIndex;
-		int num2 = (this.endSelectionIndex == -1) ? (text2.Length - 1) : this.endSelectionIndex;
-		if (this.SelectionHasTag(tag, ref num, ref num2, text2))
+		string closeTag = tag.Replace("<", "</");
+		string fullText = this.textInputContainer.text;
+		int start = (this.startSelectionIndex == -1) ? 0 : this.startSelectionIndex;
+		int end = (this.endSelectionIndex == -1) ? (fullText.Length - 1) : this.endSelectionIndex;
+		if (this.SelectionHasTag(tag, ref start, ref end, fullText))
 		{
-			num2 = text2.Substring(0, Mathf.Min(text2.Length, num2 + 4)).LastIndexOf(text) + 4;
-			string oldValue = text2.Substring(num, num2 - num);
-			string text3 = oldValue;
-			int num3 = 0;
-			int num4 = Regex.Matches(text3, tag).Count;
-			num3 += num4 * 3;
-			int num5 = Regex.Matches(text3, text).Count;
-			num3 += num5 * 4;
-			oldValue = oldValue.Replace(tag, "");
-			oldValue = oldValue.Replace(text, "");
-			this.textInputContainer.text = text2.Substring(0, num) + oldValue + text2.Substring(num + oldValue.Length + num3);
-			int num6 = num2 - 7;
+			end = fullText.Substring(0, Mathf.Min(fullText.Length, end + 4)).LastIndexOf(closeTag) + 4;
+			string selection = fullText.Substring(start, end - start);
+			int tagsLength = 0;
+			tagsLength += Regex.Matches(selection, tag).Count * 3;
+			tagsLength += Regex.Matches(selection, closeTag).Count * 4;
+			selection = selection.Replace(tag, "");
+			selection = selection.Replace(closeTag, "");
+			this.textInputContainer.text = fullText.Substring(0, start) + selection + fullText.Substring(start + selection.Length + tagsLength);
+			int caret = end - 7;
 			if (this.startSelectionIndex == this.endSelectionIndex)
 			{
-				num6 = this.startSelectionIndex - 3;
+				caret = this.startSelectionIndex - 3;
 			}
-			this.textInputContainer.stringPosition = num6;
+			this.textInputContainer.stringPosition = caret;
 			return;
         }
-		else if (num == num2 && curTextSelection != null && curTextSelection.Length == 0)
+		else if (start == end && curTextSelection != null && curTextSelection.Length == 0)
 		{
 			if (tag.Equals("<b>"))
 			{
@@ -227,12 +224,12 @@ public class SlideTextElement : SlideElement
 			}
 			return;
 		}
-		num = ((this.startSelectionIndex == -1) ? 0 : this.startSelectionIndex);
-		num2 = ((this.endSelectionIndex == -1) ? (text2.Length - 1) : this.endSelectionIndex);
-		text2 = text2.Insert(num, tag);
-		text2 = text2.Insert(num2 + 3, text);
-		this.textInputContainer.text = text2;
-		this.textInputContainer.stringPosition = num2 + 3;
+		start = ((this.startSelectionIndex == -1) ? 0 : this.startSelectionIndex);
+		end = ((this.endSelectionIndex == -1) ? (fullText.Length - 1) : this.endSelectionIndex);
+		fullText = fullText.Insert(start, tag);
+		fullText = fullText.Insert(end + 3, closeTag);
+		this.textInputContainer.text = fullText;
+		this.textInputContainer.stringPosition = end + 3;
 	}
 	public bool SelectionHasTag(string tag, ref int startIndex, ref int endIndex, string source)
     {
@@ -240,67 +237,67 @@ public class SlideTextElement : SlideElement
 		{
 			return false;
 		}
-		int num = startIndex;
-		int num2 = endIndex;
-		string text = source.Substring(startIndex, endIndex - startIndex);
-		if (text.Contains(tag) && text.Contains(tag.Replace("<", "</")))
+		int savedStart = startIndex;
+		int savedEnd = endIndex;
+		string selection = source.Substring(startIndex, endIndex - startIndex);
+		if (selection.Contains(tag) && selection.Contains(tag.Replace("<", "</")))
 		{
 			return true;
 		}
-		bool flag = false;
-		bool flag2 = false;
+		bool searchDone = false;
+		bool foundOpenTag = false;
 		int i = Mathf.Min(startIndex, source.Length - 1);
 		if (startIndex != endIndex)
 		{
 			i += 3;
 		}
-		while (!flag)
+		while (!searchDone)
 		{
 			if (i > 1 && i < source.Length - 1)
 			{
 				if (source[i] == '>' && source[i - 1] == tag[1] && source[i - 2] == '/' && i > 3 && source[i - 3] == '<')
 				{
-					flag = true;
+					searchDone = true;
 				}
 				else if (source[i] == '>' && source[i - 1] == tag[1] && source[i - 2] == '<')
 				{
-					flag = true;
-					flag2 = true;
+					searchDone = true;
+					foundOpenTag = true;
 					startIndex = i - 2;
 				}
 			}
 			if (i < 3)
 			{
-				flag = true;
+				searchDone = true;
 			}
 			i--;
 		}
-		if (flag2)
+		if (foundOpenTag)
 		{
-			bool flag3 = false;
-			flag = false;
-			for (i = endIndex; !flag; i++)
+			bool foundCloseTag = false;
+			searchDone = false;
+			for (i = endIndex; !searchDone; i++)
 			{
 				if (source.Length <= i + 3)
 				{
-					flag = true;
+					searchDone = true;
 				}
 				else if (source[i] == '<' && source[i + 1] == '/' && source[i + 2] == tag[1] && source[i + 3] == '>')
 				{
-					flag = true;
-					flag3 = true;
+					searchDone = true;
+					foundCloseTag = true;
 					endIndex = i + 3;
 				}
 			}
-			if (!flag3)
+			if (!foundCloseTag)
 			{
 				endIndex = source.Length - 1;
 			}
 		}
-		if (!flag2)
+		if (!foundOpenTag)
 		{
-			startIndex = num;
-			endIndex = num2;
+			startIndex = savedStart;
+			endIndex = savedEnd;
 			return false;
 		}
 		return true;
