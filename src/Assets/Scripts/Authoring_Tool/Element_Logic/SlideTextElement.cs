@@ -336,7 +336,7 @@ public class SlideTextElement : SlideElement
 		for (int i = 0; i < list.Count; i++)
 		{
 			TagData tagData = list[i];
-			bool flag = true;
+			bool keepTag = true;
 			if (!tagData.isCloseTag)
 			{
 				for (int j = i - 1; j >= 0; j--)
@@ -344,7 +344,7 @@ public class SlideTextElement : SlideElement
 					TagData tagData2 = list[j];
 					if (!tagData2.isCloseTag && tagData2.innerString.Equals(tagData.innerString))
 					{
-						flag = false;
+						keepTag = false;
 						break;
 					}
 					if (tagData2.isCloseTag && tagData2.innerString.Equals(tagData.innerString))
@@ -352,9 +352,9 @@ public class SlideTextElement : SlideElement
 						break;
 					}
 				}
-				if (!flag)
+				if (!keepTag)
 				{
-					flag = true;
+					keepTag = true;
 					tagData.flagForRemove = true;
 				}
 			}
@@ -365,7 +365,7 @@ public class SlideTextElement : SlideElement
                     TagData tagData2 = list[j];
                     if (tagData2.isCloseTag && tagData2.innerString.Equals(tagData.innerString))
                     {
-                        flag = false;
+                        keepTag = false;
                         break;
                     }
                     if (!tagData2.isCloseTag && tagData2.innerString.Equals(tagData.innerString))
@@ -373,50 +373,50 @@ public class SlideTextElement : SlideElement
                         break;
                     }
                 }
-                if (!flag)
+                if (!keepTag)
                 {
-                    flag = true;
+                    keepTag = true;
                     tagData.flagForRemove = true;
                 }
             }
 		}
-		int num = 0;
-		foreach (TagData tagData3 in list)
+		int removedLength = 0;
+		foreach (TagData tagData in list)
 		{
-			if (tagData3.flagForRemove)
+			if (tagData.flagForRemove)
 			{
-				int num2 = tagData3.isCloseTag ? (3 + tagData3.innerString.Length) : (2 + tagData3.innerString.Length);
-				str = str.Substring(0, tagData3.index - num) + str.Substring(tagData3.index + num2 - num);
-				num += num2;
+				int tagLength = tagData.isCloseTag ? (3 + tagData.innerString.Length) : (2 + tagData.innerString.Length);
+				str = str.Substring(0, tagData.index - removedLength) + str.Substring(tagData.index + tagLength - removedLength);
+				removedLength += tagLength;
 			}
 		}
 		list = this.GetTags(str);
-		num = 0;
+		removedLength = 0;
 		string source = str;
 		for (int i = 0; i < list.Count; i++)
 		{
 			TagData tagData = list[i];
-			bool flag3 = true;
+			bool keepTag = true;
 			if (tagData.isCloseTag)
 			{
 				if (tagData.index >= 3 && source[tagData.index - 1] == '>' && source[tagData.index - 2] == tagData.innerString[0] && source[tagData.index - 3] == '<')
 				{
-					flag3 = false;
+					keepTag = false;
 				}
 			}
 			else if (source.Length > tagData.index + 6 && source[tagData.index + 3] == '<' && source[tagData.index + 4] == '/' && source[tagData.index + 5] == tagData.innerString[0] && source[tagData.index + 6] == '>')
 			{
-				flag3 = false;
+				keepTag = false;
 			}
-			if (!flag3)
+			if (!keepTag)
 			{
-				int num3 = tagData.isCloseTag ? (3 + tagData.innerString.Length) : (2 + tagData.innerString.Length);
-				str = str.Substring(0, tagData.index - num) + str.Substring(tagData.index + num3 - num);
-				num += num3;
+				int tagLength = tagData.isCloseTag ? (3 + tagData.innerString.Length) : (2 + tagData.innerString.Length);
+				str = str.Substring(0, tagData.index - removedLength) + str.Substring(tagData.index + tagLength - removedLength);
+				removedLength += tagLength;
 			}
 		}
 		list = this.GetTags(str);
-		num = 0;
+		removedLength = 0;
         for (int i = 0; i < list.Count; i++)
         {
             TagData tagData = list[i];
@@ -453,9 +453,9 @@ public class SlideTextElement : SlideElement
             }
 			if (!partnerTagIsPlaced)
             {
-				int num3 = tagData.isCloseTag ? (3 + tagData.innerString.Length) : (2 + tagData.innerString.Length);
-				str = str.Substring(0, tagData.index - num) + str.Substring(tagData.index + num3 - num);
-				num += num3;
+				int tagLength = tagData.isCloseTag ? (3 + tagData.innerString.Length) : (2 + tagData.innerString.Length);
+				str = str.Substring(0, tagData.index - removedLength) + str.Substring(tagData.index + tagLength - removedLength);
+				removedLength += tagLength;
 			}
 		}
 		this.textInputContainer.text = str;
@@ -465,28 +465,28 @@ public class SlideTextElement : SlideElement
 		List<TagData> list = new List<TagData>();
 		int i = 0;
 		int index = 0;
-		string text = "";
-		bool flag = false;
+		string tagText = "";
+		bool inTag = false;
 		while (i < source.Length)
 		{
-			if (!flag)
+			if (!inTag)
 			{
 				if (source[i] == '<')
 				{
 					index = i;
-					flag = true;
+					inTag = true;
 				}
 			}
 			else if (source[i] == '>')
 			{
-				flag = false;
-				list.Add(new TagData(text, index));
+				inTag = false;
+				list.Add(new TagData(tagText, index));
 				index = -1;
-				text = "";
+				tagText = "";
 			}
 			else
 			{
-				text += source[i].ToString();
+				tagText += source[i];
 			}
 			i++;
 		}
@@ -576,7 +576,7 @@ public class SlideTextElement : SlideElement
 		base.SetElementData();
 		this.SetTextElementFont(FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.fontIndex);
 		this.SetTextElementFontWeight(FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.fontWeight);
-		this.innerText.fontSize = (float)FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.fontSize;
+		this.innerText.fontSize = FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.fontSize;
 		this.bulletMode = FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.isBulletMode;
 		Color color;
 		color.a = FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.colorA;
@@ -588,8 +588,8 @@ public class SlideTextElement : SlideElement
 		this.SetTextElementAlignment(FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.alignmentX, FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.alignmentY);
 		this.SetTextElementOverflow(FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.textOverflow);
 		this.innerText.enableAutoSizing = FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.bestFit;
-		this.innerText.fontSizeMin = (float)FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.bestFitMin;
-		this.innerText.fontSizeMax = (float)FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.bestFitMax;
+		this.innerText.fontSizeMin = FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.bestFitMin;
+		this.innerText.fontSizeMax = FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.bestFitMax;
 		this.textInputContainer.SetTextWithoutNotify(FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.textString);
 		if (!FileManager.fm.isEditorMode)
 		{
