@@ -49,59 +49,58 @@ public class SlideTextElement : SlideElement
 			}
 			return;
 		}
-		if ((Input.GetKey(KeyCode.RightControl) || Input.GetKey(KeyCode.LeftControl)) && Input.GetKeyDown(KeyCode.I) && System.Text.RegularExpressions.Regex.Matches(this.textInputContainer.text, "\t").Count > Regex.Matches(this.lastKnownText, "\t").Count)
+		if ((Input.GetKey(KeyCode.RightControl) || Input.GetKey(KeyCode.LeftControl)) && Input.GetKeyDown(KeyCode.I) && Regex.Matches(this.textInputContainer.text, "\t").Count > Regex.Matches(this.lastKnownText, "\t").Count)
 		{
-			int num = this.textInputContainer.text.Length - this.lastKnownText.Length;
+			int addedLength = this.textInputContainer.text.Length - this.lastKnownText.Length;
 			this.textInputContainer.text = this.lastKnownText;
-			this.textInputContainer.stringPosition -= num;
+			this.textInputContainer.stringPosition -= addedLength;
 		}
 		if (this.shouldBNextChange)
 		{
 			this.shouldBNextChange = false;
-			string text = this.textInputContainer.text.Insert(this.textInputContainer.stringPosition - 1, "<b>");
-			text = text.Insert(this.textInputContainer.stringPosition + 3, "</b>");
-			this.textInputContainer.SetTextWithoutNotify(text);
+			string boldText = this.textInputContainer.text.Insert(this.textInputContainer.stringPosition - 1, "<b>");
+			boldText = boldText.Insert(this.textInputContainer.stringPosition + 3, "</b>");
+			this.textInputContainer.SetTextWithoutNotify(boldText);
 			this.textInputContainer.stringPosition += 3;
 		}
 		if (this.shouldINextChange)
 		{
 			this.shouldINextChange = false;
-			string text2 = this.textInputContainer.text.Insert(this.textInputContainer.stringPosition - 1, "<i>");
-			text2 = text2.Insert(this.textInputContainer.stringPosition + 3, "</i>");
-			this.textInputContainer.SetTextWithoutNotify(text2);
+			string italicText = this.textInputContainer.text.Insert(this.textInputContainer.stringPosition - 1, "<i>");
+			italicText = italicText.Insert(this.textInputContainer.stringPosition + 3, "</i>");
+			this.textInputContainer.SetTextWithoutNotify(italicText);
 			this.textInputContainer.stringPosition += 3;
 		}
 		this.ConsolidateTags();
 		if (this.bulletMode)
 		{
-			string text3 = this.textInputContainer.text;
-			int num2 = 0;
-			if (text3.Length == 1)
+			string bulletText = this.textInputContainer.text;
+			int caretShift = 0;
+			if (bulletText.Length == 1)
 			{
-				text3 = text3.Insert(0, "• ");
-				num2 += 2;
+				bulletText = bulletText.Insert(0, "• ");
+				caretShift += 2;
 			}
-			MatchCollection matchCollection = System.Text.RegularExpressions.Regex.Matches(text3, "\n");
-			int num3 = 0;
-			foreach (object obj in matchCollection)
+			MatchCollection matchCollection = Regex.Matches(bulletText, "\n");
+			int insertedLength = 0;
+			foreach (Match match in matchCollection)
 			{
-				Match match = (Match)obj;
-				int num4 = match.Index + num3;
-				if (num4 != -1 && !(text3.Length > num4 + 1 && text3.Substring(num4, 2).Equals("\n•")))
+				int newlineIndex = match.Index + insertedLength;
+				if (newlineIndex != -1 && !(bulletText.Length > newlineIndex + 1 && bulletText.Substring(newlineIndex, 2).Equals("\n•")))
 				{
-					text3 = text3.Remove(num4, 1);
-					text3 = text3.Insert(num4, "\n• ");
-					num3 += 2;
-					num2 += 2;
+					bulletText = bulletText.Remove(newlineIndex, 1);
+					bulletText = bulletText.Insert(newlineIndex, "\n• ");
+					insertedLength += 2;
+					caretShift += 2;
 				}
 			}
-			if (text3.Length > 0 && text3.IndexOf("• ") != 0)
+			if (bulletText.Length > 0 && bulletText.IndexOf("• ") != 0)
 			{
-				text3 = text3.Insert(0, "• ");
-				num2 += 2;
+				bulletText = bulletText.Insert(0, "• ");
+				caretShift += 2;
 			}
-			this.textInputContainer.SetTextWithoutNotify(text3);
-			this.textInputContainer.stringPosition += num2;
+			this.textInputContainer.SetTextWithoutNotify(bulletText);
+			this.textInputContainer.stringPosition += caretShift;
 		}
 		RectTransform component = this.innerText.GetComponent<RectTransform>();
 		component.offsetMin = new Vector2(component.offsetMin.x, 0f);
@@ -134,12 +133,12 @@ public class SlideTextElement : SlideElement
 				this.DisableSelection();
 				return;
 			}
-			bool flag = Input.GetKey(KeyCode.RightControl) || Input.GetKey(KeyCode.LeftControl);
-			if (flag && Input.GetKeyDown(KeyCode.B))
+			bool ctrlHeld = Input.GetKey(KeyCode.RightControl) || Input.GetKey(KeyCode.LeftControl);
+			if (ctrlHeld && Input.GetKeyDown(KeyCode.B))
 			{
 				this.ToggleTagSelection("<b>");
 			}
-			else if (flag && Input.GetKeyDown(KeyCode.I))
+			else if (ctrlHeld && Input.GetKeyDown(KeyCode.I))
 			{
 				this.ToggleTagSelection("<i>");
 			}
@@ -178,11 +177,9 @@ public class SlideTextElement : SlideElement
 		SlideElementInspector slideElementInspector = UnityEngine.Object.FindObjectOfType<SlideElementInspector>();
 		int startIndex = this.startSelectionIndex;
 		int endIndex = this.endSelectionIndex;
-		int @int = startIndex;
-		int int2 = endIndex;
 		bool textItalicButton = this.SelectionHasTag("<i>", ref startIndex, ref endIndex, this.textInputContainer.text);
-		startIndex = @int;
-		endIndex = int2;
+		startIndex = this.startSelectionIndex;
+		endIndex = this.endSelectionIndex;
 		slideElementInspector.SetTextItalicButton(textItalicButton);
 		bool textBoldButton = this.SelectionHasTag("<b>", ref startIndex, ref endIndex, this.textInputContainer.text);
 		slideElementInspector.SetTextBoldButton(textBoldButton);
@@ -190,32 +187,29 @@ public class SlideTextElement : SlideElement
 
 	public void ToggleTagSelection(string tag)
 	{
-		string text = tag.Replace("<", "</");
-		string text2 = this.textInputContainer.text;
-		int num = (this.startSelectionIndex == -1) ? 0 : this.startSelectionIndex;
-		int num2 = (this.endSelectionIndex == -1) ? (text2.Length - 1) : this.endSelectionIndex;
-		if (this.SelectionHasTag(tag, ref num, ref num2, text2))
+		string closeTag = tag.Replace("<", "</");
+		string fullText = this.textInputContainer.text;
+		int start = (this.startSelectionIndex == -1) ? 0 : this.startSelectionIndex;
+		int end = (this.endSelectionIndex == -1) ? (fullText.Length - 1) : this.endSelectionIndex;
+		if (this.SelectionHasTag(tag, ref start, ref end, fullText))
 		{
-			num2 = text2.Substring(0, Mathf.Min(text2.Length, num2 + 4)).LastIndexOf(text) + 4;
-			string oldValue = text2.Substring(num, num2 - num);
-			string text3 = oldValue;
-			int num3 = 0;
-			int num4 = Regex.Matches(text3, tag).Count;
-			num3 += num4 * 3;
-			int num5 = Regex.Matches(text3, text).Count;
-			num3 += num5 * 4;
-			oldValue = oldValue.Replace(tag, "");
-			oldValue = oldValue.Replace(text, "");
-			this.textInputContainer.text = text2.Substring(0, num) + oldValue + text2.Substring(num + oldValue.Length + num3);
-			int num6 = num2 - 7;
+			end = fullText.Substring(0, Mathf.Min(fullText.Length, end + 4)).LastIndexOf(closeTag) + 4;
+			string selection = fullText.Substring(start, end - start);
+			int tagsLength = 0;
+			tagsLength += Regex.Matches(selection, tag).Count * 3;
+			tagsLength += Regex.Matches(selection, closeTag).Count * 4;
+			selection = selection.Replace(tag, "");
+			selection = selection.Replace(closeTag, "");
+			this.textInputContainer.text = fullText.Substring(0, start) + selection + fullText.Substring(start + selection.Length + tagsLength);
+			int caret = end - 7;
 			if (this.startSelectionIndex == this.endSelectionIndex)
 			{
-				num6 = this.startSelectionIndex - 3;
+				caret = this.startSelectionIndex - 3;
 			}
-			this.textInputContainer.stringPosition = num6;
+			this.textInputContainer.stringPosition = caret;
 			return;
         }
-		else if (num == num2 && curTextSelection != null && curTextSelection.Length == 0)
+		else if (start == end && curTextSelection != null && curTextSelection.Length == 0)
 		{
 			if (tag.Equals("<b>"))
 			{
@@ -230,12 +224,12 @@ public class SlideTextElement : SlideElement
 			}
 			return;
 		}
-		num = ((this.startSelectionIndex == -1) ? 0 : this.startSelectionIndex);
-		num2 = ((this.endSelectionIndex == -1) ? (text2.Length - 1) : this.endSelectionIndex);
-		text2 = text2.Insert(num, tag);
-		text2 = text2.Insert(num2 + 3, text);
-		this.textInputContainer.text = text2;
-		this.textInputContainer.stringPosition = num2 + 3;
+		start = ((this.startSelectionIndex == -1) ? 0 : this.startSelectionIndex);
+		end = ((this.endSelectionIndex == -1) ? (fullText.Length - 1) : this.endSelectionIndex);
+		fullText = fullText.Insert(start, tag);
+		fullText = fullText.Insert(end + 3, closeTag);
+		this.textInputContainer.text = fullText;
+		this.textInputContainer.stringPosition = end + 3;
 	}
 	public bool SelectionHasTag(string tag, ref int startIndex, ref int endIndex, string source)
     {
@@ -243,67 +237,67 @@ public class SlideTextElement : SlideElement
 		{
 			return false;
 		}
-		int num = startIndex;
-		int num2 = endIndex;
-		string text = source.Substring(startIndex, endIndex - startIndex);
-		if (text.Contains(tag) && text.Contains(tag.Replace("<", "</")))
+		int savedStart = startIndex;
+		int savedEnd = endIndex;
+		string selection = source.Substring(startIndex, endIndex - startIndex);
+		if (selection.Contains(tag) && selection.Contains(tag.Replace("<", "</")))
 		{
 			return true;
 		}
-		bool flag = false;
-		bool flag2 = false;
+		bool searchDone = false;
+		bool foundOpenTag = false;
 		int i = Mathf.Min(startIndex, source.Length - 1);
 		if (startIndex != endIndex)
 		{
 			i += 3;
 		}
-		while (!flag)
+		while (!searchDone)
 		{
 			if (i > 1 && i < source.Length - 1)
 			{
 				if (source[i] == '>' && source[i - 1] == tag[1] && source[i - 2] == '/' && i > 3 && source[i - 3] == '<')
 				{
-					flag = true;
+					searchDone = true;
 				}
 				else if (source[i] == '>' && source[i - 1] == tag[1] && source[i - 2] == '<')
 				{
-					flag = true;
-					flag2 = true;
+					searchDone = true;
+					foundOpenTag = true;
 					startIndex = i - 2;
 				}
 			}
 			if (i < 3)
 			{
-				flag = true;
+				searchDone = true;
 			}
 			i--;
 		}
-		if (flag2)
+		if (foundOpenTag)
 		{
-			bool flag3 = false;
-			flag = false;
-			for (i = endIndex; !flag; i++)
+			bool foundCloseTag = false;
+			searchDone = false;
+			for (i = endIndex; !searchDone; i++)
 			{
 				if (source.Length <= i + 3)
 				{
-					flag = true;
+					searchDone = true;
 				}
 				else if (source[i] == '<' && source[i + 1] == '/' && source[i + 2] == tag[1] && source[i + 3] == '>')
 				{
-					flag = true;
-					flag3 = true;
+					searchDone = true;
+					foundCloseTag = true;
 					endIndex = i + 3;
 				}
 			}
-			if (!flag3)
+			if (!foundCloseTag)
 			{
 				endIndex = source.Length - 1;
 			}
 		}
-		if (!flag2)
+		if (!foundOpenTag)
 		{
-			startIndex = num;
-			endIndex = num2;
+			startIndex = savedStart;
+			endIndex = savedEnd;
 			return false;
 		}
 		return true;
@@ -342,7 +336,7 @@ public class SlideTextElement : SlideElement
 		for (int i = 0; i < list.Count; i++)
 		{
 			TagData tagData = list[i];
-			bool flag = true;
+			bool keepTag = true;
 			if (!tagData.isCloseTag)
 			{
 				for (int j = i - 1; j >= 0; j--)
@@ -350,7 +344,7 @@ public class SlideTextElement : SlideElement
 					TagData tagData2 = list[j];
 					if (!tagData2.isCloseTag && tagData2.innerString.Equals(tagData.innerString))
 					{
-						flag = false;
+						keepTag = false;
 						break;
 					}
 					if (tagData2.isCloseTag && tagData2.innerString.Equals(tagData.innerString))
@@ -358,9 +352,9 @@ public class SlideTextElement : SlideElement
 						break;
 					}
 				}
-				if (!flag)
+				if (!keepTag)
 				{
-					flag = true;
+					keepTag = true;
 					tagData.flagForRemove = true;
 				}
 			}
@@ -371,7 +365,7 @@ public class SlideTextElement : SlideElement
                     TagData tagData2 = list[j];
                     if (tagData2.isCloseTag && tagData2.innerString.Equals(tagData.innerString))
                     {
-                        flag = false;
+                        keepTag = false;
                         break;
                     }
                     if (!tagData2.isCloseTag && tagData2.innerString.Equals(tagData.innerString))
@@ -379,50 +373,50 @@ public class SlideTextElement : SlideElement
                         break;
                     }
                 }
-                if (!flag)
+                if (!keepTag)
                 {
-                    flag = true;
+                    keepTag = true;
                     tagData.flagForRemove = true;
                 }
             }
 		}
-		int num = 0;
-		foreach (TagData tagData3 in list)
+		int removedLength = 0;
+		foreach (TagData tagData in list)
 		{
-			if (tagData3.flagForRemove)
+			if (tagData.flagForRemove)
 			{
-				int num2 = tagData3.isCloseTag ? (3 + tagData3.innerString.Length) : (2 + tagData3.innerString.Length);
-				str = str.Substring(0, tagData3.index - num) + str.Substring(tagData3.index + num2 - num);
-				num += num2;
+				int tagLength = tagData.isCloseTag ? (3 + tagData.innerString.Length) : (2 + tagData.innerString.Length);
+				str = str.Substring(0, tagData.index - removedLength) + str.Substring(tagData.index + tagLength - removedLength);
+				removedLength += tagLength;
 			}
 		}
 		list = this.GetTags(str);
-		num = 0;
+		removedLength = 0;
 		string source = str;
 		for (int i = 0; i < list.Count; i++)
 		{
 			TagData tagData = list[i];
-			bool flag3 = true;
+			bool keepTag = true;
 			if (tagData.isCloseTag)
 			{
 				if (tagData.index >= 3 && source[tagData.index - 1] == '>' && source[tagData.index - 2] == tagData.innerString[0] && source[tagData.index - 3] == '<')
 				{
-					flag3 = false;
+					keepTag = false;
 				}
 			}
 			else if (source.Length > tagData.index + 6 && source[tagData.index + 3] == '<' && source[tagData.index + 4] == '/' && source[tagData.index + 5] == tagData.innerString[0] && source[tagData.index + 6] == '>')
 			{
-				flag3 = false;
+				keepTag = false;
 			}
-			if (!flag3)
+			if (!keepTag)
 			{
-				int num3 = tagData.isCloseTag ? (3 + tagData.innerString.Length) : (2 + tagData.innerString.Length);
-				str = str.Substring(0, tagData.index - num) + str.Substring(tagData.index + num3 - num);
-				num += num3;
+				int tagLength = tagData.isCloseTag ? (3 + tagData.innerString.Length) : (2 + tagData.innerString.Length);
+				str = str.Substring(0, tagData.index - removedLength) + str.Substring(tagData.index + tagLength - removedLength);
+				removedLength += tagLength;
 			}
 		}
 		list = this.GetTags(str);
-		num = 0;
+		removedLength = 0;
         for (int i = 0; i < list.Count; i++)
         {
             TagData tagData = list[i];
@@ -459,9 +453,9 @@ public class SlideTextElement : SlideElement
             }
 			if (!partnerTagIsPlaced)
             {
-				int num3 = tagData.isCloseTag ? (3 + tagData.innerString.Length) : (2 + tagData.innerString.Length);
-				str = str.Substring(0, tagData.index - num) + str.Substring(tagData.index + num3 - num);
-				num += num3;
+				int tagLength = tagData.isCloseTag ? (3 + tagData.innerString.Length) : (2 + tagData.innerString.Length);
+				str = str.Substring(0, tagData.index - removedLength) + str.Substring(tagData.index + tagLength - removedLength);
+				removedLength += tagLength;
 			}
 		}
 		this.textInputContainer.text = str;
@@ -471,28 +465,28 @@ public class SlideTextElement : SlideElement
 		List<TagData> list = new List<TagData>();
 		int i = 0;
 		int index = 0;
-		string text = "";
-		bool flag = false;
+		string tagText = "";
+		bool inTag = false;
 		while (i < source.Length)
 		{
-			if (!flag)
+			if (!inTag)
 			{
 				if (source[i] == '<')
 				{
 					index = i;
-					flag = true;
+					inTag = true;
 				}
 			}
 			else if (source[i] == '>')
 			{
-				flag = false;
-				list.Add(new TagData(text, index));
+				inTag = false;
+				list.Add(new TagData(tagText, index));
 				index = -1;
-				text = "";
+				tagText = "";
 			}
 			else
 			{
-				text += source[i].ToString();
+				tagText += source[i];
 			}
 			i++;
 		}
@@ -582,7 +576,7 @@ public class SlideTextElement : SlideElement
 		base.SetElementData();
 		this.SetTextElementFont(FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.fontIndex);
 		this.SetTextElementFontWeight(FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.fontWeight);
-		this.innerText.fontSize = (float)FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.fontSize;
+		this.innerText.fontSize = FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.fontSize;
 		this.bulletMode = FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.isBulletMode;
 		Color color;
 		color.a = FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.colorA;
@@ -594,8 +588,8 @@ public class SlideTextElement : SlideElement
 		this.SetTextElementAlignment(FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.alignmentX, FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.alignmentY);
 		this.SetTextElementOverflow(FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.textOverflow);
 		this.innerText.enableAutoSizing = FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.bestFit;
-		this.innerText.fontSizeMin = (float)FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.bestFitMin;
-		this.innerText.fontSizeMax = (float)FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.bestFitMax;
+		this.innerText.fontSizeMin = FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.bestFitMin;
+		this.innerText.fontSizeMax = FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.bestFitMax;
 		this.textInputContainer.SetTextWithoutNotify(FileManager.fm.dataSet.courseModule[base.GetCurrentModule()].ModuleSlides[base.GetCurrentSlide()].CourseSlideEventNode[this.nodeIndex].courseSlideElement[this.elementID].courseSlideElementText.textString);
 		if (!FileManager.fm.isEditorMode)
 		{
