@@ -119,8 +119,7 @@ public class TestModuleController : MonoBehaviour
 
     public void ReorderModuleLate()
     {
-        CourseTestModule myMod = new CourseTestModule();//temp store module selected
-        myMod = FileManager.fm.dataSet.courseTestModule[SelectedID];
+        CourseTestModule myMod = FileManager.fm.dataSet.courseTestModule[SelectedID];//temp store module selected
         FileManager.fm.dataSet.courseTestModule.RemoveAt(SelectedID);
         FileManager.fm.dataSet.courseTestModule.Insert(SelectedMovedNewID, myMod);
         for (int i = 0; i < FileManager.fm.dataSet.courseTestModule.Count; i++)

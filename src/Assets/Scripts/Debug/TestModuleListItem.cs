@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 
-public class TestModuleListItem : MonoBehaviour, IPointerEnterHandler, IEventSystemHandler, IPointerExitHandler
+public class TestModuleListItem : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
 {
     [Header("Test Module Details")]
     public string TestModuleName = "";

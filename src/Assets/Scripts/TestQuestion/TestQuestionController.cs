@@ -46,7 +46,7 @@ public class TestQuestionController : MonoBehaviour
 
     public void InitRefresh()
     {
-        if (ViewController.vc.getUIPanel(13).gameObject.activeSelf == false) { return; }
+        if (ViewController.vc.getUIPanel((int)ViewController.UIPanels.TestQuestionView).gameObject.activeSelf == false) { return; }
         ClearData();
         PopulateSlides();
         
@@ -142,8 +142,7 @@ public class TestQuestionController : MonoBehaviour
     }
     public void ReorderSlideLate()
     {
-        CourseTestItem tempCourseItem = new CourseTestItem();
-        tempCourseItem = FileManager.fm.dataSet.courseTestModule[currentModuleIndex].CourseTestItem[SelectedID];
+        CourseTestItem tempCourseItem = FileManager.fm.dataSet.courseTestModule[currentModuleIndex].CourseTestItem[SelectedID];
         FileManager.fm.dataSet.courseTestModule[currentModuleIndex].CourseTestItem.RemoveAt(SelectedID);
         FileManager.fm.dataSet.courseTestModule[currentModuleIndex].CourseTestItem.Insert(SelectedMovedNewID, tempCourseItem);
         for (int i = 0; i < FileManager.fm.dataSet.courseTestModule[currentModuleIndex].CourseTestItem.Count; i++)
@@ -167,9 +166,6 @@ public class TestQuestionController : MonoBehaviour
     #region Slide Items
     public void PopulateSlides()
     {
-        Color t_active = new Color();
-        UnityEngine.ColorUtility.TryParseHtmlString("#6F6F6F", out t_active);
-        
         foreach (var x in FileManager.fm.dataSet.courseTestModule[currentModuleIndex].CourseTestItem)
         {
             GameObject newSlideItem = Instantiate(m_Item, this.transform.position, Quaternion.identity);

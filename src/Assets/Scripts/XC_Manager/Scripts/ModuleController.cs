@@ -158,9 +158,7 @@ public class ModuleController : MonoBehaviour
 
     public void ReorderModuleLate()
     {
-        CourseModule courseModule = new CourseModule();
-
-        courseModule = FileManager.fm.dataSet.courseModule[SelectedID];
+        CourseModule courseModule = FileManager.fm.dataSet.courseModule[SelectedID];
         FileManager.fm.dataSet.courseModule.RemoveAt(SelectedID);
         FileManager.fm.dataSet.courseModule.Insert(SelectedMovedNewID, courseModule);
 
@@ -180,7 +178,7 @@ public class ModuleController : MonoBehaviour
         foreach (CourseModule module in FileManager.fm.dataSet.courseModule)
         {
             //Instantiate a new item to fill in
-            GameObject go = Instantiate(m_Item, this.transform.position, Quaternion.identity) as GameObject;
+            GameObject go = Instantiate(m_Item, this.transform.position, Quaternion.identity);
 
             //Set the parent to list
             go.transform.SetParent(m_tList);
@@ -271,9 +269,7 @@ public class ModuleController : MonoBehaviour
             }
         }
 
-        CourseModule dupedMod = new CourseModule();
-
-        dupedMod = FileManager.DeepCopy(FileManager.fm.dataSet.courseModule[index]);
+        CourseModule dupedMod = FileManager.DeepCopy(FileManager.fm.dataSet.courseModule[index]);
 
         dupedMod.CourseModuleName = "Duplicated " + dupedMod.CourseModuleName;
         dupedMod.CourseModuleID = FileManager.fm.dataSet.courseModule.Count;

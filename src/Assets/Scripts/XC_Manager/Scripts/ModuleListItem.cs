@@ -85,10 +85,7 @@ public class ModuleListItem : MonoBehaviour, IPointerEnterHandler, IPointerExitH
     public void Init()
     {
         //Trim module name
-        string mTrim = FileManager.fm.Truncate(ModuleName, 25);
-
-        //Give named local variable for Editor Naming Convention
-        module_Name.text = mTrim;
+        module_Name.text = FileManager.fm.Truncate(ModuleName, 25);
 
 
         //Toggles Module-Images based on type
