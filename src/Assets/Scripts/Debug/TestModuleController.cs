@@ -183,11 +183,11 @@ public class TestModuleController : MonoBehaviour
     public void DuplicateModuleItem(int mID)
     {
         int myIndex = 0;
-        foreach (var id in FileManager.fm.dataSet.courseTestModule)
+        foreach (var module in FileManager.fm.dataSet.courseTestModule)
         {
-            if (id.TestModuleID == mID)
+            if (module.TestModuleID == mID)
             {
-                myIndex = FileManager.fm.dataSet.courseTestModule.IndexOf(id);
+                myIndex = FileManager.fm.dataSet.courseTestModule.IndexOf(module);
             }
         }
         //duplicate

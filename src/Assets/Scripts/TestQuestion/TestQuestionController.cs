@@ -171,10 +171,10 @@ public class TestQuestionController : MonoBehaviour
             GameObject newSlideItem = Instantiate(m_Item, this.transform.position, Quaternion.identity);
             newSlideItem.transform.SetParent(m_tList);
             newSlideItem.transform.localScale = new Vector3(1, 1, 1);
-            TestQuestionListItem sTemp = newSlideItem.GetComponent<TestQuestionListItem>();
-            sTemp.SlideName = x.TestItemName;
-            sTemp.SlideID = x.TestItemID;
-            sTemp.AnswerCount = x.CourseTestItemAnswer.Count.ToString();
+            TestQuestionListItem item = newSlideItem.GetComponent<TestQuestionListItem>();
+            item.SlideName = x.TestItemName;
+            item.SlideID = x.TestItemID;
+            item.AnswerCount = x.CourseTestItemAnswer.Count.ToString();
         }
 
         slideCount = FileManager.fm.dataSet.courseTestModule[currentModuleIndex].CourseTestItem.Count;

@@ -429,10 +429,10 @@ public class TestQuestionSettingController : MonoBehaviour
 
     void AddAnswerItem(CourseTestItemAnswer x)
     {
-        GameObject lt = Instantiate(AnswerObject);
-        lt.transform.SetParent(AnswerContainer);
-        lt.transform.localScale = new Vector3(1, 1, 1);
-        lt.GetComponent<TestQuestionAnswerListItem>().UpdateData(x);
+        GameObject answerItem = Instantiate(AnswerObject);
+        answerItem.transform.SetParent(AnswerContainer);
+        answerItem.transform.localScale = new Vector3(1, 1, 1);
+        answerItem.GetComponent<TestQuestionAnswerListItem>().UpdateData(x);
     }
 
     public void CancelForm()
@@ -576,15 +576,15 @@ public class DraggableInputLabel : MonoBehaviour, IPointerEnterHandler, IPointer
     {
         if (dragging)
         {
-            float ypos = Input.mousePosition.x;
-            float sign = (ypos - startDragPos.x) * .01f;
+            float xpos = Input.mousePosition.x;
+            float sign = (xpos - startDragPos.x) * .01f;
 
             if (Input.GetKeyUp(KeyCode.LeftShift) || Input.GetKeyUp(KeyCode.RightShift) || Input.GetKeyDown(KeyCode.LeftShift) || Input.GetKeyDown(KeyCode.RightShift)) {
                 startDragPos = Input.mousePosition;
                 originalValue = intmode ? int.Parse(input.text) : float.Parse(input.text);
             }
 
-            float offset = (Mathf.Max(ypos, startDragPos.x)-(Mathf.Min(ypos, startDragPos.x))) * (0.05f * (Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift) ? 10f : 1f));
+            float offset = (Mathf.Max(xpos, startDragPos.x)-(Mathf.Min(xpos, startDragPos.x))) * (0.05f * (Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift) ? 10f : 1f));
             offset = Mathf.Clamp(offset, -10f * (Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift) ? 10f : 1), 10f * (Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift) ? 10f : 1));
 
             float val = originalValue + sign * offset;

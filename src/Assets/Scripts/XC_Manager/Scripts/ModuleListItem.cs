@@ -115,13 +115,13 @@ public class ModuleListItem : MonoBehaviour, IPointerEnterHandler, IPointerExitH
     public void ModuleReorderUpdate()
     {
         //Get Module Index Value;
-        int cInt = this.transform.GetSiblingIndex();
-        ModuleID = cInt;
+        int index = this.transform.GetSiblingIndex();
+        ModuleID = index;
 
-        module_PosTxt.text = (cInt + 1).ToString();
+        module_PosTxt.text = (index + 1).ToString();
 
         //Update Module Data to that ID
-        FileManager.fm.dataSet.courseModule[ModuleID].CourseModuleID = cInt;
+        FileManager.fm.dataSet.courseModule[ModuleID].CourseModuleID = index;
     }
 
     //Send Data for this item through the profile
