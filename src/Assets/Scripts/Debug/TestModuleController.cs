@@ -119,8 +119,7 @@ public class TestModuleController : MonoBehaviour
 
     public void ReorderModuleLate()
     {
-        CourseTestModule myMod = new CourseTestModule();//temp store module selected
-        myMod = FileManager.fm.dataSet.courseTestModule[SelectedID];
+        CourseTestModule myMod = FileManager.fm.dataSet.courseTestModule[SelectedID];//temp store module selected
         FileManager.fm.dataSet.courseTestModule.RemoveAt(SelectedID);
         FileManager.fm.dataSet.courseTestModule.Insert(SelectedMovedNewID, myMod);
         for (int i = 0; i < FileManager.fm.dataSet.courseTestModule.Count; i++)
@@ -184,11 +183,11 @@ public class TestModuleController : MonoBehaviour
     public void DuplicateModuleItem(int mID)
     {
         int myIndex = 0;
-        foreach (var id in FileManager.fm.dataSet.courseTestModule)
+        foreach (var module in FileManager.fm.dataSet.courseTestModule)
         {
-            if (id.TestModuleID == mID)
+            if (module.TestModuleID == mID)
             {
-                myIndex = FileManager.fm.dataSet.courseTestModule.IndexOf(id);
+                myIndex = FileManager.fm.dataSet.courseTestModule.IndexOf(module);
             }
         }
         //duplicate
