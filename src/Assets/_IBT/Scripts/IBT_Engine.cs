@@ -829,7 +829,7 @@ public class IBT_Engine : MonoBehaviour
                 userprofile.zip_postalcode = employeeProfile.PostalCode;
                 userprofile.qrImg = database.ReadWriteImage(employeeProfile.OCGCTWelvozo_ID, myIBTCache, ref employeeProfile.QRID);
 
-                TMV(true);
+                ToggleMasterView(true);
                 SetNav(0);
             }
             else
@@ -993,7 +993,7 @@ public class IBT_Engine : MonoBehaviour
 
     private void Reset()
     {
-        TMV(false);
+        ToggleMasterView(false);
         SetView(0);
         statusView.SetActive(false);
         login = true;
@@ -1080,7 +1080,7 @@ public class IBT_Engine : MonoBehaviour
     public void DebugLogoutConfirm()
     {
         autoLogin = false;
-        TMV(false);
+        ToggleMasterView(false);
         SetView(0);
         Reset();
         IF_username.text = "";
@@ -2360,9 +2360,9 @@ public class IBT_Engine : MonoBehaviour
         }
     }
 
-    private void TMV(bool x)
+    private void ToggleMasterView(bool visible)
     {
-        masterView.SetActive(x);
+        masterView.SetActive(visible);
     }
 
     public void SetView(int viewID)
