@@ -34,7 +34,7 @@ public class IBT_Engine : MonoBehaviour
     private bool autoLogin = true;
 
     private bool login = false;
-    private bool loginErorr = false;
+    private bool loginError = false;
     public bool saveLogin;
 
     private int previousNav = 0;
@@ -766,7 +766,7 @@ public class IBT_Engine : MonoBehaviour
             }
         }
 
-        if (loginErorr)
+        if (loginError)
         {
             if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter))
                 BTN_LoginRetry();
@@ -1059,7 +1059,7 @@ public class IBT_Engine : MonoBehaviour
         errorLogin.SetActive(true);
         errorLoginTitle.text = title;
         errorLoginDesc.text = desc;
-        loginErorr = true;
+        loginError = true;
     }
 
     public void BTN_LoginRetry()
@@ -1068,7 +1068,7 @@ public class IBT_Engine : MonoBehaviour
         loadingLogin.SetActive(false);
         errorLogin.SetActive(false);
         Reset();
-        loginErorr = false;
+        loginError = false;
 
     }
 
