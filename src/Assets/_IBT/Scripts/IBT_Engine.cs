@@ -1010,12 +1010,12 @@ public class IBT_Engine : MonoBehaviour
         login_courseName = courseName;
         database.callWS("LoginToCourse", new object[] { courseName, courseLoginID, coursePID });
 
-        bool mobile = false;
+        bool streaming = false;
 
         if (FileManager.fm.forceStreamingCourse)
-            mobile = true;
+            streaming = true;
 
-        if (mobile)
+        if (streaming)
             SetView(11);
     }
 
