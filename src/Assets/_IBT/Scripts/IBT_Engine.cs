@@ -1482,15 +1482,15 @@ public class IBT_Engine : MonoBehaviour
             pageCount += int.Parse(ec.pageCount);
         }
 
-        float ccc = 0;
+        float completion = 0;
 
         if (pageCount == 0) 
-            ccc = 1;
+            completion = 1;
         else
-            ccc = (float)pageNum / (float)pageCount;
+            completion = (float)pageNum / pageCount;
 
-        completionPercent.text = Math.Ceiling((ccc * 100)).ToString("#0") + "%";
-        completion_progress_wheel.fillAmount = ccc;
+        completionPercent.text = Math.Ceiling(completion * 100).ToString("#0") + "%";
+        completion_progress_wheel.fillAmount = completion;
         dashSB.value = 1;
         dash_welvozoID.text = userprofile.welvozoID;
 

@@ -97,15 +97,15 @@ public class IBT_EnrolledCourseItem : MonoBehaviour
         int pages, page;
         int.TryParse(pageCount, out pages);
         int.TryParse(pageNumber, out page);
-        double ccc = 0;
+        double completion = 0;
         if (pages > 0)
-            ccc = (double)page / pages;
+            completion = (double)page / pages;
         else if (modules > 0)
-            ccc = (double)completed / modules;
-        ccc = Math.Min(Math.Max(ccc, 0), 1);
+            completion = (double)completed / modules;
+        completion = Math.Min(Math.Max(completion, 0), 1);
 
-        courseProgressText.text = Math.Ceiling(Math.Round(ccc * 100, 6)).ToString("#0") + "%";
-        courseProgressBar.fillAmount = (float)ccc;
+        courseProgressText.text = Math.Ceiling(Math.Round(completion * 100, 6)).ToString("#0") + "%";
+        courseProgressBar.fillAmount = (float)completion;
 
         courseImageLocation = imageURL;
         loader.SetActive(false);
