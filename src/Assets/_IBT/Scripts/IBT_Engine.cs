@@ -1692,7 +1692,7 @@ public class IBT_Engine : MonoBehaviour
 
 
         Debug.Log("Total Courses: " + totalCourses);
-        noOfPages = (int)Math.Ceiling((double)totalCourses / (double)coursesPerPage);
+        noOfPages = (int)Math.Ceiling((double)totalCourses / coursesPerPage);
         Debug.Log("Total Number of Pages: " + noOfPages);
 
         for (var i = 0; i <= noOfPages; i++)
@@ -1946,7 +1946,7 @@ public class IBT_Engine : MonoBehaviour
         if (hasModuleData(userprofile.userRecords[recordIndex]))
         {
             Debug.Log("Current Course Score: " + cScore + " / " + mxScore);
-            float p = (float)cScore / (float)mxScore;
+            float p = (float)cScore / mxScore;
             mt_record_details_score_counter.fillAmount = p;
             mt_record_details_score_percent.text = Mathf.Round(p * 100) + "%";
             mt_record_details_nodata.SetActive(false);
