@@ -1539,8 +1539,8 @@ public class IBT_Engine : MonoBehaviour
     {
         ToggleEPSortBtn(3);
 
-        List<EnrolledCourses> filteredResult2 = userprofile.enrolledCourses.Where(q => q.courseVersion.Equals("10")).ToList();
-        StartCoroutine(ShowDashboardCourses(filteredResult2));
+        List<EnrolledCourses> filteredResult = userprofile.enrolledCourses.Where(q => q.courseVersion.Equals("10")).ToList();
+        StartCoroutine(ShowDashboardCourses(filteredResult));
 
         statusTitleDashboardFilter.text = "Viewing Non-Legacy Courses"; 
     }
