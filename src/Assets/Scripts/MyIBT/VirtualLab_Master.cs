@@ -257,7 +257,7 @@ public class VirtualLab_Master : MonoBehaviour
         else
         {
             Admin_BTNLogin.GetComponent<Button>().onClick.RemoveAllListeners();
-            Admin_BTNLogin.GetComponent<Button>().onClick.AddListener(delegate { showWelvozoIDPrompt(); });
+            Admin_BTNLogin.GetComponent<Button>().onClick.AddListener(delegate { doLogin(); });
 
             Admin_BTNLogout.GetComponent<Button>().onClick.RemoveAllListeners();
             Admin_BTNLogout.GetComponent<Button>().onClick.AddListener(delegate { doLogout(); });
@@ -302,7 +302,7 @@ public class VirtualLab_Master : MonoBehaviour
         database.callWS("saveLabAdminLogout", database.dataStore.loginCache.u, database.dataStore.loginCache.p, hostname, welvozoID);
     }
 
-    void showWelvozoIDPrompt()
+    void doLogin()
     {
         welvozoID = Admin_Login_WelvozoID_Text.text;
 
