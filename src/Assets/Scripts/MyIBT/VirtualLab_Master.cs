@@ -59,9 +59,9 @@ public class VirtualLab_Master : MonoBehaviour
         {
             database.doneGetLabAdminStatus = false;
 
-            string xGetWelvozoID = database.dataStore.adminMachineStatus.WelvozoID.Trim();
-            welvozoID = xGetWelvozoID;
-            Admin_NORCATID.GetComponent<Text>().text = xGetWelvozoID;
+            string machineWelvozoID = database.dataStore.adminMachineStatus.WelvozoID.Trim();
+            welvozoID = machineWelvozoID;
+            Admin_NORCATID.GetComponent<Text>().text = machineWelvozoID;
 
             if (database.dataStore.adminMachineStatus.CourseName.Trim() == "")
             {
@@ -76,7 +76,7 @@ public class VirtualLab_Master : MonoBehaviour
                 Admin_Page.GetComponent<Text>().text = database.dataStore.adminMachineStatus.PageNumber.Trim() + " / " + database.dataStore.adminMachineStatus.PageCount.Trim();
             }
 
-            if (xGetWelvozoID == "")
+            if (machineWelvozoID == "")
             {
                 Admin_NORCATID.GetComponent<Text>().text = "N/A";
                 Admin_BTNLogout.SetActive(false);
