@@ -109,7 +109,6 @@ public class VirtualLab_Master : MonoBehaviour
 
 
         //Draw the Rooms/MachineInfo
-        int roomCount = 0;
         string firstLabID = "";
         foreach (LabInfo tLab in database.dataStore.labAccess.LabInfo)
         {
@@ -117,7 +116,6 @@ public class VirtualLab_Master : MonoBehaviour
             tGO.GetComponent<VirtualLab_LabItem>().InitItem(tLab.LabID, tLab.RoomName);
             tGO.transform.SetParent(virtualLabContainer);
             tGO.transform.localScale = Vector3.one;
-            roomCount++;
 
             if (vlActiveLabID == "" && firstLabID == "")
             {
@@ -161,8 +159,7 @@ public class VirtualLab_Master : MonoBehaviour
                     tGO.transform.SetParent(virtualPCContainer);
                     tGO.transform.localScale = Vector3.one;
 
-                    Vector3 vectorPositions = new Vector3((int.Parse(tMachine.X) * 110), (int.Parse(tMachine.Y) * 110));
-                    tGO.transform.localPosition = vectorPositions;
+                    tGO.transform.localPosition = new Vector3(int.Parse(tMachine.X) * 110, int.Parse(tMachine.Y) * 110);
 
 
                     if (tMachine.Status == "Available")
