@@ -62,7 +62,7 @@ public class IBT_CourseItem : MonoBehaviour
         Destroy(courseImg.texture);
     }
 
-    public void InitCourseItem(string coursename, Texture2D courseimg, string coursevalidity, string courseduration, string coursemodules, int bt, string st, string bd, string price, string pricedetails, string courseID, string courseImgPath)
+    public void InitCourseItem(string coursename, Texture2D courseimg, string coursevalidity, string courseduration, string coursemodules, int bt, string subtitle, string body, string price, string pricedetails, string courseID, string courseImgPath)
     {
         //register this object with the database
         FileManager.fm.transform.GetComponent<Database>().registerObject(this);
@@ -71,8 +71,8 @@ public class IBT_CourseItem : MonoBehaviour
         decimal tPrice;
         tPrice = 0;
         decimal.TryParse(price, out tPrice);
-        this.subtitle = st;
-        this.body = bd;
+        this.subtitle = subtitle;
+        this.body = body;
         this.buttonType = bt;
         this.cost = "$" + tPrice.ToString("#,##0.00");
         this.costdetails = pricedetails;
