@@ -59,9 +59,9 @@ public class VirtualLab_Master : MonoBehaviour
         {
             database.doneGetLabAdminStatus = false;
 
-            string xGetWelvozoID = database.dataStore.adminMachineStatus.WelvozoID.Trim();
-            welvozoID = xGetWelvozoID;
-            Admin_NORCATID.GetComponent<Text>().text = xGetWelvozoID;
+            string machineWelvozoID = database.dataStore.adminMachineStatus.WelvozoID.Trim();
+            welvozoID = machineWelvozoID;
+            Admin_NORCATID.GetComponent<Text>().text = machineWelvozoID;
 
             if (database.dataStore.adminMachineStatus.CourseName.Trim() == "")
             {
@@ -76,7 +76,7 @@ public class VirtualLab_Master : MonoBehaviour
                 Admin_Page.GetComponent<Text>().text = database.dataStore.adminMachineStatus.PageNumber.Trim() + " / " + database.dataStore.adminMachineStatus.PageCount.Trim();
             }
 
-            if (xGetWelvozoID == "")
+            if (machineWelvozoID == "")
             {
                 Admin_NORCATID.GetComponent<Text>().text = "N/A";
                 Admin_BTNLogout.SetActive(false);
@@ -109,7 +109,6 @@ public class VirtualLab_Master : MonoBehaviour
 
 
         //Draw the Rooms/MachineInfo
-        int roomCount = 0;
         string firstLabID = "";
         foreach (LabInfo tLab in database.dataStore.labAccess.LabInfo)
         {
@@ -117,7 +116,6 @@ public class VirtualLab_Master : MonoBehaviour
             tGO.GetComponent<VirtualLab_LabItem>().InitItem(tLab.LabID, tLab.RoomName);
             tGO.transform.SetParent(virtualLabContainer);
             tGO.transform.localScale = Vector3.one;
-            roomCount++;
 
             if (vlActiveLabID == "" && firstLabID == "")
             {
@@ -161,8 +159,7 @@ public class VirtualLab_Master : MonoBehaviour
                     tGO.transform.SetParent(virtualPCContainer);
                     tGO.transform.localScale = Vector3.one;
 
-                    Vector3 vectorPositions = new Vector3((int.Parse(tMachine.X) * 110), (int.Parse(tMachine.Y) * 110));
-                    tGO.transform.localPosition = vectorPositions;
+                    tGO.transform.localPosition = new Vector3(int.Parse(tMachine.X) * 110, int.Parse(tMachine.Y) * 110);
 
 
                     if (tMachine.Status == "Available")
@@ -257,7 +254,7 @@ public class VirtualLab_Master : MonoBehaviour
         else
         {
             Admin_BTNLogin.GetComponent<Button>().onClick.RemoveAllListeners();
-            Admin_BTNLogin.GetComponent<Button>().onClick.AddListener(delegate { showWelvozoIDPrompt(); });
+            Admin_BTNLogin.GetComponent<Button>().onClick.AddListener(delegate { doLogin(); });
 
             Admin_BTNLogout.GetComponent<Button>().onClick.RemoveAllListeners();
             Admin_BTNLogout.GetComponent<Button>().onClick.AddListener(delegate { doLogout(); });
@@ -302,7 +299,7 @@ public class VirtualLab_Master : MonoBehaviour
         database.callWS("saveLabAdminLogout", database.dataStore.loginCache.u, database.dataStore.loginCache.p, hostname, welvozoID);
     }
 
-    void showWelvozoIDPrompt()
+    void doLogin()
     {
         welvozoID = Admin_Login_WelvozoID_Text.text;
 

@@ -34,7 +34,7 @@ public class IBT_Engine : MonoBehaviour
     private bool autoLogin = true;
 
     private bool login = false;
-    private bool loginErorr = false;
+    private bool loginError = false;
     public bool saveLogin;
 
     private int previousNav = 0;
@@ -766,7 +766,7 @@ public class IBT_Engine : MonoBehaviour
             }
         }
 
-        if (loginErorr)
+        if (loginError)
         {
             if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter))
                 BTN_LoginRetry();
@@ -829,7 +829,7 @@ public class IBT_Engine : MonoBehaviour
                 userprofile.zip_postalcode = employeeProfile.PostalCode;
                 userprofile.qrImg = database.ReadWriteImage(employeeProfile.OCGCTWelvozo_ID, myIBTCache, ref employeeProfile.QRID);
 
-                TMV(true);
+                ToggleMasterView(true);
                 SetNav(0);
             }
             else
@@ -993,7 +993,7 @@ public class IBT_Engine : MonoBehaviour
 
     private void Reset()
     {
-        TMV(false);
+        ToggleMasterView(false);
         SetView(0);
         statusView.SetActive(false);
         login = true;
@@ -1010,12 +1010,12 @@ public class IBT_Engine : MonoBehaviour
         login_courseName = courseName;
         database.callWS("LoginToCourse", new object[] { courseName, courseLoginID, coursePID });
 
-        bool mobile = false;
+        bool streaming = false;
 
         if (FileManager.fm.forceStreamingCourse)
-            mobile = true;
+            streaming = true;
 
-        if (mobile)
+        if (streaming)
             SetView(11);
     }
 
@@ -1059,7 +1059,7 @@ public class IBT_Engine : MonoBehaviour
         errorLogin.SetActive(true);
         errorLoginTitle.text = title;
         errorLoginDesc.text = desc;
-        loginErorr = true;
+        loginError = true;
     }
 
     public void BTN_LoginRetry()
@@ -1068,7 +1068,7 @@ public class IBT_Engine : MonoBehaviour
         loadingLogin.SetActive(false);
         errorLogin.SetActive(false);
         Reset();
-        loginErorr = false;
+        loginError = false;
 
     }
 
@@ -1080,7 +1080,7 @@ public class IBT_Engine : MonoBehaviour
     public void DebugLogoutConfirm()
     {
         autoLogin = false;
-        TMV(false);
+        ToggleMasterView(false);
         SetView(0);
         Reset();
         IF_username.text = "";
@@ -1482,15 +1482,15 @@ public class IBT_Engine : MonoBehaviour
             pageCount += int.Parse(ec.pageCount);
         }
 
-        float ccc = 0;
+        float completion = 0;
 
         if (pageCount == 0) 
-            ccc = 1;
+            completion = 1;
         else
-            ccc = (float)pageNum / (float)pageCount;
+            completion = (float)pageNum / pageCount;
 
-        completionPercent.text = Math.Ceiling((ccc * 100)).ToString("#0") + "%";
-        completion_progress_wheel.fillAmount = ccc;
+        completionPercent.text = Math.Ceiling(completion * 100).ToString("#0") + "%";
+        completion_progress_wheel.fillAmount = completion;
         dashSB.value = 1;
         dash_welvozoID.text = userprofile.welvozoID;
 
@@ -1539,8 +1539,8 @@ public class IBT_Engine : MonoBehaviour
     {
         ToggleEPSortBtn(3);
 
-        List<EnrolledCourses> filteredResult2 = userprofile.enrolledCourses.Where(q => q.courseVersion.Equals("10")).ToList();
-        StartCoroutine(ShowDashboardCourses(filteredResult2));
+        List<EnrolledCourses> filteredResult = userprofile.enrolledCourses.Where(q => q.courseVersion.Equals("10")).ToList();
+        StartCoroutine(ShowDashboardCourses(filteredResult));
 
         statusTitleDashboardFilter.text = "Viewing Non-Legacy Courses"; 
     }
@@ -1692,7 +1692,7 @@ public class IBT_Engine : MonoBehaviour
 
 
         Debug.Log("Total Courses: " + totalCourses);
-        noOfPages = (int)Math.Ceiling((double)totalCourses / (double)coursesPerPage);
+        noOfPages = (int)Math.Ceiling((double)totalCourses / coursesPerPage);
         Debug.Log("Total Number of Pages: " + noOfPages);
 
         for (var i = 0; i <= noOfPages; i++)
@@ -1946,7 +1946,7 @@ public class IBT_Engine : MonoBehaviour
         if (hasModuleData(userprofile.userRecords[recordIndex]))
         {
             Debug.Log("Current Course Score: " + cScore + " / " + mxScore);
-            float p = (float)cScore / (float)mxScore;
+            float p = (float)cScore / mxScore;
             mt_record_details_score_counter.fillAmount = p;
             mt_record_details_score_percent.text = Mathf.Round(p * 100) + "%";
             mt_record_details_nodata.SetActive(false);
@@ -2360,9 +2360,9 @@ public class IBT_Engine : MonoBehaviour
         }
     }
 
-    private void TMV(bool x)
+    private void ToggleMasterView(bool visible)
     {
-        masterView.SetActive(x);
+        masterView.SetActive(visible);
     }
 
     public void SetView(int viewID)
