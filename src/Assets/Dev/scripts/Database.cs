@@ -136,8 +136,7 @@ public class Database : MonoBehaviour {
         if (dataStackQueue.Count > 0 && !blnProcessingDataStack && !processingUpdate)
         {
             blnProcessingDataStack = true;
-            DataStack d = new DataStack();
-            d = dataStackQueue[0];
+            DataStack d = dataStackQueue[0];
             
 
             Debug.Log("NETWORK PROCESSING QUEUE: " + d.function);
@@ -151,8 +150,7 @@ public class Database : MonoBehaviour {
         if (dataStack.Count > 0 && !blnProcessingDataStack)
         {
             blnProcessingDataStack = true;
-            DataStack d = new DataStack();
-            d = dataStack[0];
+            DataStack d = dataStack[0];
             Debug.Log("NETWORK PROCESSING: " + d.function);
 
             removeFromDataStack();
@@ -164,8 +162,6 @@ public class Database : MonoBehaviour {
     private void removeFromDataStack()
     {
         Debug.Log("REMOVING FROM DATA STACK...");
-        DataStack d = new DataStack();
-        d = dataStack[0];
         dataStack.RemoveAt(0);
 
     }
@@ -173,8 +169,7 @@ public class Database : MonoBehaviour {
     private void removeFromDataStackQueue(string function, params object[] parameters)
     {
         Debug.Log("REMOVING FROM DATA STACK QUEUE...");
-        DataStack d = new DataStack();
-        d = dataStackQueue.FirstOrDefault();
+        DataStack d = dataStackQueue.FirstOrDefault();
 
         //We only add saving functions save to drive; only the entry that was sent leaves it
         if (d != null && d.function == function && d.parameters.SequenceEqual(parameters))
@@ -1287,8 +1282,7 @@ public class Database : MonoBehaviour {
             try
             {
                
-                FileDoc responseDoc = new FileDoc();
-                responseDoc = JsonUtility.FromJson<FileDoc>(text);
+                FileDoc responseDoc = JsonUtility.FromJson<FileDoc>(text);
                 string documentPath = GetDocumentPath(responseDoc.filename);
                 File.WriteAllBytes(documentPath, System.Convert.FromBase64String(responseDoc.dataStream));
                 transferredFileName = documentPath;
