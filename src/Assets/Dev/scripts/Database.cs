@@ -1249,7 +1249,7 @@ public class Database : MonoBehaviour {
     #endregion
 
 
-    #region FILE DOWNLOAD metodz DONE **
+    #region FILE DOWNLOAD metodz
 
     public void getDocument(string r, string c, string n)
     {
