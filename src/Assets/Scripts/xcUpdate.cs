@@ -106,9 +106,8 @@ public class xcUpdate : MonoBehaviour
 
         Debug.Log("Check For Update");
 
-        string url2 = "https://updates.example/myibt/downloads/version.json";
         UpdatingStage = 1;
-        www = new WWW(url2);
+        www = new WWW("https://updates.example/myibt/downloads/version.json");
 
         yield return www;
 
