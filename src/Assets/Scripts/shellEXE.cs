@@ -8,11 +8,11 @@ public class shellEXE
     {
         try
         {
-            string x = Application.persistentDataPath + "/update/";
-            var proc1 = new ProcessStartInfo();
-            proc1.FileName = runThis;
-            proc1.Arguments = "/update \"" + x +  "\"";
-            Process.Start(proc1);
+            string updateFolder = Application.persistentDataPath + "/update/";
+            var startInfo = new ProcessStartInfo();
+            startInfo.FileName = runThis;
+            startInfo.Arguments = "/update \"" + updateFolder +  "\"";
+            Process.Start(startInfo);
 
             return true;
         }
