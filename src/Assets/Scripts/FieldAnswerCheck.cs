@@ -79,7 +79,7 @@ public class FieldAnswerCheck : MonoBehaviour
 
     public static bool RatioCheck(int result, int abslength)
     {
-        if (((float)(abslength - (float)result) / (float)abslength) >= .75)
+        if ((abslength - (float)result) / abslength >= .75)
         {
             return true;
         }

@@ -178,20 +178,20 @@ public class FinalTestQuestionItem : MonoBehaviour
     {
         PlayBack_Engine.p.a_src.Stop();
         int correctAnswerID = -1;
-        foreach (CourseTestItemAnswer thing in cti.CourseTestItemAnswer)
+        foreach (CourseTestItemAnswer answer in cti.CourseTestItemAnswer)
         {
-            if (thing.CorrectAnswer)
+            if (answer.CorrectAnswer)
             {
-                correctAnswerID = thing.AnswerID;
+                correctAnswerID = answer.AnswerID;
             }
         }
-        bool u = false;
+        bool answeredCorrectly = false;
         if (correctAnswerID == AnswerID)
         {
-            u = true;
+            answeredCorrectly = true;
   
         } 
-        FileManager.fm.GetComponent<TestDisplayController>().QuestionComplete(u, AnswerID);
+        FileManager.fm.GetComponent<TestDisplayController>().QuestionComplete(answeredCorrectly, AnswerID);
     }
 
     public void BTN_Enlarge_PreviewImg()

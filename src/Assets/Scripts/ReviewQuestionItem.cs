@@ -126,11 +126,11 @@ public class ReviewQuestionItem : MonoBehaviour
     {
         PlayBack_Engine.p.a_src.Stop();
         int correctAnswerID = -1;
-        foreach (CourseTestItemAnswer thing in cti.CourseTestItemAnswer)
+        foreach (CourseTestItemAnswer answer in cti.CourseTestItemAnswer)
         {
-            if (thing.CorrectAnswer)
+            if (answer.CorrectAnswer)
             {
-                correctAnswerID = thing.AnswerID;
+                correctAnswerID = answer.AnswerID;
             }
         }
         if (correctAnswerID == AnswerID)

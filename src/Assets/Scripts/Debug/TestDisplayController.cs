@@ -64,8 +64,8 @@ public class TestDisplayController : MonoBehaviour
     [SerializeField] private bool allQuestions;//temp store for if to all questions or only module questions
     [SerializeField] private bool userPassed;//temp store result if user passed
     private bool isPreTest;//temp store if is pre test or final test
-    private int qA;//question total
-    private int tQ;//correct answers total
+    private int correctAnswers;//correct answers total
+    private int totalQuestions;//question total
     private int rQ;//review questions total
     private Database database;
 
@@ -130,9 +130,9 @@ public class TestDisplayController : MonoBehaviour
         {
             Debug.Log("Gathering Only Module Questions");
             //add only module questions
-            foreach (var id in FileManager.fm.dataSet.courseTestModule[tempModuleID].CourseTestItem)
+            foreach (var item in FileManager.fm.dataSet.courseTestModule[tempModuleID].CourseTestItem)
             {
-                generatedCourseTestItems.Add(id);
+                generatedCourseTestItems.Add(item);
             }
         }
         TrimGeneratedList();
@@ -142,8 +142,7 @@ public class TestDisplayController : MonoBehaviour
     //take temp list and trim to question count
     private void TrimGeneratedList()
     {
-        List<CourseTestItem> _generatedCourseTestItems = generatedCourseTestItems.OrderBy(a => rng.Next()).ToList<CourseTestItem>();//randomize
-        generatedCourseTestItems = _generatedCourseTestItems;
+        generatedCourseTestItems = generatedCourseTestItems.OrderBy(a => rng.Next()).ToList();//randomize
 
         if (generatedCourseTestItems.Count > questionCount)
         {
@@ -276,15 +275,15 @@ public class TestDisplayController : MonoBehaviour
         if (isPreTest) { passMark = cmsts.PreTestScorePercentageRequirement; } else { passMark = cmsts.ScorePercentageRequirement; }//what is the requirement to pass
 
         bool userPassed = false;//temp client store for user passing
-        float myPercentage = ((float)myCorrectAnswers / (float)questionCount) * 100;
+        float myPercentage = ((float)myCorrectAnswers / questionCount) * 100;
         int usersScore = (int)myPercentage;//round off for display
         if (myPercentage >= passMark)//users score vs passing mark
         {
             userPassed = true;
         }
 
-        qA = myCorrectAnswers;
-        tQ = questionCount;
+        correctAnswers = myCorrectAnswers;
+        totalQuestions = questionCount;
         Debug.Log("USER PASSED: " + userPassed + " With a score of " + myPercentage + " Correct Answers: " + myCorrectAnswers + " Required Score: " + passMark);
 
 
@@ -333,15 +332,15 @@ public class TestDisplayController : MonoBehaviour
             {
                 //add to the users total completions
                 var mycourses = new List<EnrolledCourses>();//doing this again to update as the database is static we need to temp store the change in job data
-                foreach (var id in database.dataStore.employeeProfile.enrolledCourses)
+                foreach (var course in database.dataStore.employeeProfile.enrolledCourses)
                 {
-                    if (id.courseNameID.Equals(FileManager.fm.GetCourse()))
+                    if (course.courseNameID.Equals(FileManager.fm.GetCourse()))
                     {
-                        var mName = int.Parse(id.modulesCompleted);
-                        mName += 1;
-                        id.modulesCompleted = mName.ToString();
+                        var modulesCompleted = int.Parse(course.modulesCompleted);
+                        modulesCompleted += 1;
+                        course.modulesCompleted = modulesCompleted.ToString();
                     }
-                    mycourses.Add(id);
+                    mycourses.Add(course);
                 }
                 database.dataStore.employeeProfile.enrolledCourses = new List<EnrolledCourses>();
                 database.dataStore.employeeProfile.enrolledCourses = mycourses;
@@ -377,7 +376,7 @@ public class TestDisplayController : MonoBehaviour
     {
         ResultsViews.SetActive(false);
 
-        if ((tQ == qA) || (userPassed == false))
+        if ((totalQuestions == correctAnswers) || (userPassed == false))
         {
             if (isPreTest)
             {
@@ -400,14 +399,14 @@ public class TestDisplayController : MonoBehaviour
         PlayBack_Engine.p.tbc.ToggleHomeButton(false);
 
         Debug.Log("Reviewing Test Questions");
-        foreach (var id in generatedCourseTestItems)
+        foreach (var item in generatedCourseTestItems)
         {
-            if (id.QuestionAnsweredCorrect == false)
+            if (item.QuestionAnsweredCorrect == false)
             {
-                reviewCourseTestItems.Add(id);
+                reviewCourseTestItems.Add(item);
             }
         }
-        rQ = tQ - qA;
+        rQ = totalQuestions - correctAnswers;
 
         Debug.Log("REVIEW QUESTIONS: " + rQ);
         if (isPreTest)

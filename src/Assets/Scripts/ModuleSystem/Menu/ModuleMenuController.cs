@@ -214,7 +214,7 @@ public class ModuleMenuController : MonoBehaviour
                 moduleIcon.SetActive(true);
             }
 
-            float perc = FileManager.fm.dataSet.courseModule.Count == 0 ? 0 : (float)GetModulesCompleted() / (float)FileManager.fm.dataSet.courseModule.Count;
+            float perc = FileManager.fm.dataSet.courseModule.Count == 0 ? 0 : (float)GetModulesCompleted() / FileManager.fm.dataSet.courseModule.Count;
 
             moduleProgressCircular.fillAmount = perc;
             moduleProgressBar.fillAmount = perc;

@@ -137,34 +137,34 @@ public class ModuleMenuItem : MonoBehaviour, IPointerEnterHandler, IPointerExitH
         showPopUp = true;
     }
 
-    public void UpdateModuleItem(string mmname, string mmdesc, string mmimg, string mmmimg, int moduleID, int moduleType, int slideCount, bool moduleComplete, bool preTestAvailable)
+    public void UpdateModuleItem(string moduleName, string moduleDesc, string moduleImg, string moduleMobileImg, int moduleID, int moduleType, int slideCount, bool moduleComplete, bool preTestAvailable)
     {
 
-        nameTxt.text = mmname;
-        moduleItemName = mmname;
-        moduleItemDesc = mmdesc;
-        moduleItemImg = mmimg;
+        nameTxt.text = moduleName;
+        moduleItemName = moduleName;
+        moduleItemDesc = moduleDesc;
+        moduleItemImg = moduleImg;
         modID = moduleID;
         numTxt.text = (modID + 1).ToString();
         modType = moduleType;
 
         if (descTxt != null)
         {
-            descTxt.text = mmdesc;
+            descTxt.text = moduleDesc;
         }
         if (prevImg != null)
         {
             if (PlayBack_Engine.p.isMobile)
             {
                 prevImg.enabled = true;
-                prevImg.texture = FileManager.fm.GetImageFromPath(mmmimg);
+                prevImg.texture = FileManager.fm.GetImageFromPath(moduleMobileImg);
             }
             else
             {
-                if (mmimg != "")
+                if (moduleImg != "")
                 {
                     prevImg.enabled = true;
-                    prevImg.texture = FileManager.fm.GetImageFromPath(mmimg);
+                    prevImg.texture = FileManager.fm.GetImageFromPath(moduleImg);
                 }
                 else
                 {
