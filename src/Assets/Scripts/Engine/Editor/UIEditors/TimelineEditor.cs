@@ -545,8 +545,6 @@ public class TimelineEditor : MonoBehaviour {
             Debug.Log ("VIDEO PATH: " + path);
             ClearAudioFile ();
 
-            string fullOSPath = FileManager.fm.projectSettings.PathLoaded + path;
-            string fullvideoPath = "file:///" + fullOSPath;
             FileManager.fm.dataSet.courseModule[editingModuleID].ModuleSlides[editingSlideID].SlideVideoClipString = path;
             videoInspectorFilePath.text = path;
             AudioVideoCheck ();
@@ -587,8 +585,7 @@ public class TimelineEditor : MonoBehaviour {
         void SetupVideo (string path) {
             ClearVideoAsset ();
 
-            GameObject vAsset = Instantiate (videoComponentAsset, slide.transform.GetChild (0)) as GameObject;
-            localVC = vAsset;
+            localVC = Instantiate (videoComponentAsset, slide.transform.GetChild (0)) as GameObject;
 
             localVC.GetComponent<VideoPlayer> ().audioOutputMode = VideoAudioOutputMode.Direct;
             localVC.GetComponent<RectTransform> ().localScale = new Vector3 (1f, 1f, 1f);
