@@ -1200,8 +1200,8 @@ public class TimelineEditor : MonoBehaviour {
 
         //Bresenham line algorithm
         void DrawLine (Texture2D tex, int x0, int y0, int x1, int y1, Color col) {
-            int dy = (int) (y1 - y0);
-            int dx = (int) (x1 - x0);
+            int dy = y1 - y0;
+            int dx = x1 - x0;
             int stepx, stepy;
 
             if (dy < 0) {
@@ -1869,7 +1869,7 @@ public class TimelineEditor : MonoBehaviour {
             string t = (FileManager.fm.projectSettings.PathLoaded + FileManager.fm.dataSet.courseModule[editingModuleID].ModuleSlides[editingSlideID].courseModuleSlideBundleData[currentPlatformID].SlideBundleString);
             AssetBundle ab = AssetBundle.LoadFromFile (t);
 
-            Debug.Log (ab == null ? "Failed to Load Asset Bundle" : "<color=yellow>[Asset Bundle Information]</color> Bundle Name:" + ab.name.ToString() + " Items: ");
+            Debug.Log (ab == null ? "Failed to Load Asset Bundle" : "<color=yellow>[Asset Bundle Information]</color> Bundle Name:" + ab.name + " Items: ");
             if (ab != null) {
                 ab.GetAllAssetNames ();
                 int sID = 0;
