@@ -199,7 +199,7 @@ public class PlaybackToolbarController : MonoBehaviour
         }
     }
 
-    void ToggleHelpButton(bool x)
+    void ToggleHelpButton(bool active)
     {
         if (FileManager.fm.buildForAppleAppStore && HelpButton)
         {
@@ -209,7 +209,7 @@ public class PlaybackToolbarController : MonoBehaviour
 
         if (HelpButton)
         {
-            HelpButton.SetActive(x);
+            HelpButton.SetActive(active);
         }
     }
 
@@ -279,9 +279,9 @@ public class PlaybackToolbarController : MonoBehaviour
         if (!FileManager.fm.isLabMachine) { BTN_Feedback(); }
     }
 
-    void AttendantNotification(bool x)
+    void AttendantNotification(bool active)
     {
-        SupportNotification.SetActive(x);
+        SupportNotification.SetActive(active);
     }
 
     public void BTN_ExitHelpMenu()
@@ -360,7 +360,7 @@ public class PlaybackToolbarController : MonoBehaviour
         int cModuleID = PlayBack_Engine.p.currentModule + 1;
         int cSlideID = PlayBack_Engine.p.currentSlide + 1;
 
-        string RALNERELWelvozo_ID = database.dataStore.employeeProfile.OCGCTWelvozo_ID;
+        string welvozoID = database.dataStore.employeeProfile.OCGCTWelvozo_ID;
         string CourseName = FileManager.fm.dataSet.courseGeneralData.CourseName.Trim();
         string FeedbackTextbox = FeedbackInput.text.Trim();
 
@@ -370,7 +370,7 @@ public class PlaybackToolbarController : MonoBehaviour
             return;
         }
 
-        database.callWS("submitFeedback", new object[] { RALNERELWelvozo_ID, CourseName, cModuleID, cSlideID, FeedbackTextbox});
+        database.callWS("submitFeedback", new object[] { welvozoID, CourseName, cModuleID, cSlideID, FeedbackTextbox});
 
         SubmitFeedbackNotification(true, "SUBMITTING FEEDBACK", "Please wait while we submit your feedback.", false, false);
     }
@@ -465,19 +465,19 @@ public class PlaybackToolbarController : MonoBehaviour
             Destroy(child.gameObject);
         }
 
-        foreach (CourseModuleSlide Slides in FileManager.fm.dataSet.courseModule[PlayBack_Engine.p.currentModule].ModuleSlides)
+        foreach (CourseModuleSlide slide in FileManager.fm.dataSet.courseModule[PlayBack_Engine.p.currentModule].ModuleSlides)
         {
-            if (Slides.SlideCompleted == true)
+            if (slide.SlideCompleted == true)
             {
-                CreateIndexItem(Slides.SlideName, Slides.SlideID, CanResume(Slides));
+                CreateIndexItem(slide.SlideName, slide.SlideID, CanResume(slide));
 
             }
             else
             {
-                lastSlideID = Slides.SlideID;
-                lastSlideResume = CanResume(Slides);
+                lastSlideID = slide.SlideID;
+                lastSlideResume = CanResume(slide);
 
-                CreateIndexItem(Slides.SlideName, Slides.SlideID, CanResume(Slides));
+                CreateIndexItem(slide.SlideName, slide.SlideID, CanResume(slide));
                 break;
             }
         }
@@ -485,14 +485,14 @@ public class PlaybackToolbarController : MonoBehaviour
         IndexMenuScroller.value = 1;
     }
 
-    void CreateIndexItem(string s, int x, bool xx)
+    void CreateIndexItem(string slideName, int slideID, bool canResume)
     {
         GameObject temp = Instantiate(IndexMenuItemObject);
         temp.transform.SetParent(IndexMenuItemHolder);
 
         temp.transform.localScale = new Vector3(1, 1, 1);
         IndexMenuItem indexItem = temp.GetComponent<IndexMenuItem>(); 
-        indexItem.InitIndexItem(s, x, xx);
+        indexItem.InitIndexItem(slideName, slideID, canResume);
     }
 
     public void ContinueButton()
