@@ -13,7 +13,7 @@ public class MusicPlayer
         string strCommand,
         System.Text.StringBuilder strReturn,
         int iReturnLength,
-        int bla);
+        int hwndCallback);
 
     public void Close()
     {
@@ -47,11 +47,11 @@ public class MusicPlayer
         if (FileManager.fm.UseWebGL == true)
             return;
 
-        System.Text.StringBuilder time = new System.Text.StringBuilder(32);
-        int startingPoint = 0;
-        mciSendString("status MediaFile position", time, time.Capacity, 0);
-        int.TryParse(time.ToString(), out startingPoint);
-        this.time = startingPoint / 1000;
+        System.Text.StringBuilder positionBuf = new System.Text.StringBuilder(32);
+        int position = 0;
+        mciSendString("status MediaFile position", positionBuf, positionBuf.Capacity, 0);
+        int.TryParse(positionBuf.ToString(), out position);
+        time = position / 1000;
     }
 
     private void ClearMediaInfo()
