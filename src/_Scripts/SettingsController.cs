@@ -23,9 +23,9 @@ public class SettingsController : MonoBehaviour
         streamSetting = streamingBool;
     }
 
-    public void SetSaveLogin(bool boolean)
+    public void SetSaveLogin(bool saveLogin)
     {
-        savePassword = boolean;
+        savePassword = saveLogin;
     }
     public void PopulateVars(string username, string password)
     {

@@ -27,9 +27,9 @@ public class PlaybackToolMobile : MonoBehaviour
         btnObject.GetComponent<CanvasGroup>().blocksRaycasts = active;
     }
 
-    void ShowView(bool x)
+    void ShowView(bool show)
     {
-        if (x)
+        if (show)
         {
             GetComponent<Animator>().SetTrigger("show");
         }
