@@ -1108,7 +1108,7 @@ public class PlayBack_Engine : MonoBehaviour
                         InitModuleMenu();
                     } else
                     {
-                        int id = (currentModule + 1);
+                        int id = currentModule + 1;
                         bool testEnabled = true;
 
                         if (!FileManager.fm.editorBuild)
@@ -1202,7 +1202,7 @@ public class PlayBack_Engine : MonoBehaviour
                         if (scratchData.Count > 0)
                         {
                             id = scratchData[0].ScratchPadKey;
-                            database.callWS("saveTest", new object[] { (id).ToString(), mymodID.ToString(), "", "0", "0", "C" });
+                            database.callWS("saveTest", new object[] { id.ToString(), mymodID.ToString(), "", "0", "0", "C" });
                         }
                     }
                 }
@@ -1453,7 +1453,7 @@ public class PlayBack_Engine : MonoBehaviour
     float GetVideoDuration()
     {
         if(localVP == null) { return 0; }
-        return ((float)localVP.frameCount / (float)localVP.frameRate);
+        return ((float)localVP.frameCount / localVP.frameRate);
     }
 
     /** AUDIO/REGULAR LOAD AND PLAYBACK FILE **/
