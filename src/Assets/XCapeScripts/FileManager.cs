@@ -518,7 +518,7 @@ public class FileManager : MonoBehaviour {
     }
 
     /// Loads a course of the course host: streamed through the WebGL cache, or downloaded into the persistent data folder
-    public void DownloadCourseData(string courseName, bool b)
+    public void DownloadCourseData(string courseName, bool download)
     {
         currentCourse = courseName;
         CourseValidity = "";
@@ -536,7 +536,7 @@ public class FileManager : MonoBehaviour {
             }
         }
 
-        if (!b)
+        if (!download)
         {
             xcWebGL.wwwLoadCourse(courseName);
             return;

@@ -12,18 +12,18 @@ public class DialogWindow : MonoBehaviour {
     [SerializeField] private Text button3Text;
     #endregion
 
-    public void Init(string t, string d, string h, bool isShowingError)
+    public void Init(string title, string description, string status, bool isShowingError)
     {
         ViewController.vc.SetDialogView(6);
-        dialogTitle.text = t;
-        dialogDescription.text = d;
+        dialogTitle.text = title;
+        dialogDescription.text = description;
 
-        if (h == "")
+        if (status == "")
         {
             statusDialog.text = "Dialog Window";
         }else
         {
-            statusDialog.text = h;
+            statusDialog.text = status;
         }
 
         if (isShowingError)

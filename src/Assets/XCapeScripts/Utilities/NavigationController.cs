@@ -149,12 +149,12 @@ public class NavigationController : MonoBehaviour {
         }
 
         //   -- Assign ID to each item --
-        var blob = GameObject.FindGameObjectsWithTag("_File"); //Find All Game Objects Witth Tag{"_File"};
+        var uiItem = GameObject.FindGameObjectsWithTag("_File"); //Find All Game Objects Witth Tag{"_File"};
         ToggleListener toggle;
         //Build ID for each item
-        for (int i = 0; i < blob.Length; i++)
+        for (int i = 0; i < uiItem.Length; i++)
         {
-            toggle = blob[i].GetComponent<ToggleListener>();
+            toggle = uiItem[i].GetComponent<ToggleListener>();
             //Set I.D.
             toggle.id = i;
         }
@@ -177,12 +177,12 @@ public class NavigationController : MonoBehaviour {
         }
 
         //   -- Assign ID to each item --
-        var blob = GameObject.FindGameObjectsWithTag("_Edit"); //Find All Game Objects Witth Tag{"_File"};
+        var uiItem = GameObject.FindGameObjectsWithTag("_Edit"); //Find All Game Objects Witth Tag{"_File"};
         ToggleListener toggle;
         //Build ID for each item
-        for (int i = 0; i < blob.Length; i++)
+        for (int i = 0; i < uiItem.Length; i++)
         {
-            toggle = blob[i].GetComponent<ToggleListener>();
+            toggle = uiItem[i].GetComponent<ToggleListener>();
             //Set I.D.
             toggle.id = i;
         }
@@ -205,12 +205,12 @@ public class NavigationController : MonoBehaviour {
         }
 
         //   -- Assign ID to each item --
-        var blob = GameObject.FindGameObjectsWithTag("_Window"); //Find All Game Objects Witth Tag{"_File"};
+        var uiItem = GameObject.FindGameObjectsWithTag("_Window"); //Find All Game Objects Witth Tag{"_File"};
         ToggleListener toggle;
         //Build ID for each item
-        for (int i = 0; i < blob.Length; i++)
+        for (int i = 0; i < uiItem.Length; i++)
         {
-            toggle = blob[i].GetComponent<ToggleListener>();
+            toggle = uiItem[i].GetComponent<ToggleListener>();
             //Set I.D.
             toggle.id = i;
         }
@@ -233,12 +233,12 @@ public class NavigationController : MonoBehaviour {
         }
 
         //   -- Assign ID to each item --
-        GameObject[] blob = GameObject.FindGameObjectsWithTag("_Help"); //Find All Game Objects Witth Tag{"_File"};
+        GameObject[] uiItem = GameObject.FindGameObjectsWithTag("_Help"); //Find All Game Objects Witth Tag{"_File"};
         ToggleListener toggle;
         //Build ID for each item
-        for (int i = 0; i < blob.Length; i++)
+        for (int i = 0; i < uiItem.Length; i++)
         {
-            toggle = blob[i].GetComponent<ToggleListener>();
+            toggle = uiItem[i].GetComponent<ToggleListener>();
             //Set I.D.
             toggle.id = i;
         }

@@ -39,10 +39,10 @@ public class CourseResources : MonoBehaviour
         ClearResources();
         foreach(var r in FileManager.fm.dataSet.courseGeneralData.CourseResourceData)
         {
-            GameObject R = Instantiate(ResourceItem);
-            R.transform.SetParent(ResourceContainer);
-            R.GetComponent<CourseResourceItem>().SetData(r.CourseResourceName, r.CourseResourceURL, FileManager.fm.dataSet.courseGeneralData.CourseResourceData.IndexOf(r));
-            R.transform.localScale = Vector3.one;
+            GameObject item = Instantiate(ResourceItem);
+            item.transform.SetParent(ResourceContainer);
+            item.GetComponent<CourseResourceItem>().SetData(r.CourseResourceName, r.CourseResourceURL, FileManager.fm.dataSet.courseGeneralData.CourseResourceData.IndexOf(r));
+            item.transform.localScale = Vector3.one;
         }
 
         if(FileManager.fm.dataSet.courseGeneralData.CourseResourceData.Count == 0)
