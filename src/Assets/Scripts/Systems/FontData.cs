@@ -41,8 +41,6 @@ public class FontData : MonoBehaviour
 
     internal static int GetIndexForWeight(FontWeight weight, TMP_FontAsset font)
     {
-        List<FontWeight> availableWeights = new List<FontWeight>();
-
         int index = 0;
 
         for (int i = 0; i < font.fontWeightTable.Length; i++)

@@ -100,8 +100,7 @@ public class ViewController : MonoBehaviour {
     public void SetView(int uiPanel)
     {
         //Hide Previous View / Shift To New View
-        GameObject prev = getUIPanel(currentPanelID);
-        prev.SetActive(false);
+        getUIPanel(currentPanelID).SetActive(false);
         ViewManager(uiPanel, false);
 
     }
@@ -163,9 +162,7 @@ public class ViewController : MonoBehaviour {
     /// </summary>
     public GameObject getUIPanel(int uiPanel)
     {
-        GameObject panel = UI_View[uiPanel].view_Obj;
-
-        return panel;
+        return UI_View[uiPanel].view_Obj;
     }
 
     internal bool IsShowingView(int uiPanel)
