@@ -35,7 +35,7 @@ public class FontData : MonoBehaviour
         else
         {
             //Return default
-            return (FontWeight)400;
+            return FontWeight.Regular;
         }
     }
 

@@ -131,7 +131,7 @@ public class ViewController : MonoBehaviour {
     public void CloseDialogView(int uiPanel)
     {
         //If Element_Folder is Closing Close all related elements.
-        if (uiPanel == 7 && getUIPanel(3).activeSelf)
+        if (uiPanel == (int)panel_list.module_slide && getUIPanel(3).activeSelf)
         {
             getUIPanel(3).SetActive(false);
         }else

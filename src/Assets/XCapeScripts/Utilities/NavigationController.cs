@@ -372,7 +372,7 @@ public class NavigationController : MonoBehaviour {
         {
             case 0: 
                 print("<color=magenta>MENU:</color><color=white><WINDOW > COURSE MODULES></color>");
-                ViewController.vc.SetDialogView(5);
+                ViewController.vc.SetDialogView((int)ViewController.panel_list.course_module);
                 FileManager.fm.GetComponent<ModuleController>().Init();
                 break;
             case 1:
@@ -402,7 +402,7 @@ public class NavigationController : MonoBehaviour {
             case 6:
                 print("<color=magenta>MENU:</color><color=white><WINDOW > TEST MODULES></color>");
                 ViewController.vc.CloseAllViews();
-                ViewController.vc.SetDialogView(12);
+                ViewController.vc.SetDialogView((int)ViewController.UIPanels.TestView);
                 FileManager.fm.GetComponent<TestModuleController>().Init();
                 break;
         }
