@@ -35,14 +35,12 @@ public class FontData : MonoBehaviour
         else
         {
             //Return default
-            return (FontWeight)400;
+            return FontWeight.Regular;
         }
     }
 
     internal static int GetIndexForWeight(FontWeight weight, TMP_FontAsset font)
     {
-        List<FontWeight> availableWeights = new List<FontWeight>();
-
         int index = 0;
 
         for (int i = 0; i < font.fontWeightTable.Length; i++)

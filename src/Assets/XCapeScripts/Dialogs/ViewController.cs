@@ -100,8 +100,7 @@ public class ViewController : MonoBehaviour {
     public void SetView(int uiPanel)
     {
         //Hide Previous View / Shift To New View
-        GameObject prev = getUIPanel(currentPanelID);
-        prev.SetActive(false);
+        getUIPanel(currentPanelID).SetActive(false);
         ViewManager(uiPanel, false);
 
     }
@@ -132,7 +131,7 @@ public class ViewController : MonoBehaviour {
     public void CloseDialogView(int uiPanel)
     {
         //If Element_Folder is Closing Close all related elements.
-        if (uiPanel == 7 && getUIPanel(3).activeSelf)
+        if (uiPanel == (int)panel_list.module_slide && getUIPanel(3).activeSelf)
         {
             getUIPanel(3).SetActive(false);
         }else
@@ -163,9 +162,7 @@ public class ViewController : MonoBehaviour {
     /// </summary>
     public GameObject getUIPanel(int uiPanel)
     {
-        GameObject panel = UI_View[uiPanel].view_Obj;
-
-        return panel;
+        return UI_View[uiPanel].view_Obj;
     }
 
     internal bool IsShowingView(int uiPanel)

@@ -149,12 +149,12 @@ public class NavigationController : MonoBehaviour {
         }
 
         //   -- Assign ID to each item --
-        var blob = GameObject.FindGameObjectsWithTag("_File"); //Find All Game Objects Witth Tag{"_File"};
+        var uiItem = GameObject.FindGameObjectsWithTag("_File"); //Find All Game Objects Witth Tag{"_File"};
         ToggleListener toggle;
         //Build ID for each item
-        for (int i = 0; i < blob.Length; i++)
+        for (int i = 0; i < uiItem.Length; i++)
         {
-            toggle = blob[i].GetComponent<ToggleListener>();
+            toggle = uiItem[i].GetComponent<ToggleListener>();
             //Set I.D.
             toggle.id = i;
         }
@@ -177,12 +177,12 @@ public class NavigationController : MonoBehaviour {
         }
 
         //   -- Assign ID to each item --
-        var blob = GameObject.FindGameObjectsWithTag("_Edit"); //Find All Game Objects Witth Tag{"_File"};
+        var uiItem = GameObject.FindGameObjectsWithTag("_Edit"); //Find All Game Objects Witth Tag{"_File"};
         ToggleListener toggle;
         //Build ID for each item
-        for (int i = 0; i < blob.Length; i++)
+        for (int i = 0; i < uiItem.Length; i++)
         {
-            toggle = blob[i].GetComponent<ToggleListener>();
+            toggle = uiItem[i].GetComponent<ToggleListener>();
             //Set I.D.
             toggle.id = i;
         }
@@ -205,12 +205,12 @@ public class NavigationController : MonoBehaviour {
         }
 
         //   -- Assign ID to each item --
-        var blob = GameObject.FindGameObjectsWithTag("_Window"); //Find All Game Objects Witth Tag{"_File"};
+        var uiItem = GameObject.FindGameObjectsWithTag("_Window"); //Find All Game Objects Witth Tag{"_File"};
         ToggleListener toggle;
         //Build ID for each item
-        for (int i = 0; i < blob.Length; i++)
+        for (int i = 0; i < uiItem.Length; i++)
         {
-            toggle = blob[i].GetComponent<ToggleListener>();
+            toggle = uiItem[i].GetComponent<ToggleListener>();
             //Set I.D.
             toggle.id = i;
         }
@@ -233,12 +233,12 @@ public class NavigationController : MonoBehaviour {
         }
 
         //   -- Assign ID to each item --
-        GameObject[] blob = GameObject.FindGameObjectsWithTag("_Help"); //Find All Game Objects Witth Tag{"_File"};
+        GameObject[] uiItem = GameObject.FindGameObjectsWithTag("_Help"); //Find All Game Objects Witth Tag{"_File"};
         ToggleListener toggle;
         //Build ID for each item
-        for (int i = 0; i < blob.Length; i++)
+        for (int i = 0; i < uiItem.Length; i++)
         {
-            toggle = blob[i].GetComponent<ToggleListener>();
+            toggle = uiItem[i].GetComponent<ToggleListener>();
             //Set I.D.
             toggle.id = i;
         }
@@ -372,7 +372,7 @@ public class NavigationController : MonoBehaviour {
         {
             case 0: 
                 print("<color=magenta>MENU:</color><color=white><WINDOW > COURSE MODULES></color>");
-                ViewController.vc.SetDialogView(5);
+                ViewController.vc.SetDialogView((int)ViewController.panel_list.course_module);
                 FileManager.fm.GetComponent<ModuleController>().Init();
                 break;
             case 1:
@@ -402,7 +402,7 @@ public class NavigationController : MonoBehaviour {
             case 6:
                 print("<color=magenta>MENU:</color><color=white><WINDOW > TEST MODULES></color>");
                 ViewController.vc.CloseAllViews();
-                ViewController.vc.SetDialogView(12);
+                ViewController.vc.SetDialogView((int)ViewController.UIPanels.TestView);
                 FileManager.fm.GetComponent<TestModuleController>().Init();
                 break;
         }
