@@ -63,7 +63,7 @@ public class SlideController : MonoBehaviour
     }
 
     public void InitRefresh(){
-        if(!ViewController.vc.getUIPanel(7).gameObject.activeSelf){
+        if(!ViewController.vc.getUIPanel((int)ViewController.panel_list.module_slide).gameObject.activeSelf){
             return;
         }
 
