@@ -1262,7 +1262,7 @@ public class PlayBack_Engine : MonoBehaviour
 
         if (FileManager.fm.UseWebGL)
         {
-            assetBundle = FileManager.fm.xcWebGL.getCacheAssetBuncle(FileManager.fm.dataSet.courseModule[currentModule].ModuleSlides[currentSlide].courseModuleSlideBundleData[currentPlatformID].SlideBundleString);
+            assetBundle = FileManager.fm.xcWebGL.getCacheAssetBundle(FileManager.fm.dataSet.courseModule[currentModule].ModuleSlides[currentSlide].courseModuleSlideBundleData[currentPlatformID].SlideBundleString);
         }
         else
         {
