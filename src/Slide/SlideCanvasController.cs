@@ -144,8 +144,8 @@ public class SlideCanvasController : MonoBehaviour
         ClearSlideElements();
     }
 
-    public bool isRepeat(int curretNode){
-        if(lastNodeID == curretNode){
+    public bool isRepeat(int currentNode){
+        if(lastNodeID == currentNode){
             return true;
         }else{
             return false;

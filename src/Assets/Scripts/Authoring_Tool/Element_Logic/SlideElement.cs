@@ -612,7 +612,7 @@ public class SlideElement : MonoBehaviour, IPointerClickHandler, IPointerDownHan
                 Nudge(-1, 0);
                 if (cursorContCounter == null)
                 {
-                    cursorContCounter = StartCoroutine(ContinousCursorTimer());
+                    cursorContCounter = StartCoroutine(ContinuousCursorTimer());
                 }
 
             }
@@ -621,7 +621,7 @@ public class SlideElement : MonoBehaviour, IPointerClickHandler, IPointerDownHan
                 Nudge(0, 1);
                 if (cursorContCounter == null)
                 {
-                    cursorContCounter = StartCoroutine(ContinousCursorTimer());
+                    cursorContCounter = StartCoroutine(ContinuousCursorTimer());
                 }
             }
             if (Input.GetKeyDown(KeyCode.RightArrow))
@@ -629,7 +629,7 @@ public class SlideElement : MonoBehaviour, IPointerClickHandler, IPointerDownHan
                 Nudge(1, 0);
                 if (cursorContCounter == null)
                 {
-                    cursorContCounter = StartCoroutine(ContinousCursorTimer());
+                    cursorContCounter = StartCoroutine(ContinuousCursorTimer());
                 }
             }
             if (Input.GetKeyDown(KeyCode.DownArrow))
@@ -637,7 +637,7 @@ public class SlideElement : MonoBehaviour, IPointerClickHandler, IPointerDownHan
                 Nudge(0, -1);
                 if (cursorContCounter == null)
                 {
-                    cursorContCounter = StartCoroutine(ContinousCursorTimer());
+                    cursorContCounter = StartCoroutine(ContinuousCursorTimer());
                 }
             }
 
@@ -677,7 +677,7 @@ public class SlideElement : MonoBehaviour, IPointerClickHandler, IPointerDownHan
     private Coroutine cursorContCounter;
     private bool continuousCursorMovement = false;
 
-    private IEnumerator ContinousCursorTimer()
+    private IEnumerator ContinuousCursorTimer()
     {
         yield return new WaitForSeconds(0.5f);
 
