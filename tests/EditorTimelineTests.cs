@@ -36,8 +36,11 @@ static class EditorCourse
         Player.Run(0.35);                                  // the menus take a new command 0.3 s after the last one
         TestScene.Do("call NavigationController._Window 0", "click ModuleListItem(Clone)#" + m + "/GoSlidesBtn");
         Player.Run(0.1);                                   // the rows number themselves
+        AudioClip clip = TimelineEditor.tle.a_src.clip;
         TestScene.Do("click SlideListItem(Clone)#" + s);
-        return FileManager.fm.dataSet.courseModule[m].ModuleSlides[s];
+        CourseModuleSlide slide = FileManager.fm.dataSet.courseModule[m].ModuleSlides[s];
+        if (slide.SlideAudioClipString != "") TestScene.RunUntil(() => TimelineEditor.tle.a_src.clip != clip);   // its audio is read
+        return slide;
     }
 
     /// <summary>The texts of the text elements on the editor's slide canvas.</summary>
